@@ -1,0 +1,215 @@
+// Stand-in for the Unity engine: camera, renderers, materials, lights, animation, particles and audio.
+// Only the camera does real work (one perspective projection); the others hold state, as nothing is
+// drawn or played here. The Animator sends the animation events that the scene names for a clip.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public static Camera main
+        {
+            get
+            {
+                return Engine.Objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            }
+        }
+        float Focal { get { return Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f); } }
+        /// <summary>x, y in pixels from the bottom left; z the depth in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            if (Mathf.Abs(l.z) < 1e-5f) l.z = 1e-5f;
+            return new Vector3(Screen.width / 2f + l.x / l.z * Focal, Screen.height / 2f + l.y / l.z * Focal, l.z);
+        }
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            Vector3 d = new Vector3(s.x - Screen.width / 2f, s.y - Screen.height / 2f, Focal);
+            return new Ray(transform.position, transform.rotation * d);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s)
+        {
+            Ray r = ScreenPointToRay(s);
+            Vector3 fwd = transform.forward;
+            return r.origin + r.direction * (s.z / Mathf.Max(1e-5f, Vector3.Dot(r.direction, fwd)));
+        }
+    }
+
+    public class Texture : Object { public int width, height; }
+    public class Texture2D : Texture { }
+    public class RenderTexture : Texture { }
+    public class Sprite : Object { }
+    public class Mesh : Object { }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public bool isSupported { get { return false; } }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Color color = Color.white;
+        public Texture mainTexture;
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+        public void SetColor(string name, Color c) { props[name] = c; if (name == "_Color") color = c; }
+        public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) ? (Color)v : name == "_Color" ? color : Color.white; }
+        public void SetFloat(string name, float f) { props[name] = f; }
+        public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0; }
+        public void SetTexture(string name, Texture t) { props[name] = t; }
+        public void SetTextureOffset(string name, Vector2 o) { props[name + "_ST"] = o; }
+        public bool SetPass(int pass) { return true; }
+        public bool HasProperty(string name) { return true; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material((Shader)null);
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        public int positionCount;
+        public float startWidth, endWidth;
+        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
+        public void SetPosition(int i, Vector3 p) { points[i] = p; }
+        public Vector3 GetPosition(int i) { Vector3 p; return points.TryGetValue(i, out p) ? p : Vector3.zero; }
+        public void SetVertexCount(int n) { positionCount = n; }
+        public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
+    }
+
+    public enum LightType { Spot, Directional, Point }
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1;
+        public LightType type;
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public class AnimationClip : Object { public float length = 1f; }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
+        public float weight;
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    /// <summary>
+    /// Holds the parameters the scripts set. The scene may name, for a trigger, bool or state, the clip
+    /// that it starts and the animation event method that clip calls (Events): starting the clip sends it.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        public float speed = 1;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public readonly Dictionary<string, string> Events = new Dictionary<string, string>();
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public string CurrentClip = "Idle";
+        public void SetBool(string name, bool v) { bool old = GetBool(name); parameters[name] = v; if (v && !old) StartClip(name); }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
+        public void SetFloat(string name, float v) { parameters[name] = v; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
+        public void SetInteger(string name, int v) { parameters[name] = v; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
+        public void SetTrigger(string name) { StartClip(name); }
+        public void ResetTrigger(string name) { }
+        public void Play(string state) { StartClip(state); }
+        public void Play(string state, int layer) { StartClip(state); }
+        public void CrossFade(string state, float t) { StartClip(state); }
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
+        {
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip }, weight = 1 } };
+        }
+        void StartClip(string name)
+        {
+            CurrentClip = name;
+            string method;
+            if (Events.TryGetValue(name, out method) && isActiveAndEnabled) gameObject.SendMessage(method);
+        }
+    }
+
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public class AnimationState { public float speed = 1, time, normalizedTime; public string name; }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+        public string Playing;
+        public bool isPlaying { get { return Playing != null; } }
+        public bool Play() { Playing = clip != null ? clip.name : ""; return true; }
+        public bool Play(string name) { Playing = name; return true; }
+        public void Stop() { Playing = null; }
+        public void Stop(string name) { Playing = null; }
+        public bool IsPlaying(string name) { return Playing == name; }
+        public AnimationClip GetClip(string name) { return new AnimationClip { name = name }; }
+        public AnimationState this[string name] { get { return new AnimationState { name = name }; } }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying = true, isPaused;
+        public bool isStopped { get { return !isPlaying; } }
+        public bool loop = true;
+        public float duration = 1f;
+        public MainModule main { get { return new MainModule(this); } }
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem p) { ps = p; }
+            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
+            public float duration { get { return ps.duration; } }
+        }
+        public void Play() { isPlaying = true; isPaused = false; }
+        public void Play(bool withChildren) { Play(); }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { Stop(); }
+        public void Pause() { isPaused = true; }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public bool IsAlive() { return isPlaying; }
+        public bool IsAlive(bool withChildren) { return isPlaying; }
+        public void Emit(int count) { }
+        public void Simulate(float t) { }
+    }
+
+    public class AudioClip : Object { public float length = 1f; }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, playOnAwake = true, mute;
+        public float volume = 1, pitch = 1;
+        public bool isPlaying;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float v) { }
+    }
+
+    public class ScriptableObject : Object { }
+}
