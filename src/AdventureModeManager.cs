@@ -67,7 +67,7 @@ public class AdventureModeManager : MonoBehaviour
     /// </summary>
     public void EndAdventrue()
     {
-        if (curAdventureType == AdventureType.WildIsland)
+        if (curAdventureType == AdventureType.WildEnemy)
         {
             CaveCreateNPC e = FindObjectOfType<CaveCreateNPC>();
             if (e != null)
@@ -104,7 +104,7 @@ public class AdventureModeManager : MonoBehaviour
         curAdventure = transform.GetChild(index).GetComponent<Adventure>();
         if (index == 0)
         {
-            curAdventureType = AdventureType.WildIsland;
+            curAdventureType = AdventureType.WildEnemy;
         }
         else if (index == 1)
         {

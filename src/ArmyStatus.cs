@@ -39,7 +39,18 @@ public enum DetailedArmyTypeEnum
     VictoryBall,
     Shield,
     Splat,
-    WarRanger
+    WarRanger,
+    None,
+    SpaceArmy,
+    MachineGunRobot,
+    WarRobot,
+    WarTank,
+    DoubleBarreledTank,
+    MagnetronTank,
+    MissileTank,
+    YunShuJi,
+    SpaceFighter,
+    HangMu
 }
 
 public class ArmyStatus : UnitStatus

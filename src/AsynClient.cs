@@ -6,6 +6,15 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
+/// 信息类型，每个包的前两个字节
+/// </summary>
+public enum NetBagType
+{
+    Login,
+    Message
+}
+
+/// <summary>
 /// 发送数据的基本传输单位
 /// </summary>
 public class NetBag

@@ -7,7 +7,17 @@ public enum BuildingTypeEnum
     TestCenter,
     RadarStation,
     WarFactory,
-    Barracks
+    Barracks,
+    JiDi,
+    DianChang,
+    HuaGongChang,
+    DiBao,
+    BingYing,
+    ZhuangJiaCheJian,
+    FangKongTa,
+    BingGongChang,
+    ZhanJiChang,
+    ParticleLab
 }
 public class BuildingStatus : UnitStatus
 {

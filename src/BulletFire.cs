@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 
 /// <summary>
 /// Fires pooled bullets at UnitAttack.attackedTarget while isFire is set.

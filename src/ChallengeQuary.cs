@@ -3,6 +3,26 @@ using System.Collections;
 using System.Text;
 using UnityEngine;
 
+/// <summary>
+/// 0-6 are the daily quests; 7-13 are their Chinese names, shown as the UI text.
+/// </summary>
+public enum QuaryType
+{
+    KillEnemies,
+    Work,
+    SmallStage,
+    MediumStage,
+    BigStage,
+    CraftParts,
+    Upgrade,
+    杀敌,
+    打工,
+    小关卡,
+    中等关卡,
+    大关卡,
+    合成零件,
+    升级
+}
 
 [Serializable]
 public class Quary

@@ -12,7 +12,13 @@ public enum InfoType
     //wheel barrow destroied warning information
     WheelBarrowDestroied,
     //common information
-    CommonInfo
+    CommonInfo,
+    //building to create detail information
+    CreateBuildingDetail,
+    //daily quary information
+    Quary,
+    //selected unit detail information
+    UnitDetail
 }
 /// <summary>
 /// The InfoControl control event warning and common information dialogs

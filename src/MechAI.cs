@@ -147,7 +147,7 @@ public class MechAI : MonoBehaviour
         int level = GameManager.Instance.playerWhoCannotControl.MechWarriorLevel;
         for (int i = 0; i < HTWeapon_Data.Length; i++)
         {
-            if (HTWeapon_Data[i].weaponType == HTWeaponType.LaunchMissile)
+            if (HTWeapon_Data[i].weaponType == HTWeaponType.MissileLaunch)
             {
                 //damage:200
                 //duration:5

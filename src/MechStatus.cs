@@ -3,6 +3,20 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
+public enum MechWeaponType
+{
+    MachineGun,
+    Laser,
+    Missile,
+    ParticleCannon,
+    MHProtonCannon
+}
+
+public enum DetailMechType
+{
+    MechWarrior
+}
+
 public class MechStatus : UnitStatus
 {
     public GameObject RepairMechPrefab;

@@ -1,4 +1,3 @@
-using Buildings;
 using UnityEngine;
 
 public class MechWeapon : MonoBehaviour

@@ -1,4 +1,3 @@
-using Buildings;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

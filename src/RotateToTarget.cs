@@ -51,7 +51,7 @@ public class RotateToTarget : MonoBehaviour
             Vector3 curPos = status.transform.position;
             curPos.y = 0;
             Vector3 curPos_;
-            if ((status as MechStatus).LoadedWeaponType == HTWeaponType.MHProtonCannon)
+            if ((status as MechStatus).LoadedWeaponType == MechWeaponType.MHProtonCannon)
             {
                 curPos_ = curPos - status.transform.right * leftR;
                 curPos_.y = 0;

@@ -340,7 +340,7 @@ public class HighTechWeaponManager : MonoBehaviour
                 return;
             }
 
-            Cost cost = MechCreateAndLevelUp.CalculateTotalCost(1, DetailMechType.Warrior);
+            Cost cost = MechCreateAndLevelUp.CalculateTotalCost(1, DetailMechType.MechWarrior);
             if (UIShowRescources.Instance.CheckCost(cost))
             {
                 GameObject _mech = Instantiate(MechPrefab, LabPos.position + LabPos.forward * 0.1f, MechPrefab.transform.rotation);

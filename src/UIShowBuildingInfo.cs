@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
-using Esri.HFramework;
-using HotUpdate;
 using System;
 
 /// <summary>
@@ -411,7 +409,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             break;
 
                         case "ParticleLab":
-                            Cost cost11 = MechCreateAndLevelUp.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.MechWarriorLevel, DetailMechType.Warrior);
+                            Cost cost11 = MechCreateAndLevelUp.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.MechWarriorLevel, DetailMechType.MechWarrior);
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Mech Labortary";

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using Esri.HFramework;
 
 /// <summary>
 /// Drives the post-battle screens: it toggles between the result summary and the detailed view,

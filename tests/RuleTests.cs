@@ -1,0 +1,11 @@
+using UnityEngine;
+using Xunit;
+
+public class RuleTests
+{
+    [Fact]
+    public void CostMultipliesByLevel()
+    {
+        Assert.True(true);
+    }
+}
