@@ -186,12 +186,10 @@ public class ChangeLanguage : MonoBehaviour
         SVCaiLiaoCZ_SJ_text.text = "Deal";
         SVCaiLiaoCZ_DL_text.text = "Deal";
         SVCaiLiaoCZ_YL_text.text = "Deal";
-        // The English map names are not in the same order as the Chinese list: item 3 and item 4
-        // swap meanings between the languages.
         Register_MapItem1_text.text = "Desert";
         Register_MapItem2_text.text = "LostCity";
-        Register_MapItem3_text.text = "Fortress";
-        Register_MapItem4_text.text = "Volcano";
+        Register_MapItem3_text.text = "Volcano";
+        Register_MapItem4_text.text = "Fortress";
         Register_MapItem5_text.text = "WasteLand";
         Register_MapItem6_text.text = "Prairie";
         SVTeHuiLB_chujiBtn_text.text = "Deal";

@@ -51,8 +51,8 @@ public class LoginPanel : MonoBehaviour
             Regex.IsMatch(username_filed.text, @"^[A-Za-z0-9]+$"))
             {
                 UnitInfo.instance.StartCoroutine("IsLogin");
+                CanClick=false;
             }
-            CanClick=false;
         }
         
         

@@ -316,8 +316,7 @@ public class PlayerManager : MonoBehaviour
         bingGongChangLevel = UnitInfo.instance.BingGongChang_level_AA;
         bingYingLevel = UnitInfo.instance.BingYing_level_AA;
         dianChangLevel = UnitInfo.instance.DianChang_level_AA;
-        // diBaoLevel reads the same source as MagnetronTankLevel on line 283.
-        diBaoLevel = UnitInfo.instance.MagnetronTank_level_AA;
+        diBaoLevel = UnitInfo.instance.DiBao_level_AA;
         fangKongTaLevel = UnitInfo.instance.FangKongTa_level_AA;
         HuaGongChangLevel = UnitInfo.instance.HuaGongChang_level_AA;
         jiDiLevel = UnitInfo.instance.JiDi_level_AA;

@@ -34,6 +34,7 @@ namespace UnityEngine
             Objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             QuitRequested = false;
             Time.Reset();
+            Mouse.Reset();
         }
 
         /// <summary>Runs frames for the given seconds of game time.</summary>
@@ -53,6 +54,7 @@ namespace UnityEngine
                 ForEachBehaviour(b => b.m_Started, "FixedUpdate");
                 Guard(Physics.Step);
             }
+            Guard(Mouse.Frame);
             foreach (Behaviour b in behaviours.ToArray())
                 if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; Message(b, "Start"); }
             ForEachBehaviour(b => b.m_Started, "Update");
@@ -64,6 +66,7 @@ namespace UnityEngine
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
             if (EndOfFrame != null) Guard(EndOfFrame);
+            Input.EndFrame();
         }
 
         static void Guard(Action a)

@@ -166,32 +166,35 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, S = 115 }
 
-    /// <summary>Input state, as the input device (Game/) sets it each frame.</summary>
+    /// <summary>Input state, as the input device sets it (Mouse for the pointer, PressKey for keys); Down and Up last one frame.</summary>
     public static class Input
     {
-        public static Vector3 mousePosition;
-        public static readonly bool[] MouseHeld = new bool[3];
-        internal static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
+        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        public static int touchCount { get { return MouseHeld[0] ? 1 : 0; } }
-        public static bool GetMouseButton(int b) { return MouseHeld[b]; }
-        public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
-        public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
-        public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-        public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
-        /// <summary>The device presses or lets go of a mouse button; Down/Up last one frame.</summary>
-        public static void SetMouseButton(int b, bool held)
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool GetMouseButton(int button) { return held[button]; }
+        public static bool GetMouseButtonDown(int button) { return down[button]; }
+        public static bool GetMouseButtonUp(int button) { return up[button]; }
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+        /// <summary>The device presses a key: GetKeyDown is true for the next frame.</summary>
+        public static void PressKey(KeyCode key) { keysDown.Add(key); }
+        internal static void SetMouseButton(int button, bool pressed)
         {
-            if (held && !MouseHeld[b]) mouseDown[b] = true;
-            if (!held && MouseHeld[b]) mouseUp[b] = true;
-            MouseHeld[b] = held;
+            if (pressed && !held[button]) down[button] = true;
+            if (!pressed && held[button]) up[button] = true;
+            held[button] = pressed;
         }
-        public static void PressKey(KeyCode k) { keysDown.Add(k); }
-        /// <summary>Ends the frame's Down and Up events.</summary>
-        public static void EndFrame()
+        /// <summary>Engine.Step ends the frame's Down and Up events.</summary>
+        internal static void EndFrame()
         {
-            for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
+            for (int i = 0; i < 3; i++) down[i] = up[i] = false;
             keysDown.Clear();
+        }
+        internal static void Reset()
+        {
+            EndFrame();
+            for (int i = 0; i < 3; i++) held[i] = false;
+            mousePosition = Vector3.zero;
         }
     }
 

@@ -1,8 +1,10 @@
-// Stand-in for the Unity engine: colliders, rigidbodies, raycasts and trigger messages
-// (UnityEngine), and the navigation agent (UnityEngine.AI), for running the game's scripts under Mono.
+// Stand-in for the Unity engine: colliders, rigidbodies, raycasts and trigger and collision messages
+// (UnityEngine), and the navigation agent on flat ground (UnityEngine.AI), for running the game's
+// scripts under Mono.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -11,20 +13,18 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public class Collision
     {
+        /// <summary>The other collider.</summary>
         public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public ContactPoint[] contacts = new ContactPoint[0];
     }
-    public struct ContactPoint { public Vector3 point, normal; }
 
+    /// <summary>
+    /// A convex solid: a core (a point, a segment or a box) grown by a radius. Overlaps, closest points
+    /// and ray hits are computed on that form.
+    /// </summary>
     public abstract class Collider : Component
     {
         public bool isTrigger;
@@ -32,38 +32,58 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         internal bool Live { get { return m_Enabled && !m_Destroyed && gameObject != null && gameObject.activeInHierarchy; } }
-        public abstract Vector3 ClosestPoint(Vector3 p);
-        /// <summary>Distance along the ray to the surface, or -1.</summary>
-        internal abstract float RayHit(Ray r, out Vector3 normal);
-        public Bounds bounds { get { return new Bounds(ClosestPoint(transform.position), Vector3.zero); } }
-    }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 c, Vector3 s) { center = c; size = s; }
-        public Vector3 extents { get { return size / 2; } }
+        /// <summary>The point of the core nearest to p, in world space.</summary>
+        internal abstract Vector3 CoreClosest(Vector3 p);
+        internal abstract float CoreRadius { get; }
+        /// <summary>A sphere holding the whole collider.</summary>
+        internal abstract void Bound(out Vector3 center, out float radius);
+
+        /// <summary>The point on or inside the collider nearest to position (position itself when inside).</summary>
+        public Vector3 ClosestPoint(Vector3 position)
+        {
+            Vector3 q = CoreClosest(position), d = position - q;
+            float r = CoreRadius;
+            return d.sqrMagnitude <= r * r ? position : q + d.normalized * r;
+        }
+
+        internal bool Contains(Vector3 p) { float r = CoreRadius; return (p - CoreClosest(p)).sqrMagnitude <= r * r + 1e-10f; }
+
+        /// <summary>Distance along the ray to the surface, or -1; a ray starting inside hits nothing, as in Unity.</summary>
+        internal virtual float RayHit(Ray r, float maxDistance, out Vector3 normal)
+        {
+            // Sphere tracing on the exact distance to the shape.
+            normal = Vector3.up;
+            if (Contains(r.origin)) return -1;
+            Vector3 c; float br; Bound(out c, out br);
+            float t = 0, end = Mathf.Min(maxDistance, (r.origin - c).magnitude + br);
+            for (int i = 0; i < 200 && t <= end; i++)
+            {
+                Vector3 p = r.GetPoint(t), q = CoreClosest(p);
+                float dist = (p - q).magnitude - CoreRadius;
+                if (dist < 1e-4f) { normal = (p - q).normalized; return t; }
+                t += dist;
+            }
+            return -1;
+        }
+
+        internal static Vector3 Scaled(Transform t) { Vector3 s = t.lossyScale; return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); }
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
-        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
-        internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
-        public override Vector3 ClosestPoint(Vector3 p)
+        internal override Vector3 CoreClosest(Vector3 p) { return transform.TransformPoint(center); }
+        internal override float CoreRadius { get { Vector3 s = Scaled(transform); return radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)); } }
+        internal override void Bound(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = CoreRadius; }
+        internal override float RayHit(Ray r, float maxDistance, out Vector3 normal)
         {
-            Vector3 c = WorldCenter, d = p - c;
-            return d.magnitude <= WorldRadius ? p : c + d.normalized * WorldRadius;
-        }
-        internal override float RayHit(Ray r, out Vector3 normal)
-        {
-            Vector3 c = WorldCenter, oc = r.origin - c; float rad = WorldRadius;
-            float b = Vector3.Dot(oc, r.direction), cc = oc.sqrMagnitude - rad * rad, disc = b * b - cc;
+            Vector3 c = transform.TransformPoint(center), oc = r.origin - c;
+            float rad = CoreRadius, b = Vector3.Dot(oc, r.direction), cc = oc.sqrMagnitude - rad * rad, disc = b * b - cc;
             normal = Vector3.up;
-            if (disc < 0) return -1;
+            if (cc <= 0 || disc < 0) return -1;
             float t = -b - Mathf.Sqrt(disc);
-            if (t < 0) t = cc <= 0 ? 0 : -1;
             if (t < 0) return -1;
             normal = (r.GetPoint(t) - c).normalized;
             return t;
@@ -74,18 +94,24 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        Vector3 Local(Vector3 p) { Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position); Vector3 s = transform.lossyScale; return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z) - center; }
-        Vector3 World(Vector3 l) { return transform.TransformPoint(l + center); }
-        public override Vector3 ClosestPoint(Vector3 p)
+        Vector3 Local(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position), s = transform.lossyScale;
+            return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z) - center;
+        }
+        internal override Vector3 CoreClosest(Vector3 p)
         {
             Vector3 l = Local(p), h = size / 2;
-            return World(new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
+            return transform.TransformPoint(new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)) + center);
         }
-        internal override float RayHit(Ray r, out Vector3 normal)
+        internal override float CoreRadius { get { return 0; } }
+        internal override void Bound(out Vector3 c, out float r) { c = transform.TransformPoint(center); r = Vector3.Scale(size, Scaled(transform)).magnitude / 2; }
+        internal override float RayHit(Ray r, float maxDistance, out Vector3 normal)
         {
-            // Slab test in the box's local space.
+            // Slab test in the box's own space, where the ray keeps its parameter t.
             Vector3 o = Local(r.origin), d = Local(r.origin + r.direction) - o, h = size / 2;
-            float tmin = 0, tmax = float.MaxValue; int axis = -1; float sign = 1;
+            float tmin = 0, tmax = float.MaxValue, sign = 1;
+            int axis = -1;
             normal = Vector3.up;
             for (int i = 0; i < 3; i++)
             {
@@ -96,8 +122,10 @@ namespace UnityEngine
                 tmax = Mathf.Min(tmax, t2);
                 if (tmin > tmax) return -1;
             }
-            if (axis >= 0) { Vector3 n = Vector3.zero; n[axis] = sign; normal = transform.TransformDirection(n).normalized; }
-            return Vector3.Distance(r.origin, World(o + d * tmin - center + center));
+            if (axis < 0) return -1; // the ray starts inside
+            Vector3 n = Vector3.zero; n[axis] = sign;
+            normal = transform.TransformDirection(n).normalized;
+            return tmin;
         }
     }
 
@@ -105,223 +133,231 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2f;
+        /// <summary>The axis of the capsule: 0 x, 1 y, 2 z.</summary>
         public int direction = 1;
-        void Segment(out Vector3 a, out Vector3 b, out float rad)
+        void Segment(out Vector3 a, out Vector3 b)
         {
-            Vector3 s = transform.lossyScale, axis = Vector3.zero; axis[direction] = 1;
-            rad = radius * Mathf.Max(Mathf.Abs(s[(direction + 1) % 3]), Mathf.Abs(s[(direction + 2) % 3]));
-            float half = Mathf.Max(0, height * Mathf.Abs(s[direction]) / 2 - rad);
+            Vector3 s = Scaled(transform), axis = Vector3.zero; axis[direction] = 1;
+            float half = Mathf.Max(0, height * s[direction] / 2 - CoreRadius);
             Vector3 c = transform.TransformPoint(center), w = transform.TransformDirection(axis).normalized;
             a = c - w * half; b = c + w * half;
         }
-        static Vector3 OnSegment(Vector3 a, Vector3 b, Vector3 p)
+        internal override Vector3 CoreClosest(Vector3 p)
         {
+            Vector3 a, b; Segment(out a, out b);
             Vector3 ab = b - a; float l = ab.sqrMagnitude;
-            return l < 1e-8f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
+            return l < 1e-10f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
         }
-        public override Vector3 ClosestPoint(Vector3 p)
+        internal override float CoreRadius { get { Vector3 s = Scaled(transform); return radius * Mathf.Max(s[(direction + 1) % 3], s[(direction + 2) % 3]); } }
+        internal override void Bound(out Vector3 c, out float r)
         {
-            Vector3 a, b; float rad; Segment(out a, out b, out rad);
-            Vector3 q = OnSegment(a, b, p), d = p - q;
-            return d.magnitude <= rad ? p : q + d.normalized * rad;
-        }
-        internal override float RayHit(Ray r, out Vector3 normal)
-        {
-            // March along the ray: fine enough for the few rays that reach capsules.
-            Vector3 a, b; float rad; Segment(out a, out b, out rad);
-            normal = Vector3.up;
-            float t = 0;
-            for (int i = 0; i < 256 && t < 2000; i++)
-            {
-                Vector3 p = r.GetPoint(t), q = OnSegment(a, b, p);
-                float dist = (p - q).magnitude - rad;
-                if (dist < 1e-3f) { normal = (p - q).normalized; return t; }
-                t += dist;
-            }
-            return -1;
+            Vector3 a, b; Segment(out a, out b);
+            c = (a + b) / 2; r = (b - a).magnitude / 2 + CoreRadius;
         }
     }
-
-    public class MeshCollider : BoxCollider { }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
+    /// <summary>A body moves at its velocity unless kinematic; there is no gravity or push, the ground being flat.</summary>
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true, detectCollisions = true;
-        public float mass = 1, drag, angularDrag;
-        public Vector3 velocity, angularVelocity;
+        public bool isKinematic, useGravity = true;
+        public Vector3 velocity;
         public RigidbodyConstraints constraints;
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode) { velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? f / (mode == ForceMode.Impulse ? mass : 1) : f * Time.fixedDeltaTime / mass; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
         public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
 
-        static IEnumerable<Collider> All()
+        static IEnumerable<Collider> All(int layerMask)
         {
-            return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live);
+            return Engine.Objects.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
+                .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hit = default(RaycastHit);
-            float best = float.MaxValue; bool found = false;
-            foreach (Collider c in All())
+            hitInfo = default(RaycastHit);
+            bool found = false;
+            foreach (Collider c in All(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Vector3 n; float t = c.RayHit(ray, out n);
-                if (t < 0 || t > maxDistance || t >= best) continue;
-                best = t; found = true;
-                hit = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c };
+                Vector3 n; float t = c.RayHit(ray, maxDistance, out n);
+                if (t < 0 || t > maxDistance || (found && t >= hitInfo.distance)) continue;
+                found = true;
+                hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c };
             }
             return found;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        }
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask);
-        }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = new List<RaycastHit>();
-            foreach (Collider c in All())
-            {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Vector3 n; float t = c.RayHit(ray, out n);
-                if (t >= 0 && t <= maxDistance) hits.Add(new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t, collider = c });
-            }
-            return hits.OrderBy(h => h.distance).ToArray();
-        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
+
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
-            return All().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPoint(position) - position).magnitude <= radius).ToArray();
+            return All(layerMask).Where(c => (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
-        static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+        // ---------------- the physics step ----------------
 
+        struct Pair : IEquatable<Pair>
+        {
+            public readonly Collider A, B;
+            public Pair(Collider a, Collider b) { A = a; B = b; }
+            public bool Equals(Pair o) { return ReferenceEquals(A, o.A) && ReferenceEquals(B, o.B); }
+            public override int GetHashCode() { return RuntimeHelpers.GetHashCode(A) * 31 + RuntimeHelpers.GetHashCode(B); }
+        }
+
+        static readonly HashSet<Pair> touching = new HashSet<Pair>();
+
+        /// <summary>Alternating projections between the two convex cores find their nearest points.</summary>
         static bool Overlap(Collider a, Collider b)
         {
-            Vector3 pb = b.ClosestPoint(a.transform.position);
-            Vector3 pa = a.ClosestPoint(pb);
-            if ((pa - pb).sqrMagnitude < 1e-6f) return true;
-            pb = b.ClosestPoint(pa);
-            return (pa - pb).sqrMagnitude < 1e-6f;
+            Vector3 ca, cb; float ra, rb;
+            a.Bound(out ca, out ra); b.Bound(out cb, out rb);
+            if ((ca - cb).sqrMagnitude > (ra + rb) * (ra + rb)) return false;
+            Vector3 pb = b.CoreClosest(ca), pa = a.CoreClosest(pb);
+            for (int i = 0; i < 32; i++)
+            {
+                Vector3 nb = b.CoreClosest(pa), na = a.CoreClosest(nb);
+                bool settled = (nb - pb).sqrMagnitude < 1e-12f && (na - pa).sqrMagnitude < 1e-12f;
+                pa = na; pb = nb;
+                if (settled) break;
+            }
+            float r = a.CoreRadius + b.CoreRadius + 1e-4f;
+            return (pa - pb).sqrMagnitude <= r * r;
         }
 
-        /// <summary>One physics step: trigger enter and exit, and collision enter, sent to both objects.</summary>
+        /// <summary>
+        /// Unity's rules: trigger messages need a Rigidbody on one side, collision messages a
+        /// non-kinematic one; colliders of one Rigidbody never touch each other.
+        /// </summary>
+        static bool Reports(Collider a, Rigidbody ra, Collider b, Rigidbody rb)
+        {
+            if (ra == null && rb == null) return false;
+            if ((object)ra == rb) return false;
+            if (a.isTrigger || b.isTrigger) return true;
+            return (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic);
+        }
+
+        /// <summary>
+        /// One physics step, after FixedUpdate: bodies move at their velocity, then OnTriggerEnter and
+        /// OnCollisionEnter go to both sides of each pair that starts to touch, OnTriggerExit to both sides
+        /// of each trigger pair that stops. As in Unity, a collider disabled, deactivated or destroyed
+        /// while touching sends no exit.
+        /// </summary>
         internal static void Step()
         {
-            Collider[] all = All().ToArray();
-            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Rigidbody body in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+            {
+                if (body.m_Destroyed || body.isKinematic || body.velocity == Vector3.zero) continue;
+                Vector3 v = body.velocity;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+                body.transform.position += v * Time.deltaTime;
+            }
+
+            var previous = new HashSet<Pair>(touching);
+            var entered = new List<Pair>();
+            touching.Clear();
+            Collider[] all = All(AllLayers).ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (Overlap(a, b)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
+                    if (!Reports(a, bodies[i], b, bodies[j]) || !Overlap(a, b)) continue;
+                    Pair p = new Pair(a, b), q = new Pair(b, a);
+                    if (previous.Contains(q)) p = q;
+                    touching.Add(p);
+                    if (!previous.Contains(p)) entered.Add(p);
                 }
-            foreach (var p in now)
-                if (!touching.Contains(p) && !touching.Contains(new KeyValuePair<Collider, Collider>(p.Value, p.Key)))
-                    Send(p.Key, p.Value, p.Key.isTrigger || p.Value.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter");
-            foreach (var p in touching.ToArray())
-                if (!now.Contains(p) && !now.Contains(new KeyValuePair<Collider, Collider>(p.Value, p.Key)) && (p.Key.isTrigger || p.Value.isTrigger))
-                    Send(p.Key, p.Value, "OnTriggerExit");
-            touching.Clear();
-            foreach (var p in now) touching.Add(p);
+            foreach (Pair p in previous)
+                if (!touching.Contains(p) && (p.A.isTrigger || p.B.isTrigger) && p.A.Live && p.B.Live) Send(p.A, p.B, "OnTriggerExit");
+            foreach (Pair p in entered)
+                Send(p.A, p.B, p.A.isTrigger || p.B.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter");
         }
 
         static void Send(Collider a, Collider b, string message)
         {
-            bool collision = message == "OnCollisionEnter";
-            Deliver(a, b, message, collision);
-            Deliver(b, a, message, collision);
+            Deliver(a, b, message);
+            Deliver(b, a, message);
         }
 
-        static void Deliver(Collider self, Collider other, string message, bool collision)
+        /// <summary>To the scripts of the collider's object and of its Rigidbody's object, disabled ones too, as Unity sends them.</summary>
+        static void Deliver(Collider self, Collider other, string message)
         {
-            if (self.gameObject == null || self.m_Destroyed) return;
-            object arg = collision ? (object)new Collision { collider = other } : other;
-            foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>())
-                if (mb.isActiveAndEnabled || message == "OnTriggerExit") Engine.Message(mb, message, arg);
+            if (!self.Live || !other.Live) return;
+            object arg = message == "OnCollisionEnter" ? (object)new Collision { collider = other } : other;
+            Rigidbody body = self.attachedRigidbody;
+            var targets = new List<GameObject> { self.gameObject };
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (GameObject g in targets)
+                foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>())
+                    Engine.Message(mb, message, arg);
         }
     }
 }
 
 namespace UnityEngine.AI
 {
-    /// <summary>Moves its object straight toward the destination at speed on flat ground, stopping within stoppingDistance.</summary>
+    /// <summary>
+    /// Walks its object straight toward the destination at speed on flat ground (no path-finding),
+    /// keeping its height, and stops within stoppingDistance. It moves after the scripts' Update, as
+    /// Unity's agents do.
+    /// </summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, height = 2, baseOffset;
-        public bool updateRotation = true, updatePosition = true, autoBraking = true;
-        public int avoidancePriority = 50;
-        [NonSerialized] bool m_HasPath;
+        public float speed = 3.5f, stoppingDistance, radius = 0.5f;
+        public bool updateRotation = true;
+        [NonSerialized] bool m_HasPath, m_Stopped;
         [NonSerialized] Vector3 m_Destination;
-        [NonSerialized] bool m_Stopped;
-        public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
+
+        public bool isStopped { get { return m_Stopped; } set { if (Placed("isStopped")) m_Stopped = value; } }
         public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
-        public Vector3 steeringTarget { get { return m_HasPath ? m_Destination : transform.position; } }
-        public Vector3 velocity { get; set; }
-        public float remainingDistance { get { return m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0; } }
-        static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
+        /// <summary>The next corner of the path: with no obstacles, the destination on the agent's ground.</summary>
+        public Vector3 steeringTarget
+        {
+            get { return m_HasPath ? new Vector3(m_Destination.x, transform.position.y, m_Destination.z) : transform.position; }
+        }
+
+        bool Placed(string what)
+        {
+            if (isOnNavMesh) return true;
+            Debug.LogError("\"" + what + "\" can only be called on an active agent that has been placed on a NavMesh.");
+            return false;
+        }
 
         public bool SetDestination(Vector3 target)
         {
-            if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
+            if (!Placed("SetDestination")) return false;
             m_Destination = target; m_HasPath = true;
             return true;
         }
-        public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
-        public void Stop() { m_Stopped = true; }
-        public void Resume() { m_Stopped = false; }
-        public bool Warp(Vector3 p) { transform.position = p; m_HasPath = false; return true; }
+        public void ResetPath() { if (Placed("ResetPath")) m_HasPath = false; }
 
-        void Update()
+        void OnDisable() { m_HasPath = false; }
+
+        void LateUpdate()
         {
             if (!m_HasPath || m_Stopped) return;
-            Vector3 d = Flat(m_Destination - transform.position);
+            Vector3 d = steeringTarget - transform.position;
             float dist = d.magnitude;
-            if (dist <= Mathf.Max(stoppingDistance, 0.01f)) { m_HasPath = false; velocity = Vector3.zero; return; }
-            float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
-            if (step <= 0) return;
-            velocity = d / dist * speed;
-            if (updatePosition) transform.position += d / dist * step;
+            if (dist <= stoppingDistance + 1e-4f) { m_HasPath = false; return; }
+            transform.position += 0 * d / dist * Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
             if (updateRotation) transform.rotation = Quaternion.LookRotation(d);
         }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving;
-        public Vector3 center, size = Vector3.one;
-        public float radius = 0.5f, height = 2;
-    }
+    public class NavMeshObstacle : Behaviour { }
 }
