@@ -252,12 +252,43 @@ namespace Game
             Child(attack, "Turret", typeof(RotateToTarget), typeof(UnitFire));
         }
 
-        static void BuildChatServer() { Root("ChatRoomServer", typeof(ChatRoomServer)); }
+        // ---------------- the chat-room tutorial's scene ----------------
 
-        static void BuildChatClient()
+        static GameObject ChatCanvas()
         {
             GameObject canvas = Root("Canvas", typeof(RectTransform), typeof(Canvas));
-            Child(canvas, "ChatRoomClient", typeof(RectTransform), typeof(ChatRoomClient));
+            canvas.layer = 5;
+            Label(Prefab("MsgText", typeof(RectTransform)), "Text");
+            Resources.Register("MsgText", Resources.Load<GameObject>("MsgText").transform.GetChild(0).gameObject);
+            return canvas;
+        }
+
+        static void BuildChatServer()
+        {
+            GameObject canvas = ChatCanvas();
+            ChatRoomServer server = Child(canvas, "ChatRoomServer", typeof(RectTransform), typeof(ChatRoomServer)).GetComponent<ChatRoomServer>();
+            server.MsgBox = Child(server.gameObject, "Content", typeof(RectTransform)).transform;
+            server.TextPrefab = Resources.Load<GameObject>("MsgText");
+        }
+
+        /// <summary>A chat client, and the load-test tools that start many of them.</summary>
+        static void BuildChatClient()
+        {
+            GameObject canvas = ChatCanvas();
+            GameObject room = Child(canvas, "ChatRoomClient", typeof(RectTransform));
+            Field(room, "Message");
+            Child(room, "Content", typeof(RectTransform));
+            ChatRoomClient client = room.AddComponent<ChatRoomClient>();
+            Btn(room, "Connect", client.Connect);
+            Btn(room, "Send", client.OnClickSendBtn);
+            Btn(room, "Disconnect", client.DisconnectFromServer);
+            MultipleClientTest many = Child(canvas, "MultipleClientTest", typeof(RectTransform), typeof(MultipleClientTest)).GetComponent<MultipleClientTest>();
+            many.Input_Field = Field(many.gameObject, "Count");
+            Btn(many.gameObject, "Create", many.CreateClients);
+            Btn(many.gameObject, "Threads", many.GetThreadMaxLimit);
+            MultipleAsynClientTest asyn = Child(canvas, "MultipleAsynClientTest", typeof(RectTransform), typeof(MultipleAsynClientTest)).GetComponent<MultipleAsynClientTest>();
+            asyn.Input_Field = Field(asyn.gameObject, "Count");
+            Btn(asyn.gameObject, "Create", asyn.CreateClients);
         }
     }
 }

@@ -56,26 +56,34 @@ public class ChatRoomServer : MonoBehaviour
                 // Keyed by "ip:port"; Add throws if the same endpoint is added twice.
                 Dic_Client.Add(address, clientsocket);
                 MsgQueue.Enqueue("有新用户连接，地址为： " + address);
+                RecvMsg = new Thread(ReceiveFrom);
+                RecvMsg.Start(clientsocket);
             }
         });
         Connect.Start(serverSocket);
+    }
 
-        RecvMsg = new Thread((object obj) =>
+    /// <summary>
+    /// One thread per accepted client: what it sends is shown and relayed to every client.
+    /// </summary>
+    private void ReceiveFrom(object obj)
+    {
+        while (true)
         {
-            while (true)
+            Socket socket = obj as Socket;
+            byte[] msg = new byte[1024 * 1024];
+            int lenth = socket.Receive(msg);
+            if (lenth > 0)
             {
-                Socket socket = obj as Socket;
-                byte[] msg = new byte[1024 * 1024];
-                int lenth = socket.Receive(msg);
-                if (lenth > 0)
-                {
-                    string receivestr = Encoding.UTF8.GetString(msg, 0, lenth);
-                    MsgQueue.Enqueue(receivestr);
-                }
-
+                string receivestr = Encoding.UTF8.GetString(msg, 0, lenth);
+                MsgQueue.Enqueue(receivestr);
+                BroadCastMsg(receivestr);
             }
-        });
-        RecvMsg.Start(serverSocket);
+            else
+            {
+                break;
+            }
+        }
     }
 
     private void BroadCastMsg(string msg)

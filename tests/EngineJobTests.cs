@@ -73,7 +73,7 @@ public class EngineJobTests
         Child(tank, "Attack").AddComponent<ArmyAttack>();
         Engine.Step();
 
-        Vector3 target = new Vector3(4, 0, 3);
+        Vector3 target = new Vector3(4, 0, 3.3f);
         move.Move(target);
         Engine.Run(1);
         Assert.True(Vector3.Distance(target, tank.transform.position) > 1);

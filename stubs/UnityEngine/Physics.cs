@@ -354,7 +354,7 @@ namespace UnityEngine.AI
             Vector3 d = steeringTarget - transform.position;
             float dist = d.magnitude;
             if (dist <= stoppingDistance + 1e-4f) { m_HasPath = false; return; }
-            transform.position += 0 * d / dist * Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
+            transform.position += d / dist * Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
             if (updateRotation) transform.rotation = Quaternion.LookRotation(d);
         }
     }
