@@ -207,7 +207,7 @@ namespace Game
             Army("MachineGunRobot", typeof(BuBing), DetailedArmyTypeEnum.MachineGunRobot);
             Army("WarRobot", typeof(BuBing), DetailedArmyTypeEnum.WarRobot);
             Army("WarTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.WarTank);
-            Army("DoubleBarreledTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.DoubleBarreledTank);
+            Army("DoubleBarreledTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.DoubleBarreledTank).GetComponent<ZhuangJiaChe>().initHp = 600;
             Army("MagnetronTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MagnetronTank);
             Army("MissileTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MissileTank);
             Army("LaserFighter", typeof(KongJun), DetailedArmyTypeEnum.LaserFighter);
@@ -234,11 +234,13 @@ namespace Game
             GameObject g = Unit(name, "Building", typeof(BuildingStatus), kind);
             g.GetComponent<BuildingStatus>().type = type;
             g.GetComponent<BuildingStatus>().isThisUnitCanAttack = attacks;
-            Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(BuildingAttack)).GetComponent<CapsuleCollider>().isTrigger = true;
+            GameObject attack = Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(BuildingAttack));
+            attack.GetComponent<CapsuleCollider>().isTrigger = true;
+            attack.layer = 2;
             return g;
         }
 
-        static void Army(string name, Type kind, DetailedArmyTypeEnum type)
+        static GameObject Army(string name, Type kind, DetailedArmyTypeEnum type)
         {
             GameObject g = Unit(name, "Army", typeof(ArmyStatus), kind);
             g.AddComponent<Rigidbody>();
@@ -249,7 +251,9 @@ namespace Game
             g.GetComponent<ArmyStatus>().detailedArmyType = type;
             GameObject attack = Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(ArmyAttack));
             attack.GetComponent<CapsuleCollider>().isTrigger = true;
+            attack.layer = 2;
             Child(attack, "Turret", typeof(RotateToTarget), typeof(UnitFire));
+            return g;
         }
 
         // ---------------- the chat-room tutorial's scene ----------------

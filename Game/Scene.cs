@@ -17,6 +17,13 @@ namespace Game
         static GameObject prefabs;
 
         /// <summary>Builds the named scene and sets it going; false for an unknown name.</summary>
+        static Scene()
+        {
+            // The touch plug-in's touches follow the pointer of the input device.
+            Mouse.TouchBegan += () => { FingerGestures.Touches.Clear(); FingerGestures.Touches.Add(new FingerGestures.Finger { StarTime = Time.time }); };
+            Mouse.TouchEnded += () => FingerGestures.Touches.Clear();
+        }
+
         public static bool Load(string name)
         {
             Engine.Reset();
