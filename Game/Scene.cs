@@ -38,6 +38,7 @@ namespace Game
             }
             foreach (GameObject r in roots) Fill(r);
             foreach (GameObject r in roots.ToArray()) if (r != prefabs && !r.name.StartsWith("~")) r.SetActive(true);
+            Engine.Step();
             return true;
         }
 
