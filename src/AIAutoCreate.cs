@@ -134,7 +134,7 @@ public class AIAutoCreate : MonoBehaviour
                        {
                         for (int ii = 0; ii < Starports.Length; ii++)
             {
-                            if (Starports != null)
+                            if (Starports[ii] != null)
                             {
                                 int you = Random.Range(0, 3);
                                 CreatedUnitNum[you + 7]++;

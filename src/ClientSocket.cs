@@ -93,8 +93,14 @@ public class ClientSocket : MonoBehaviour
     public void ConnectToServer()
     {
         clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        clientSocket.Connect(ipAddress, port);
         t = new Thread(ReceiveMessage);
         t.Start();
+    }
+
+    private new void SendMessage(string message)
+    {
+        clientSocket.Send(Encoding.UTF8.GetBytes(message));
     }
 
     /// <summary>

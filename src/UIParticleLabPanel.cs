@@ -105,13 +105,13 @@ public class UIParticleLabPanel : UIBasePanel
 
         // Each of the four resources is checked by hand before any is taken, so a shortfall
         // deducts nothing.
-        if (GameManager.Instance.playerWhoCanControl.coin >= HighTechWeaponManager.instance.PS_costofNextLevel.coin && GameManager.Instance.playerWhoCanControl.shuiJing >= HighTechWeaponManager.instance.PS_costofNextLevel.shuiJing
-                    && GameManager.Instance.playerWhoCanControl.dianLi >= HighTechWeaponManager.instance.PS_costofNextLevel.dianLi && GameManager.Instance.playerWhoCanControl.yuanLiao >= HighTechWeaponManager.instance.PS_costofNextLevel.yuanLiao)
+        if (GameManager.Instance.playerWhoCanControl.coin >= HighTechWeaponManager.instance.QEB_costofNextLevel.coin && GameManager.Instance.playerWhoCanControl.shuiJing >= HighTechWeaponManager.instance.QEB_costofNextLevel.shuiJing
+                    && GameManager.Instance.playerWhoCanControl.dianLi >= HighTechWeaponManager.instance.QEB_costofNextLevel.dianLi && GameManager.Instance.playerWhoCanControl.yuanLiao >= HighTechWeaponManager.instance.QEB_costofNextLevel.yuanLiao)
         {
-            GameManager.Instance.playerWhoCanControl.AddCoin_withoutdelay(-HighTechWeaponManager.instance.PS_costofNextLevel.coin);
-            GameManager.Instance.playerWhoCanControl.AddShuiJing_withoutdelay(-HighTechWeaponManager.instance.PS_costofNextLevel.shuiJing);
-            GameManager.Instance.playerWhoCanControl.AddDianLi(-HighTechWeaponManager.instance.PS_costofNextLevel.dianLi);
-            GameManager.Instance.playerWhoCanControl.AddYuanLiao(-HighTechWeaponManager.instance.PS_costofNextLevel.yuanLiao);
+            GameManager.Instance.playerWhoCanControl.AddCoin_withoutdelay(-HighTechWeaponManager.instance.QEB_costofNextLevel.coin);
+            GameManager.Instance.playerWhoCanControl.AddShuiJing_withoutdelay(-HighTechWeaponManager.instance.QEB_costofNextLevel.shuiJing);
+            GameManager.Instance.playerWhoCanControl.AddDianLi(-HighTechWeaponManager.instance.QEB_costofNextLevel.dianLi);
+            GameManager.Instance.playerWhoCanControl.AddYuanLiao(-HighTechWeaponManager.instance.QEB_costofNextLevel.yuanLiao);
             HighTechWeaponManager.instance.QuantumExplosiveBombLevel++;
             // The level is raised before QuantumExplosiveBumbSetLevel runs so it applies the new
             // level.

@@ -951,7 +951,7 @@ public class UnitInfo : MonoBehaviour
         yield return postData;
 
         B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        Databbb = Encoding.ASCII.GetString(B);
     }
 
     /// <summary>

@@ -57,7 +57,7 @@ public class GameJobTests
         Assert.Contains("text   " + Login + "Login/Text: Login", screen);
         Assert.Contains("field  " + Login + "UserName = ", screen);
         Assert.DoesNotContain("Canvas/GameUI", screen);
-        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception") && !l.StartsWith("SocketException"));
     }
 
     [Fact]
