@@ -14,6 +14,8 @@ namespace Game
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
                 if (line.Trim().Length > 0 && !Device.Run(line)) break;
+            // The scripts' socket threads would keep the process alive: the end of the loop ends it, as quitting a player does.
+            Environment.Exit(0);
             return 0;
         }
     }
