@@ -19,10 +19,6 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
-        /// <summary>Called each frame before the scripts' updates: input device, mouse messages.</summary>
-        public static event Action BeforeUpdate;
-        /// <summary>Called at the very end of each frame.</summary>
-        public static event Action EndOfFrame;
         public static bool QuitRequested;
 
         class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; public float Rate; }
@@ -48,7 +44,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance();
-            if (BeforeUpdate != null) Guard(BeforeUpdate);
             if (Time.timeScale > 0)
             {
                 ForEachBehaviour(b => b.m_Started, "FixedUpdate");
@@ -65,7 +60,6 @@ namespace UnityEngine
             ForEachBehaviour(b => true, "OnRenderObject");
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
-            if (EndOfFrame != null) Guard(EndOfFrame);
             Input.EndFrame();
         }
 
@@ -95,12 +89,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to one component; an exception is logged and the frame goes on.</summary>
-        public static object Message(Component c, string name, object arg = null)
-        {
-            MethodInfo m = FindMethod(c.GetType(), name);
-            if (m == null) return null;
-            return Invoke(c, m, arg);
-        }
+        public static object Message(Component c, string name, object arg = null) { return Call(c, name, arg); }
 
         static object Invoke(Component c, MethodInfo m, object arg)
         {
@@ -153,7 +142,7 @@ namespace UnityEngine
             if (b != null)
             {
                 behaviours.Add(b);
-                if (Objects.Contains(g) && g.activeInHierarchy) Wake(b);
+                if (!g.m_Destroyed && g.activeInHierarchy) Wake(b);
             }
             return c;
         }
@@ -209,7 +198,7 @@ namespace UnityEngine
         {
             if (b.m_Enabled == value) return;
             b.m_Enabled = value;
-            if (b.gameObject == null || !Objects.Contains(b.gameObject) || !b.gameObject.activeInHierarchy) return;
+            if (b.gameObject == null || b.gameObject.m_Destroyed || !b.gameObject.activeInHierarchy) return;
             if (value) Wake(b);
             else if (b.m_OnEnabled) { b.m_OnEnabled = false; Message(b, "OnDisable"); }
         }
@@ -223,7 +212,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject g, bool was)
         {
-            if (g.m_Destroyed || !Objects.Contains(g) || was == g.activeInHierarchy) return;
+            if (g.m_Destroyed || was == g.activeInHierarchy) return;
             bool now = !was;
             foreach (GameObject o in Subtree(g, true))
                 foreach (Behaviour b in o.components.OfType<Behaviour>().ToArray())
@@ -281,10 +270,9 @@ namespace UnityEngine
             GameObject g = o as GameObject;
             if (g != null)
             {
-                bool live = Objects.Contains(g);
                 foreach (GameObject x in Subtree(g, false).Reverse().ToArray())
                 {
-                    foreach (Component c in x.components.ToArray()) DestroyComponent(c, live && x.activeInHierarchy);
+                    foreach (Component c in x.components.ToArray()) DestroyComponent(c, x.activeInHierarchy);
                     x.m_Destroyed = true;
                     Objects.Remove(x);
                 }
@@ -420,13 +408,11 @@ namespace UnityEngine
                 if (position.HasValue || worldPositionStays) { Vector3 p = rt.m_LocalPosition; Quaternion q = rt.m_LocalRotation; SetParentRaw(rt, parent); rt.position = p; rt.rotation = q; }
                 else { SetParentRaw(rt, parent); rt.m_LocalPosition = srcRoot.transform.m_LocalPosition; rt.m_LocalRotation = srcRoot.transform.m_LocalRotation; }
             }
-            foreach (GameObject g in Subtree(root, false)) Objects.Add(g);
-            foreach (GameObject g in Subtree(root, true))
-                foreach (Component c in g.components)
-                    if (c is Behaviour) behaviours.Add((Behaviour)c);
             foreach (GameObject g in Subtree(root, false))
-                foreach (Component c in g.components)
-                    if (c is Behaviour && !behaviours.Contains((Behaviour)c)) behaviours.Add((Behaviour)c);
+            {
+                Objects.Add(g);
+                behaviours.AddRange(g.components.OfType<Behaviour>());
+            }
             if (root.activeInHierarchy)
                 foreach (GameObject g in Subtree(root, true))
                     foreach (Behaviour b in g.components.OfType<Behaviour>().ToArray()) Wake(b);
@@ -469,12 +455,12 @@ namespace UnityEngine
                 {
                     if (!IsSerialized(f)) continue;
                     bool skip;
-                    object v = CopyValue(f.GetValue(src), f.FieldType, map, depth, out skip);
+                    object v = CopyValue(f.GetValue(src), map, depth, out skip);
                     if (!skip) f.SetValue(dst, v);
                 }
         }
 
-        static object CopyValue(object v, Type declared, Dictionary<object, object> map, int depth, out bool skip)
+        static object CopyValue(object v, Dictionary<object, object> map, int depth, out bool skip)
         {
             skip = false;
             if (v == null) return null;
@@ -487,13 +473,13 @@ namespace UnityEngine
             if (t.IsArray)
             {
                 Array a = (Array)v, n = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) { bool s; n.SetValue(CopyValue(a.GetValue(i), t.GetElementType(), map, depth + 1, out s), i); }
+                for (int i = 0; i < a.Length; i++) { bool s; n.SetValue(CopyValue(a.GetValue(i), map, depth + 1, out s), i); }
                 return n;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList l = (IList)v, n = (IList)Activator.CreateInstance(t);
-                foreach (object x in l) { bool s; n.Add(CopyValue(x, t.GetGenericArguments()[0], map, depth + 1, out s)); }
+                foreach (object x in l) { bool s; n.Add(CopyValue(x, map, depth + 1, out s)); }
                 return n;
             }
             if (v is UnityEventBase || IsSerializableClass(t))

@@ -16,9 +16,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         internal static void Advance()
         {
@@ -35,22 +32,18 @@ namespace UnityEngine
         /// <summary>Where log lines go; stdout unless the host says otherwise.</summary>
         public static Action<string> Sink = s => Console.WriteLine(s);
         public static void Log(object message) { Sink(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void LogException(Exception e)
         {
             string at = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0);
             Sink(e.GetType().Name + ": " + e.Message + (at == null ? "" : " (" + at + ")"));
         }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
     }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
-        public static string persistentDataPath { get { return Path.GetDirectoryName(PlayerPrefs.FilePath); } }
         public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
@@ -93,11 +86,7 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { string v; return Load().TryGetValue(key, out v) ? v : def; }
         public static void SetString(string key, string value) { var d = Load(); d[key] = value; Store(d); }
-        public static int GetInt(string key, int def = 0) { int v; return int.TryParse(GetString(key, ""), out v) ? v : def; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
         public static void DeleteKey(string key) { var d = Load(); d.Remove(key); Store(d); }
-        public static void DeleteAll() { Store(new Dictionary<string, string>()); }
-        public static void Save() { }
     }
 
     /// <summary>Resources.Load finds the prefabs the scene registered under their names.</summary>
@@ -122,7 +111,7 @@ namespace UnityEngine
     }
 
     /// <summary>Real HTTP through .NET: a form is POSTed form-encoded, else a GET. Done when the reply has arrived.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public string url { get; private set; }
         public bool isDone { get; private set; }
@@ -161,7 +150,6 @@ namespace UnityEngine
             using (Stream s = r.GetResponseStream())
             using (MemoryStream m = new MemoryStream()) { s.CopyTo(m); return m.ToArray(); }
         }
-        public void Dispose() { }
     }
 
     public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, S = 115 }
@@ -207,7 +195,6 @@ namespace UnityEngine
         public static void LoadPixelMatrix() { }
         public static void PushMatrix() { }
         public static void PopMatrix() { }
-        public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
         public static void Color(Color c) { }
     }

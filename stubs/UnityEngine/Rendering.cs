@@ -32,12 +32,6 @@ namespace UnityEngine
             Vector3 d = new Vector3(s.x - Screen.width / 2f, s.y - Screen.height / 2f, Focal);
             return new Ray(transform.position, transform.rotation * d);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
-            Ray r = ScreenPointToRay(s);
-            Vector3 fwd = transform.forward;
-            return r.origin + r.direction * (s.z / Mathf.Max(1e-5f, Vector3.Dot(r.direction, fwd)));
-        }
     }
 
     public class Texture : Object { public int width, height; }
@@ -61,42 +55,30 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
         public void SetColor(string name, Color c) { props[name] = c; if (name == "_Color") color = c; }
-        public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) ? (Color)v : name == "_Color" ? color : Color.white; }
         public void SetFloat(string name, float f) { props[name] = f; }
         public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0; }
-        public void SetTexture(string name, Texture t) { props[name] = t; }
         public void SetTextureOffset(string name, Vector2 o) { props[name + "_ST"] = o; }
         public bool SetPass(int pass) { return true; }
-        public bool HasProperty(string name) { return true; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material = new Material((Shader)null);
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
     public class LineRenderer : Renderer
     {
-        public int positionCount;
-        public float startWidth, endWidth;
         readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
         public void SetPosition(int i, Vector3 p) { points[i] = p; }
-        public Vector3 GetPosition(int i) { Vector3 p; return points.TryGetValue(i, out p) ? p : Vector3.zero; }
-        public void SetVertexCount(int n) { positionCount = n; }
-        public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
     }
 
     public enum LightType { Spot, Directional, Point }
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1;
         public LightType type;
     }
 
@@ -123,7 +105,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1;
-        public RuntimeAnimatorController runtimeAnimatorController;
         public readonly Dictionary<string, string> Events = new Dictionary<string, string>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public string CurrentClip = "Idle";
@@ -131,13 +112,9 @@ namespace UnityEngine
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float v) { parameters[name] = v; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
-        public void SetInteger(string name, int v) { parameters[name] = v; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
         public void SetTrigger(string name) { StartClip(name); }
-        public void ResetTrigger(string name) { }
         public void Play(string state) { StartClip(state); }
         public void Play(string state, int layer) { StartClip(state); }
-        public void CrossFade(string state, float t) { StartClip(state); }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
         {
             return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip }, weight = 1 } };
@@ -150,21 +127,17 @@ namespace UnityEngine
         }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public class AnimationState { public float speed = 1, time, normalizedTime; public string name; }
 
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
-        public WrapMode wrapMode;
         public string Playing;
         public bool isPlaying { get { return Playing != null; } }
         public bool Play() { Playing = clip != null ? clip.name : ""; return true; }
         public bool Play(string name) { Playing = name; return true; }
         public void Stop() { Playing = null; }
         public void Stop(string name) { Playing = null; }
-        public bool IsPlaying(string name) { return Playing == name; }
         public AnimationClip GetClip(string name) { return new AnimationClip { name = name }; }
         public AnimationState this[string name] { get { return new AnimationState { name = name }; } }
     }
@@ -192,8 +165,6 @@ namespace UnityEngine
         public void Clear(bool withChildren) { }
         public bool IsAlive() { return isPlaying; }
         public bool IsAlive(bool withChildren) { return isPlaying; }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
     }
 
     public class AudioClip : Object { public float length = 1f; }
@@ -201,7 +172,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, playOnAwake = true, mute;
+        public bool loop;
         public float volume = 1, pitch = 1;
         public bool isPlaying;
         public void Play() { isPlaying = true; }

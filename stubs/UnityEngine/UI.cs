@@ -35,7 +35,6 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public enum PointerEventDataButton { Left, Right, Middle }
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
@@ -73,10 +72,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta;
-        public Vector2 anchorMin, anchorMax, pivot, offsetMin, offsetMax;
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 
     public class Canvas : Behaviour { }
@@ -99,7 +95,6 @@ namespace UnityEngine.UI
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper
@@ -108,7 +103,6 @@ namespace UnityEngine.UI
         public int currentVertCount { get { return verts.Count; } }
         public void PopulateUIVertex(ref UIVertex v, int i) { v = verts[i]; }
         public void SetUIVertex(UIVertex v, int i) { verts[i] = v; }
-        public void AddVert(UIVertex v) { verts.Add(v); }
     }
 
     public interface IMeshModifier { void ModifyMesh(VertexHelper vh); }
@@ -121,11 +115,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public virtual void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -138,7 +128,6 @@ namespace UnityEngine.UI
         public int fontSize = 14;
         public Font font;
         public FontStyle fontStyle;
-        public bool supportRichText = true;
     }
 
     public class Image : MaskableGraphic
@@ -147,11 +136,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1;
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : UIBehaviour
@@ -227,8 +211,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public Vector2 normalizedPosition;
-        public float verticalNormalizedPosition;
     }
 
     public class GridLayoutGroup : UIBehaviour { }
