@@ -1,6 +1,7 @@
 // The game's one scene: the login and register panels over the battlefield, the managers, the
 // panels the jobs touch, and the prefabs of every unit and building a saved record can name.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -84,7 +85,7 @@ namespace Game
             grounds.Maps = new UIMapItem[GroundManager.MapCount];
             grounds.HaloColor = new Color[GroundManager.MapCount];
             grounds.SkyTextures = new Texture[GroundManager.MapCount];
-            grounds.groundList = new System.Collections.Generic.List<GameObject>();
+            grounds.groundList = new List<GameObject>();
             for (int i = 0; i < GroundManager.MapCount; i++)
             {
                 int index = i;
@@ -103,7 +104,7 @@ namespace Game
             info.lastEnemies = Enumerable.Range(0, 10).Select(i => Label(gameUI, "LastEnemy" + i)).ToArray();
             GameObject bar = Child(gameUI, "Resources", typeof(RectTransform), typeof(UIShowRescources));
             UIShowRescources res = bar.GetComponent<UIShowRescources>();
-            res.texts = new System.Collections.Generic.List<Text>();
+            res.texts = new List<Text>();
             foreach (string n in new[] { "Coin", "ShuiJing", "RenKou", "DianLi", "YuanLiao" })
             {
                 Child(bar, n + "Anim", typeof(Animation));
@@ -172,21 +173,19 @@ namespace Game
         }
 
         /// <summary>Pool names: the fixed ones the scripts look up, and each *PoolName field a prefab leaves empty, named after the field.</summary>
-        static System.Collections.Generic.IEnumerable<string> PoolNames()
+        static IEnumerable<string> PoolNames()
         {
             foreach (string n in new[] { "Army_ElectronicPool", "Building_ElectronicPool", "DuYe_BaoZha", "LieFengPool", "MagnetronBallPool",
                 "MagnetronWavePool", "MechDaoDanPool", "ParticleShieldPool", "ShockWavePool" })
                 yield return n;
             foreach (GameObject r in roots)
-                foreach (MonoBehaviour mb in r.GetComponentsInChildren<MonoBehaviour>(true))
-                    for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-                        foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            if (f.FieldType == typeof(string) && f.Name.EndsWith("PoolName"))
-                            {
-                                string v = (string)f.GetValue(mb);
-                                if (string.IsNullOrEmpty(v)) { v = f.Name.Substring(0, f.Name.Length - 4); f.SetValue(mb, v); }
-                                yield return v;
-                            }
+                foreach (var field in InspectorFields(r))
+                    if (field.Value.FieldType == typeof(string) && field.Value.Name.EndsWith("PoolName"))
+                    {
+                        string v = (string)field.Value.GetValue(field.Key);
+                        if (string.IsNullOrEmpty(v)) { v = field.Value.Name.Substring(0, field.Value.Name.Length - 4); field.Value.SetValue(field.Key, v); }
+                        yield return v;
+                    }
         }
 
         static void BuildPrefabs()

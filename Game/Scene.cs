@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 
 namespace Game
@@ -16,7 +15,6 @@ namespace Game
         static readonly List<GameObject> roots = new List<GameObject>();
         static GameObject prefabs;
 
-        /// <summary>Builds the named scene and sets it going; false for an unknown name.</summary>
         static Scene()
         {
             // The touch plug-in's touches follow the pointer of the input device.
@@ -24,11 +22,13 @@ namespace Game
             Mouse.TouchEnded += () => FingerGestures.Touches.Clear();
         }
 
+        /// <summary>Builds the named scene and sets it going; false for an unknown name.</summary>
         public static bool Load(string name)
         {
             Engine.Reset();
             Resources.Registry.Clear();
             roots.Clear();
+            prefabs = null;
             switch (name)
             {
                 case "Main": BuildMain(); break;
@@ -37,7 +37,7 @@ namespace Game
                 default: return false;
             }
             foreach (GameObject r in roots) Fill(r);
-            foreach (GameObject r in roots.ToArray()) if (r != prefabs && !r.name.StartsWith("~")) r.SetActive(true);
+            foreach (GameObject r in roots) if (r != prefabs) r.SetActive(true);
             Engine.Step();
             return true;
         }
@@ -96,7 +96,7 @@ namespace Game
         /// <summary>A prefab: kept inactive under the prefab root, registered for Resources.Load.</summary>
         static GameObject Prefab(string name, params Type[] components)
         {
-            if (prefabs == null || prefabs.Equals(null)) { prefabs = Root("~Prefabs"); }
+            if (prefabs == null) prefabs = Root("~Prefabs");
             GameObject g = Child(prefabs, name, components);
             Resources.Register(name, g);
             return g;
@@ -109,20 +109,28 @@ namespace Game
         /// </summary>
         static void Fill(GameObject root)
         {
-            foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true).ToArray())
+            foreach (var field in InspectorFields(root))
+            {
+                MonoBehaviour mb = field.Key;
+                FieldInfo f = field.Value;
+                Type ft = f.FieldType;
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || typeof(UnitStatus).IsAssignableFrom(ft)) continue;
+                if (f.GetValue(mb) as UnityEngine.Object != null) continue;
+                object v = Placeholder(mb.gameObject, f.Name, ft);
+                if (v != null) f.SetValue(mb, v);
+            }
+        }
+
+        /// <summary>The serialized fields of the game's scripts under root, as the inspector lists them.</summary>
+        static IEnumerable<KeyValuePair<MonoBehaviour, FieldInfo>> InspectorFields(GameObject root)
+        {
+            foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
             {
                 if (mb.GetType().Assembly == typeof(GameObject).Assembly) continue;
                 for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized) continue;
-                        Type ft = f.FieldType;
-                        if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || typeof(UnitStatus).IsAssignableFrom(ft)) continue;
-                        UnityEngine.Object cur = f.GetValue(mb) as UnityEngine.Object;
-                        if (cur != null) continue;
-                        object v = Placeholder(mb.gameObject, f.Name, ft);
-                        if (v != null) f.SetValue(mb, v);
-                    }
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized)
+                            yield return new KeyValuePair<MonoBehaviour, FieldInfo>(mb, f);
             }
         }
 
