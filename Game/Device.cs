@@ -24,7 +24,7 @@ namespace Game
                     case "click": Click(p[1]); break;
                     case "type": Type(p[1], p.Length > 2 ? p[2] : ""); break;
                     case "slide": Slide(p[1], F(p[2])); break;
-                    case "tap": Tap(new Vector3(F(p[1]), F(p[2].Split(' ')[0]))); break;
+                    case "tap": { string[] a = Args(line, 2); Tap(new Vector3(F(a[0]), F(a[1]))); break; }
                     case "tapon": TapOn(p[1]); break;
                     case "hold": { string[] a = Args(line, 3); Hold(new Vector3(F(a[0]), F(a[1])), F(a[2])); break; }
                     case "drag": { string[] a = Args(line, 4); Drag(new Vector3(F(a[0]), F(a[1])), new Vector3(F(a[2]), F(a[3]))); break; }

@@ -21,7 +21,6 @@ public class GameJobTests
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         TestScene.Reset();
         Assert.True(Game.Scene.Load("Main"));
-        Debug.Sink = TestScene.Log.Add;
         return "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
     }
 
