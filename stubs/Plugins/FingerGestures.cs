@@ -7,7 +7,7 @@ public class FingerGestures
 {
     public class Finger
     {
-        // Time.time when the finger touched the screen (the package's own spelling).
+        // Time.time when the finger touched the screen (spelled as the scripts read it).
         public float StarTime;
     }
 
