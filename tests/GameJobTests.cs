@@ -15,7 +15,7 @@ public class GameJobTests
     const string Login = "Canvas/LoginUI/DengLuPanel/";
     const string Register = "Canvas/LoginUI/ZhuCePanel/";
 
-    static string Start()
+    internal static string Start()
     {
         Server.Start();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -24,9 +24,9 @@ public class GameJobTests
         return "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
     }
 
-    static string Text(string path) { GameObject g = GameObject.Find(path); Assert.True(g != null, path + " not shown; log: " + string.Join(" | ", TestScene.Log)); return g.GetComponent<Text>().text; }
+    internal static string Text(string path) { GameObject g = GameObject.Find(path); Assert.True(g != null, path + " not shown; log: " + string.Join(" | ", TestScene.Log)); return g.GetComponent<Text>().text; }
 
-    static void RegisterAccount(string name, string password)
+    internal static void RegisterAccount(string name, string password)
     {
         Device.Click(Login + "Register");
         Device.Type(Register + "UserName", name);
@@ -37,13 +37,22 @@ public class GameJobTests
         Device.Wait(0.5f);
     }
 
-    static void LogIn(string name, string password, bool remember = false)
+    internal static void LogIn(string name, string password, bool remember = false)
     {
         Device.Type(Login + "UserName", name);
         Device.Type(Login + "Password", password);
         if (remember) Device.Click(Login + "Remember");
         Device.Click(Login + "Login");
         Device.Wait(0.5f);
+    }
+
+    /// <summary>A new account, registered and logged in, with its starter base loaded; its name.</summary>
+    internal static string LoggedIn()
+    {
+        string name = Start();
+        RegisterAccount(name, "pw");
+        LogIn(name, "pw");
+        return name;
     }
 
     [Fact]
