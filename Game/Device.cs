@@ -63,6 +63,7 @@ namespace Game
             GameObject g = Get(path);
             Button b = g.GetComponent<Button>();
             Toggle t = g.GetComponent<Toggle>();
+            if (Under(g, c => !c.blocksRaycasts)) throw new ArgumentException(path + " does not catch clicks");
             if (b != null) { if (!b.IsInteractable()) throw new ArgumentException(path + " is not interactable"); b.onClick.Invoke(); }
             else if (t != null) { if (!t.IsInteractable()) throw new ArgumentException(path + " is not interactable"); t.isOn = !t.isOn; }
             else throw new ArgumentException("no button at " + path);
@@ -122,6 +123,13 @@ namespace Game
 
         public static void Wait(float seconds) { Engine.Run(seconds); }
 
+        /// <summary>Whether a CanvasGroup on the object or above it matches: faded out, or letting clicks through.</summary>
+        static bool Under(GameObject g, Func<CanvasGroup, bool> match)
+        {
+            for (Transform t = g.transform; t != null; t = t.parent) { CanvasGroup c = t.GetComponent<CanvasGroup>(); if (c != null && match(c)) return true; }
+            return false;
+        }
+
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
         /// <summary>What the screen shows: the active UI texts and fields by path, the buttons, and the objects in view.</summary>
@@ -129,13 +137,15 @@ namespace Game
         {
             var sb = new System.Text.StringBuilder();
             Camera cam = Camera.main;
-            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy).ToArray())
+            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy && !Under(o, c => c.alpha <= 0)).ToArray())
             {
                 Text text = g.GetComponent<Text>();
                 InputField field = g.GetComponent<InputField>();
                 if (field != null) sb.AppendLine("field  " + Path(g.transform) + " = " + field.text);
                 else if (text != null && text.enabled && text.text.Length > 0 && (g.transform.parent == null || g.transform.parent.GetComponent<InputField>() == null))
                     sb.AppendLine("text   " + Path(g.transform) + ": " + text.text.Replace("\n", " | "));
+                Image image = g.GetComponent<Image>();
+                if (image != null && image.sprite != null) sb.AppendLine("image  " + Path(g.transform) + ": " + image.sprite.name);
                 if (g.GetComponent<Button>() != null) sb.AppendLine("button " + Path(g.transform));
                 Toggle tog = g.GetComponent<Toggle>();
                 if (tog != null) sb.AppendLine("toggle " + Path(g.transform) + (tog.isOn ? " [x]" : " [ ]"));

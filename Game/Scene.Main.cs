@@ -153,6 +153,7 @@ namespace Game
             string[] maps = { "Desert", "LostCity", "Volcano", "Fortress", "WasteLand", "Prairie" };
             FieldInfo[] mapTexts = Enumerable.Range(1, 6).Select(i => typeof(ChangeLanguage).GetField("Register_MapItem" + i + "_text")).ToArray();
             for (int i = 0; i < 6; i++) mapTexts[i].SetValue(lang, Label(grounds.Maps[i].mapBtn.gameObject, "Text", maps[i]));
+            BuildHud(canvas, loginUI, gameUI, lang, uim, match);
 
             // The army panels PlayerManager.Awake sizes its lists by.
             foreach (Type t in new[] { typeof(UIBingYingPanel), typeof(UIZhuangJiaCheJianPanel), typeof(UIZhanJiChangPanel) })
@@ -237,6 +238,104 @@ namespace Game
             attack.GetComponent<CapsuleCollider>().isTrigger = true;
             attack.layer = 2;
             return g;
+        }
+
+        /// <summary>
+        /// The HUD's own buttons: language, help, hide HUD, FPS, the shop, the info panel, the portal,
+        /// more games, the AR switch; with the labels ChangeLanguage rewrites on the panels they show.
+        /// </summary>
+        static void BuildHud(GameObject canvas, GameObject loginUI, GameObject gameUI, ChangeLanguage lang, UIManager uim, MatchPlayerManage match)
+        {
+            Label(Btn(loginUI, "Chinese", lang.OnClickBtnChinese).gameObject, "Text", "中文");
+            Label(Btn(loginUI, "English", lang.OnClickBtnEnglish).gameObject, "Text", "English");
+
+            GameObject panel = Child(gameUI, "SelectBtnPanel", typeof(RectTransform), typeof(CanvasGroup));
+            lang.SelectBtnPanel_BtnRecharge_text = Label(Btn(panel, "Recharge", uim.OnClickRecharge).gameObject, "Text", "Store");
+            lang.SelectBtnPanel_BtnMore_text = Label(Btn(panel, "More", uim.OnClickMore).gameObject, "Text", "More");
+            lang.SelectBtnPanel_BtnExit_text = Label(gameUI.transform.Find("Exit").gameObject, "Text", "Exit");
+            Button helpBtn = Btn(panel, "Help");
+            UIHelp help = helpBtn.gameObject.AddComponent<UIHelp>();
+            helpBtn.onClick.AddListener(help.SwitchHelp);
+            lang.SelectBtnPanel_BtnHelp_text = Label(helpBtn.gameObject, "Text", "Help");
+            help.Img_Help = Hidden(gameUI, "Img_Help", typeof(RectTransform), typeof(Image));
+            // English pages first, the Chinese ones three slots after them.
+            help.imgs = new[] { "Help1", "Help2", "Help3", "Help1_ch", "Help2_ch", "Help3_ch" }.Select(n => new Sprite { name = n }).ToArray();
+            for (int i = 0; i < 3; i++) { int page = i; Btn(help.Img_Help, "Page" + (i + 1), () => help.Switch2Img(page)); }
+            Btn(gameUI, "ChuanSongMen", uim.OnChuanSongMenButtonClick);
+            uim.chuanSongMenPrefab = Prefab("Chuansongmen", typeof(BoxCollider));
+            uim.chuanSongMenPrefab.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            Child(gameUI, "FPS", typeof(RectTransform), typeof(Text), typeof(UIFps));
+
+            GameObject infoPanel = Child(gameUI, "Info", typeof(RectTransform), typeof(CanvasGroup), typeof(InfoControl));
+            InfoControl info = infoPanel.GetComponent<InfoControl>();
+            info.Image = Child(infoPanel, "Image", typeof(RectTransform), typeof(Image));
+            Label(info.Image, "Text");
+            info._button_Off = Btn(infoPanel, "Off");
+            info._button_On = Btn(infoPanel, "On");
+            info._button_On.gameObject.SetActive(false);
+
+            UIShowOrHideUI hide = Btn(gameUI, "HideUI").gameObject.AddComponent<UIShowOrHideUI>();
+            hide.GetComponent<Button>().onClick.AddListener(hide.OnButtonClick);
+            hide.canvasList.Add(panel.GetComponent<CanvasGroup>());
+            hide.canvasList.Add(C<CanvasGroup>(gameUI.transform.Find("Resources").gameObject));
+            hide.canvasList.Add(infoPanel.GetComponent<CanvasGroup>());
+            CoinImgControl coin = gameUI.transform.Find("Resources").gameObject.AddComponent<CoinImgControl>();
+            coin.coin_img = Child(coin.gameObject, "CoinImg", typeof(RectTransform), typeof(Image));
+            coin.coin_speedx = coin.coin_speedy = 0.5f;
+            coin.startTime = true;
+
+            // The shop: the gift tab and the resource tab, each a list of items with a Deal button that buys nothing.
+            GameObject shop = Child(canvas, "Shop", typeof(RectTransform), typeof(UIShowRecharge));
+            UIShowRecharge recharge = shop.GetComponent<UIShowRecharge>();
+            GameObject img = Hidden(shop, "Img_Recharge", typeof(RectTransform), typeof(Image));
+            recharge.Img_Recharge = img.GetComponent<Image>();
+            lang.ImgReCharge_text = Label(img, "Title", "Store");
+            lang.ImgReCharge_text.gameObject.AddComponent<ZiTi>();
+            Btn(img, "Close", recharge.OnClickBtn_ESC);
+            recharge.Btn_CaiLiaoChongZhi = Btn(img, "Btn_CaiLiaoChongZhi", recharge.OnClickBtn_CaiLiaoChongZhi);
+            recharge.Btn_CaiLiaoChongZhi.transform.localScale = Vector3.one * 0.8f;
+            recharge.Btn_TeHuiLiBao = Btn(img, "Btn_TeHuiLiBao", recharge.OnClickBtn_TeHuiLiBao);
+            lang.CaiLiaoCZBtn_text = Tab(recharge.Btn_CaiLiaoChongZhi, "Resources");
+            lang.TeHuiLBBtn_text = Tab(recharge.Btn_TeHuiLiBao, "Giftbag");
+            recharge.CaiLiaoChongZhi = Child(img, "CaiLiaoChongZhi", typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+            Text[] deals = new[] { "JB", "SJ", "DL", "YL" }.Select(n => Label(Btn(recharge.CaiLiaoChongZhi.gameObject, n).gameObject, "Text", "Deal")).ToArray();
+            lang.SVCaiLiaoCZ_JB_text = deals[0]; lang.SVCaiLiaoCZ_SJ_text = deals[1]; lang.SVCaiLiaoCZ_DL_text = deals[2]; lang.SVCaiLiaoCZ_YL_text = deals[3];
+            recharge.TeHuiLiBao = Child(img, "TeHuiLiBao", typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+            string[][] gifts = { new[] { "chuji", "ChargeDouble", "Primary gift bag" }, new[] { "zhongji", "Give 5%", "Intermediate gift bag" },
+                new[] { "gaoji", "Give 8%", "Senior gift bag" }, new[] { "teji", "ChargeDouble", "Premium gift bag" },
+                new[] { "chaoji", "Give 15%", "Super gift bag" }, new[] { "dingji", "ChargeDouble", "Top gift bag" } };
+            foreach (string[] g in gifts)
+            {
+                GameObject item = Child(recharge.TeHuiLiBao.gameObject, g[0], typeof(RectTransform), typeof(Image));
+                typeof(ChangeLanguage).GetField("SVTeHuiLB_" + g[0] + "Btn_text").SetValue(lang, Label(Btn(item, "Btn").gameObject, "Text", "Deal"));
+                typeof(ChangeLanguage).GetField("SVTeHuiLB_" + g[0] + "ZS_text").SetValue(lang, Label(item, "ZS", g[1]));
+                typeof(ChangeLanguage).GetField("SVTeHuiLB_" + g[0] + "Matname_text").SetValue(lang, Label(item, "Matname", g[2]));
+            }
+
+            // The AR switch: its Chinese image (shown in Chinese only) holds the start and confirm labels.
+            UISwitchAR ar = Btn(gameUI, "AR").gameObject.AddComponent<UISwitchAR>();
+            ar.GetComponent<Button>().onClick.AddListener(ar.Onclick);
+            ar.AR_ch = lang.AR_ch = Hidden(ar.gameObject, "AR_ch", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            ar.start_ch = Label(ar.AR_ch.gameObject, "Start", "开始");
+            ar.confirm_ch = Label(ar.AR_ch.gameObject, "Confirm", "确认");
+            ar.confirm_ch.gameObject.SetActive(false);
+
+            // Button animations: the match button plays its animator, the base's build button grows.
+            PvpTrigger pvp = match.MatchButton.AddComponent<PvpTrigger>();
+            match.MatchButton.AddComponent<Animator>();
+            pvp.ChoosePlayerpanel = match.MatchButton;
+            match.MatchButton.GetComponent<Button>().onClick.AddListener(pvp.OnClickTrigger);
+            Btn(gameUI, "CreateBtn_JiDi").gameObject.AddComponent<AnimJiDiCtrl>();
+
+            // A shop tab's label: tagged for DealFont, with its colour gradient.
+            Text Tab(Button tab, string text)
+            {
+                Text t = Label(tab.gameObject, "Text", text);
+                t.tag = "Text";
+                t.gameObject.AddComponent<UICustomTextGradient>();
+                tab.gameObject.AddComponent<DealFont>();
+                return t;
+            }
         }
 
         static GameObject Army(string name, Type kind, DetailedArmyTypeEnum type)
