@@ -15,6 +15,14 @@ public class HudJobTests
 
     static string Text(string path) { return GameJobTests.Text(path); }
 
+    static void LoggedInInChinese()
+    {
+        string name = GameJobTests.Start();
+        GameJobTests.RegisterAccount(name, "pw");
+        Device.Click("Canvas/LoginUI/Chinese");
+        GameJobTests.LogIn(name, "pw");
+    }
+
     static void NoExceptions() { Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception")); }
 
     [Fact]
@@ -43,10 +51,7 @@ public class HudJobTests
     [Fact]
     public void HelpStopsTimeAndShowsThePickedPageInChinese()
     {
-        string name = GameJobTests.Start();
-        GameJobTests.RegisterAccount(name, "pw");
-        Device.Click("Canvas/LoginUI/Chinese");
-        GameJobTests.LogIn(name, "pw");
+        LoggedInInChinese();
         Device.Click(Hud + "SelectBtnPanel/Help");
         Assert.Contains("image  " + Hud + "Img_Help: Help1_ch", Device.Screen());
         Device.Click(Hud + "Img_Help/Page3");
@@ -177,10 +182,7 @@ public class HudJobTests
     [Fact]
     public void ArTipHidesOnceTheBaseMarkerIsPlacedArSwitchSwapsItsLabelsButtonsAnimate()
     {
-        string name = GameJobTests.Start();
-        GameJobTests.RegisterAccount(name, "pw");
-        Device.Click("Canvas/LoginUI/Chinese");
-        GameJobTests.LogIn(name, "pw");
+        LoggedInInChinese();
         Transform marker = GameObject.Find("HitCubeParent").transform;
         marker.position = new Vector3(0, -10, 0);
         Device.Wait(12);
