@@ -131,6 +131,7 @@ namespace Game
             MessageManager msg = Hidden(gameUI, "ChatRoom", typeof(RectTransform), typeof(Animation), typeof(MessageManager)).GetComponent<MessageManager>();
             msg.MsgBox = Child(msg.gameObject, "Content", typeof(RectTransform)).GetComponent<RectTransform>();
             chat.msgManager = msg;
+            BuildChat(chat, msg);
 
             UIInformationPanel infoPanel = Child(managers, "UIInformationPanel", typeof(UIInformationPanel)).GetComponent<UIInformationPanel>();
             infoPanel.TitleImg = Enumerable.Range(0, 11).Select(i => new Sprite { name = "Title" + i }).ToArray();
@@ -170,6 +171,27 @@ namespace Game
             GameObject tip = Hidden(parent, name, typeof(RectTransform), typeof(Image));
             Label(tip, "Text");
             return tip;
+        }
+
+        /// <summary>The chat panel's field, buttons, connection icon and line prefab, and the load-test tool that starts many chat clients.</summary>
+        static void BuildChat(AsynClient chat, MessageManager msg)
+        {
+            GameObject room = msg.gameObject;
+            msg.msgLength = 60;
+            msg.Input_Field = Field(room, "Message");
+            Btn(room, "Send", chat.OnClickSend);
+            Btn(room, "Connect", msg.Connect);
+            Btn(room, "Disconnect", msg.Disconnect);
+            Btn(room, "Close", msg.CloseImediatly);
+            Btn(room, "Swap", msg.Swap);
+            msg.btn = Child(room, "State", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            Child(msg.btn.gameObject, "Icon", typeof(RectTransform), typeof(Image));
+            msg.swapImg = new[] { "Connect", "Disconnect", "Connecting" }.Select(n => new Sprite { name = n }).ToArray();
+            msg.TextPrefab = Prefab("ChatText", typeof(RectTransform), typeof(Text));
+            MultipleAsynClientTest many = Child(room, "MultipleAsynClientTest", typeof(RectTransform), typeof(MultipleAsynClientTest)).GetComponent<MultipleAsynClientTest>();
+            many.Input_Field = Field(many.gameObject, "Count");
+            Btn(many.gameObject, "Create", many.CreateClients);
+            Btn(many.gameObject, "Threads", many.GetThreadMaxLimit);
         }
 
         /// <summary>Pool names: the fixed ones the scripts look up, and each *PoolName field a prefab leaves empty, named after the field.</summary>
@@ -274,7 +296,7 @@ namespace Game
             server.TextPrefab = Resources.Load<GameObject>("MsgText");
         }
 
-        /// <summary>A chat client, and the load-test tools that start many of them.</summary>
+        /// <summary>A chat client, and the load-test tool that starts many of them.</summary>
         static void BuildChatClient()
         {
             GameObject canvas = ChatCanvas();
@@ -289,9 +311,6 @@ namespace Game
             many.Input_Field = Field(many.gameObject, "Count");
             Btn(many.gameObject, "Create", many.CreateClients);
             Btn(many.gameObject, "Threads", many.GetThreadMaxLimit);
-            MultipleAsynClientTest asyn = Child(canvas, "MultipleAsynClientTest", typeof(RectTransform), typeof(MultipleAsynClientTest)).GetComponent<MultipleAsynClientTest>();
-            asyn.Input_Field = Field(asyn.gameObject, "Count");
-            Btn(asyn.gameObject, "Create", asyn.CreateClients);
         }
     }
 }
