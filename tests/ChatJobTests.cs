@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Device = Game.Device;
+
+/// <summary>
+/// The in-game chat panel and its load-test tool, through the Main scene after login, against the
+/// servers' chat relay on 7878; a raw socket plays a second player.
+/// </summary>
+public class ChatJobTests
+{
+    const string Room = "Canvas/GameUI/ChatRoom/";
+
+    static string[] Lines() { return MessageManager.instance.MsgBox.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToArray(); }
+
+    /// <summary>Lets frames run while the socket threads work, until the chat list holds the line.</summary>
+    static void WaitForLine(string line, int count = 1)
+    {
+        for (int i = 0; i < 100 && Lines().Count(l => l == line) < count; i++) { Thread.Sleep(20); Device.Wait(0.05f); }
+        Assert.True(Lines().Count(l => l == line) >= count, line + " not in: " + string.Join(" | ", Lines()));
+    }
+
+    static string Received(Socket peer, string expected)
+    {
+        string got = "";
+        var buffer = new byte[4096];
+        peer.ReceiveTimeout = 3000;
+        while (!got.Contains(expected)) got += Encoding.UTF8.GetString(buffer, 0, peer.Receive(buffer));
+        return got;
+    }
+
+    static string Icon() { return GameObject.Find(Room + "State/Icon").GetComponent<Image>().sprite.name; }
+
+    [Fact]
+    public void ChatJoinsSendsToEveryPlayerSplitsLongLinesAndDisconnects()
+    {
+        string name = GameJobTests.LoggedIn();
+        Device.Wait(5);
+        using (var peer = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        {
+            peer.Connect("127.0.0.1", 7878);
+            Device.Click(Room + "Connect");
+            Assert.Equal("Connect", Icon());
+            WaitForLine(name + " joined our game.");
+            Received(peer, name + " joined our game.");
+
+            Device.Type(Room + "Message", "hello");
+            Device.Click(Room + "Send");
+            Assert.Equal("", GameObject.Find(Room + "Message").GetComponent<InputField>().text);
+            WaitForLine(name + ": hello");
+            Received(peer, name + ": hello");
+
+            byte[] bob = Encoding.UTF8.GetBytes("bob"), hi = Encoding.UTF8.GetBytes("hi");
+            byte[] packet = new byte[22 + hi.Length];
+            BitConverter.GetBytes((short)NetBagType.Message).CopyTo(packet, 0);
+            BitConverter.GetBytes((short)bob.Length).CopyTo(packet, 2);
+            bob.CopyTo(packet, 4);
+            hi.CopyTo(packet, 22);
+            peer.Send(packet);
+            WaitForLine("bob: hi");
+
+            // msgLength 60: the 60th character starts the next piece.
+            string longLine = name + ": " + new string('x', 70);
+            Device.Type(Room + "Message", new string('x', 70));
+            Device.Click(Room + "Send");
+            WaitForLine(longLine.Substring(59));
+            Assert.Contains(longLine.Substring(0, 59), Lines());
+        }
+
+        Animation anim = GameObject.Find("Canvas/GameUI/ChatRoom").GetComponent<Animation>();
+        Device.Click(Room + "Swap");
+        Assert.Equal("ChatRoomAnimClose", anim.Playing);
+        Device.Click(Room + "Swap");
+        Assert.Equal("ChatRoomAnim", anim.Playing);
+
+        Device.Click(Room + "Disconnect");
+        Assert.Equal("Disconnect", Icon());
+        Device.Type(Room + "Message", "anyone?");
+        Device.Click(Room + "Send");
+        WaitForLine("Send failed,please check your connection");
+        Device.Click(Room + "Close");
+        Assert.Equal("Disconnect", Icon());
+        Assert.Equal(new Vector2(850, -150), anim.GetComponent<RectTransform>().anchoredPosition);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void LoadTestClientsAnnounceThemselvesAndThreadLimitsShow()
+    {
+        string name = GameJobTests.LoggedIn();
+        Device.Wait(5);
+        ChangeLanguage.isOnClickBtn_Chinese = true;
+        Device.Type(Room + "MultipleAsynClientTest/Count", "2");
+        Device.Click(Room + "MultipleAsynClientTest/Create");
+        WaitForLine(name + " 加入了游戏", 2);
+        Device.Click(Room + "MultipleAsynClientTest/Threads");
+        Device.Wait(0.1f);
+        Assert.Contains(Lines(), l => l.StartsWith("WorkThreads: "));
+        UnityEngine.Object.Destroy(GameObject.Find(Room + "MultipleAsynClientTest"));
+        Device.Wait(0.1f);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void WideCharactersCountDoubleAndTheListKeepsFortyLines()
+    {
+        GameJobTests.LoggedIn();
+        Device.Wait(5);
+        for (int i = 0; i < 50; i++) MessageManager.instance.MsgQueue.Enqueue("line " + i);
+        Device.Wait(3);
+        string[] lines = Lines();
+        Assert.Equal(40, lines.Length);
+        Assert.Equal("line 10", lines[0]);
+        Assert.Equal("line 49", lines[39]);
+        MessageManager.instance.CollectMsg(new string('中', 35));
+        Assert.Equal(new[] { 29, 6 }, MessageManager.instance.OutputQueue.Select(s => s.Length).ToArray());
+    }
+}
