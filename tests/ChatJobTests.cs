@@ -19,10 +19,13 @@ public class ChatJobTests
     static string[] Lines() { return MessageManager.instance.MsgBox.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToArray(); }
 
     /// <summary>Lets frames run while the socket threads work, until the chat list holds the line.</summary>
+    // Packets sent back to back may arrive in one read, and so in one line: count them in the whole list.
+    static int Count(string line) { return string.Join("\n", Lines()).Split(new[] { line }, StringSplitOptions.None).Length - 1; }
+
     static void WaitForLine(string line, int count = 1)
     {
-        for (int i = 0; i < 100 && Lines().Count(l => l == line) < count; i++) { Thread.Sleep(20); Device.Wait(0.05f); }
-        Assert.True(Lines().Count(l => l == line) >= count, line + " not in: " + string.Join(" | ", Lines()));
+        for (int i = 0; i < 100 && Count(line) < count; i++) { Thread.Sleep(20); Device.Wait(0.05f); }
+        Assert.True(Count(line) >= count, line + " not in: " + string.Join(" | ", Lines()));
     }
 
     static string Received(Socket peer, string expected)
