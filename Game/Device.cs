@@ -48,12 +48,15 @@ namespace Game
             return a;
         }
 
+        /// <summary>Under a CanvasGroup faded out, as a closed panel is: not seen, not touched.</summary>
+        static bool Faded(Transform t) { return t != null && (t.GetComponent<CanvasGroup>() != null && t.GetComponent<CanvasGroup>().alpha == 0 || Faded(t.parent)); }
+
         static float F(string s) { return float.Parse(s, NumberStyles.Float, inv); }
 
         static GameObject Get(string path)
         {
             GameObject g = GameObject.Find(path);
-            if (g == null) throw new ArgumentException("nothing active at " + path);
+            if (g == null || Faded(g.transform)) throw new ArgumentException("nothing active at " + path);
             return g;
         }
 
@@ -129,7 +132,7 @@ namespace Game
         {
             var sb = new System.Text.StringBuilder();
             Camera cam = Camera.main;
-            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy).ToArray())
+            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy && !Faded(o.transform)).ToArray())
             {
                 Text text = g.GetComponent<Text>();
                 InputField field = g.GetComponent<InputField>();

@@ -159,6 +159,7 @@ namespace Game
                 Child(managers, t.Name, typeof(RectTransform), t);
 
             BuildPrefabs();
+            BuildBase(cam, ground, managers, gameUI, d, playerUnit.transform, daoHang);
             // Pools the scripts name, each a child of PoolManager with a plain effect to copy.
             GameObject effect = Prefab("Effect", typeof(ParticleSystem));
             foreach (string name in PoolNames().Distinct())
@@ -186,6 +187,104 @@ namespace Game
                         if (string.IsNullOrEmpty(v)) { v = field.Value.Name.Substring(0, field.Value.Name.Length - 4); field.Value.SetValue(field.Key, v); }
                         yield return v;
                     }
+        }
+
+        /// <summary>
+        /// The base: the build menu and its hints, the build probe, the info texts, the shop panel, and
+        /// the building panels that UISetPosition opens over a tapped building.
+        /// </summary>
+        static void BuildBase(GameObject cam, GameObject ground, GameObject managers, GameObject gameUI, Dialog dialog, Transform playerUnit, GameObject daoHang)
+        {
+            ground.AddComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";
+            Child(managers.transform.Find("PoolManager").gameObject, "AddBuildingParticle", typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = Prefab("AddBuildingEffect", typeof(ParticleSystem));
+            Child(managers, "DrawRectSelectionBox", typeof(DrawRectSelectionBox));
+            GameManager gm = managers.transform.Find("GameManager").GetComponent<GameManager>();
+            gm.JinBiPos = Child(cam, "JinBiPos").transform;
+            gm.JinBiPos.localPosition = new Vector3(-0.6f, 0.35f, 1);
+
+            // The info panel: the build menu's hints and the tapped unit's stats.
+            InfoControl infoControl = Child(managers, "InfoControl", typeof(InfoControl)).GetComponent<InfoControl>();
+            infoControl.Image = Child(gameUI, "Info", typeof(RectTransform));
+            infoControl._button_Off = Btn(gameUI, "InfoOff");
+            infoControl._button_On = Btn(gameUI, "InfoOn");
+            infoControl._button_On.gameObject.SetActive(false);
+            Child(gameUI, "BuildingInfo", typeof(RectTransform), typeof(UIShowBuildingInfo)).GetComponent<UIShowBuildingInfo>().Img_BuildingInfo_text = Label(infoControl.Image, "UnitDetail");
+
+            // The build menu: nine buildings on the first page, the lab on the second, which opens with rank 7.
+            UICreateBuilding ucb = managers.transform.Find("UICreateBuilding").GetComponent<UICreateBuilding>();
+            GameObject box = Prefab("boxTrigger", typeof(BoxCollider), typeof(Rigidbody), typeof(CheckBox));
+            box.GetComponent<BoxCollider>().isTrigger = true;
+            box.GetComponent<Rigidbody>().isKinematic = true;
+            ucb.boxTrigger = box;
+            ucb.DaoHangMuBiao = daoHang.transform;
+            ucb.PlayerUnit = playerUnit;
+            string[] names = Enum.GetNames(typeof(BuildingTypeEnum)).SkipWhile(n => n != "JiDi").ToArray();
+            ucb.buildings = names.Select(n => Resources.Load<GameObject>(n)).ToList();
+            GameObject menu = Child(gameUI, "BuildMenu", typeof(RectTransform), typeof(UIBuildingInfo));
+            UIBuildingInfo hints = menu.GetComponent<UIBuildingInfo>();
+            hints.Img_BuildingHintInfo_text = Label(infoControl.Image, "BuildingHint");
+            ucb.buildingPanel = hints.page1 = Hidden(menu, "Page1", typeof(RectTransform));
+            ucb.buildingPanel2 = hints.page2 = Hidden(menu, "Page2", typeof(RectTransform));
+            UnityEngine.Events.UnityAction[] hint = { hints.OnClickBtn_JiDi, hints.OnClickBtn_DianChang, hints.OnClickBtn_HuaGongChang, hints.OnClickBtn_DiBao,
+                hints.OnClickBtn_BingYing, hints.OnClickBtn_ZJC, hints.OnClickBtn_FangKongTa, hints.OnClickBtn_BingGongChang, hints.OnClickBtn_ZhanJiChang, hints.OnClickBtn_ParticleLab };
+            for (int i = 0; i < names.Length; i++)
+            {
+                string index = i.ToString();
+                Btn(i < 9 ? ucb.buildingPanel : ucb.buildingPanel2, names[i], () => ucb.OnSetCreateBuildingButtonDown(index)).onClick.AddListener(hint[i]);
+            }
+            ucb.nextpage = Hidden(menu, "NextPage", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Image>();
+            ucb.nextpage.GetComponent<Button>().onClick.AddListener(ucb.OnClickBtn_NextPage);
+            ucb.nextpageSprite = new[] { new Sprite { name = "PageBack" }, new Sprite { name = "PageNext" } };
+            ucb.XiaFangTishi_text = Label(menu, "Text");
+            ucb.Tishis = new List<GameObject> { Hidden(menu, "Tishi") };
+            Btn(gameUI, "Build", ucb.CreatBuildingButton);
+            Button repairAll = Btn(gameUI, "RepairAll", managers.transform.Find("UIManager").GetComponent<UIManager>().OnClickRepairAll);
+            ucb.playButtons = new List<GameObject> { gameUI.transform.Find("MatchButton").gameObject, gameUI.transform.Find("AdventureButton").gameObject, repairAll.gameObject };
+
+            // The shop panel, opened on its gift tab when an upgrade cannot be paid.
+            UIShowRecharge shop = Child(gameUI, "Shop", typeof(RectTransform), typeof(UIShowRecharge)).GetComponent<UIShowRecharge>();
+            shop.Img_Recharge = Hidden(shop.gameObject, "Recharge", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            shop.CaiLiaoChongZhi = Child(shop.Img_Recharge.gameObject, "CaiLiaoChongZhi", typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+            shop.TeHuiLiBao = Child(shop.Img_Recharge.gameObject, "TeHuiLiBao", typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+            shop.Btn_CaiLiaoChongZhi = Btn(shop.Img_Recharge.gameObject, "Btn_CaiLiaoChongZhi", shop.OnClickBtn_CaiLiaoChongZhi);
+            shop.Btn_TeHuiLiBao = Btn(shop.Img_Recharge.gameObject, "Btn_TeHuiLiBao", shop.OnClickBtn_TeHuiLiBao);
+            Btn(shop.Img_Recharge.gameObject, "Close", shop.OnClickBtn_ESC);
+
+            // The building panels by BuildingTypeEnum order, then the mech's; the three army panels stay where PlayerManager.Awake finds them.
+            UISetPosition panels = Child(gameUI, "BuildingPanels", typeof(RectTransform), typeof(UISetPosition)).GetComponent<UISetPosition>();
+            Type[] kinds = { typeof(UIBasePanel), typeof(UIBasePanel), typeof(UIBasePanel), typeof(UIBasePanel), typeof(UIBingYingPanel), typeof(UIZhuangJiaCheJianPanel),
+                typeof(UIBasePanel), typeof(UIBingGongChangPanel), typeof(UIZhanJiChangPanel), typeof(UIParticleLabPanel), typeof(UIMechPanel) };
+            GameObject coin = Resources.Load<GameObject>("JinBi_particle");
+            panels.UIPanels = new List<CanvasGroup>();
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                Transform army = managers.transform.Find(kinds[i].Name);
+                GameObject panel = army != null ? army.gameObject : Child(panels.gameObject, i < 10 ? "UI" + names[i] + "Panel" : kinds[i].Name, typeof(RectTransform), kinds[i]);
+                panels.UIPanels.Add(panel.AddComponent<CanvasGroup>());
+                UIBasePanel p = panel.GetComponent<UIBasePanel>();
+                p.dialog = dialog; p.JinBi = coin;
+                if (i == 10) continue;
+                Btn(panel, "LevelUp", p.OnLevelUPButtonDown);
+                Btn(panel, "Repair", p.OnRepirBtn);
+                Btn(panel, "Sell", p.OnDestroyBtn);
+            }
+            UIBingYingPanel bingYing = UIPanel<UIBingYingPanel>(panels);
+            bingYing.shiJiButton = UnitButtons(bingYing, 3, out bingYing.erShiJiButton);
+            UIZhuangJiaCheJianPanel tanks = UIPanel<UIZhuangJiaCheJianPanel>(panels);
+            tanks.shiJiButton = UnitButtons(tanks, 4, out tanks.erShiJiButton);
+            UIZhanJiChangPanel starport = UIPanel<UIZhanJiChangPanel>(panels);
+            starport.shiJiButton = UnitButtons(starport, 3, out starport.erShiJiButton);
+        }
+
+        static T UIPanel<T>(UISetPosition panels) where T : UIBasePanel { return (T)panels.UIPanels.Select(p => p.GetComponent<T>()).First(p => p != null); }
+
+        /// <summary>An army panel's unit buttons: the first open, the second opening at level 10 (returned), the others at level 20.</summary>
+        static List<Button> UnitButtons(UIBasePanel panel, int count, out List<Button> level20)
+        {
+            List<Button> buttons = Enumerable.Range(0, count).Select(i => Btn(panel.gameObject, "Army" + i)).ToList();
+            buttons.Skip(1).ToList().ForEach(b => b.interactable = false);
+            level20 = buttons.Skip(2).ToList();
+            return buttons.GetRange(1, 1);
         }
 
         static void BuildPrefabs()
@@ -218,6 +317,7 @@ namespace Game
         {
             GameObject g = Prefab(name, status, kind, typeof(CapsuleCollider));
             g.tag = tag;
+            g.GetComponent<CapsuleCollider>().radius = 0.025f; g.GetComponent<CapsuleCollider>().height = 0.05f;
             UnitStatus s = g.GetComponent<UnitStatus>();
             s.maxHp = s.currentHp = 100;
             GameObject hit = Child(g, "HitPoint", typeof(HitPoint));
@@ -233,6 +333,10 @@ namespace Game
             GameObject g = Unit(name, "Building", typeof(BuildingStatus), kind);
             g.GetComponent<BuildingStatus>().type = type;
             g.GetComponent<BuildingStatus>().isThisUnitCanAttack = attacks;
+            g.GetComponent<BuildingStatus>().maxHp = g.GetComponent<BuildingStatus>().currentHp = 1000;
+            g.AddComponent<BuildingRepir>();
+            Child(g, "Repair", typeof(RepairControl));
+            g.AddComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";
             GameObject attack = Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(BuildingAttack));
             attack.GetComponent<CapsuleCollider>().isTrigger = true;
             attack.layer = 2;
