@@ -58,8 +58,35 @@ public class BaseJobTests
         Assert.Equal(new[] { "1960", "10", "6/30", "1920", "1920" }, Bar());
         Assert.Equal("Start Building", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
 
+        // Merge: a tap on that building in build mode adds one to its count and pays again.
+        Device.Wait(0.5f);
+        Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
+        Assert.Equal(2, dibao.count);
+        Assert.Equal(new[] { "1920", "10", "6/30", "1840", "1840" }, Bar());
+
+        // Refused: a taken spot, a second command centre, too few resources.
+        TapGround(0.3f, 0.25f);
+        Assert.Single(Buildings(BuildingTypeEnum.DiBao));
+        Device.Click(Menu + "Page1/JiDi");
+        TapGround(-0.3f, 0.3f);
+        Assert.Equal("You can't built more of this building", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Player.yuanLiao = 50;
+        Device.Click(Menu + "Page1/DiBao");
+        TapGround(-0.3f, 0.3f);
+        Assert.Equal("Lack of resources", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.Single(Buildings(BuildingTypeEnum.DiBao));
+        Assert.Single(Buildings(BuildingTypeEnum.JiDi));
+        Assert.Equal("1920", Bar()[0]);
+
+        Device.Click(UI + "Build");
+        Assert.NotNull(GameObject.Find(UI + "MatchButton"));
+        Assert.Null(GameObject.Find(Menu + "Page1"));
+
+        // Inspect: a tap on the bunker shows its stats.
+        Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
+        Assert.Equal("Bunker|Level：1|HP：2000.0 / 2000|Attack Range：0.3 m|Damage：20.0|Attack Interval：1 s|Anti-Air：NO|Anti-Ground：NO",
+            GameJobTests.Text(UI + "Info/UnitDetail").Replace("\n", "|"));
         Device.Wait(1);
-        System.IO.File.WriteAllLines("/tmp/base-log.txt", TestScene.Log);
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
 }
