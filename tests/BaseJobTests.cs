@@ -89,4 +89,73 @@ public class BaseJobTests
         Device.Wait(1);
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void LevelUpRepairAndSellThroughABuildingsPanel()
+    {
+        LoggedInQuiet();
+        Device.Click(UI + "Build");
+        Device.Click(Menu + "Page1/DiBao");
+        TapGround(0.3f, 0.3f);
+        Device.Click(UI + "Build");
+        Device.Wait(0.5f);
+        BuildingStatus dibao = Buildings(BuildingTypeEnum.DiBao).Single();
+
+        // The bunker's panel opens over it; its level waits for the command centre's.
+        Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
+        Assert.Contains("button " + UI + "BuildingPanels/UIDiBaoPanel/LevelUp", Device.Screen());
+        Device.Click(UI + "BuildingPanels/UIDiBaoPanel/LevelUp");
+        Assert.Equal("Plase level up Commond Center first", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Device.TapOn("ParentOfAll/PlayerUnit/JiDi(Clone)");
+        Assert.DoesNotContain(UI + "BuildingPanels/UIDiBaoPanel", Device.Screen());
+        Device.Click(UI + "BuildingPanels/UIJiDiPanel/LevelUp");
+        Assert.Equal(new[] { "1950", "10", "6/40", "1920", "1920" }, Bar());
+        Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
+        Device.Click(UI + "BuildingPanels/UIDiBaoPanel/LevelUp");
+        Assert.Equal(2, Player.diBaoLevel);
+        Assert.Equal(2, dibao.level);
+        Assert.Equal(22, dibao.damage);
+        Assert.Equal(5, dibao.defence);
+        Assert.Equal(new[] { "1940", "10", "6/40", "1900", "1900" }, Bar());
+
+        // Repair: 100 HP each 2 s, paid each time, until full.
+        dibao.currentHp = 850;
+        Device.Click(UI + "BuildingPanels/UIDiBaoPanel/Repair");
+        Device.Wait(2.2f);
+        Assert.Equal(950, dibao.currentHp);
+        Assert.Equal(new[] { "1939", "10", "6/40", "1899", "1899" }, Bar());
+        Device.Wait(4.4f);
+        Assert.Equal(1000, dibao.currentHp);
+        Assert.False(dibao.GetComponent<BuildingRepir>().isStartRepir);
+
+        // Too few resources for the next level: the shop opens on its gift tab.
+        Player.coin = 5;
+        Device.TapOn("ParentOfAll/PlayerUnit/JiDi(Clone)");
+        Device.Click(UI + "BuildingPanels/UIJiDiPanel/LevelUp");
+        Assert.Contains("Lack of gold", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.NotNull(GameObject.Find(UI + "Shop/Recharge/TeHuiLiBao"));
+        Assert.Null(GameObject.Find(UI + "Shop/Recharge/CaiLiaoChongZhi"));
+        Device.Click(UI + "Shop/Recharge/Close");
+        Player.coin = 1940;
+        Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
+
+        // Sell: the dialog names the refund; the coin flies to the bar and is credited.
+        Device.Click(UI + "BuildingPanels/UIDiBaoPanel/Sell");
+        Assert.Equal("Do you really want to sell this building?(Return 20 gold)", GameJobTests.Text("Canvas/Dialog/Content"));
+        Device.Click("Canvas/Dialog/Yes");
+        Assert.Empty(Buildings(BuildingTypeEnum.DiBao));
+        Device.Wait(2);
+        Assert.Equal("1960", Bar()[0]);
+
+        // Without a command centre nothing else is built.
+        Device.TapOn("ParentOfAll/PlayerUnit/JiDi(Clone)");
+        Device.Click(UI + "BuildingPanels/UIJiDiPanel/Sell");
+        Device.Click("Canvas/Dialog/Yes");
+        Device.Click(UI + "Build");
+        Device.Click(Menu + "Page1/DianChang");
+        TapGround(0.3f, 0.3f);
+        Assert.Equal("You haven't created Commond Center yet", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.Empty(Buildings(BuildingTypeEnum.DianChang));
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
 }
