@@ -45,6 +45,7 @@ public class BaseJobTests
     public void PlaceABuildingByTapsOnTheGroundAndPayForIt()
     {
         LoggedInQuiet();
+        UICreateBuilding.Instance.unlockNextPage = true;
         Assert.NotNull(GameObject.Find(UI + "MatchButton"));
         Device.Click(UI + "Build");
         Assert.Null(GameObject.Find(UI + "MatchButton"));
@@ -78,9 +79,13 @@ public class BaseJobTests
         Assert.Single(Buildings(BuildingTypeEnum.JiDi));
         Assert.Equal("1920", Bar()[0]);
 
+        Device.Click(Menu + "NextPage");
+        Device.Click(Menu + "Page2/ParticleLab");
+        Assert.StartsWith("Particle Labortary", GameJobTests.Text(UI + "Info/BuildingHint").Trim());
         Device.Click(UI + "Build");
         Assert.NotNull(GameObject.Find(UI + "MatchButton"));
         Assert.Null(GameObject.Find(Menu + "Page1"));
+        Assert.Null(GameObject.Find(Menu + "Page2"));
 
         // Inspect: a tap on the bunker shows its stats.
         Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
@@ -127,6 +132,12 @@ public class BaseJobTests
         Device.Wait(4.4f);
         Assert.Equal(1000, dibao.currentHp);
         Assert.False(dibao.GetComponent<BuildingRepir>().isStartRepir);
+        BuildingStatus jidi = Buildings(BuildingTypeEnum.JiDi).Single();
+        dibao.currentHp = 900; jidi.currentHp = 29000;
+        Device.Click(UI + "RepairAll");
+        Device.Wait(1);
+        Assert.Equal(new[] { 1000f, 29100f }, new[] { dibao.currentHp, jidi.currentHp });
+        jidi.currentHp = jidi.maxHp;
 
         // Too few resources for the next level: the shop opens on its gift tab.
         Player.coin = 5;
@@ -137,6 +148,7 @@ public class BaseJobTests
         Assert.Null(GameObject.Find(UI + "Shop/Recharge/CaiLiaoChongZhi"));
         Device.Click(UI + "Shop/Recharge/Close");
         Player.coin = 1940;
+        Player.yuanLiao = Player.dianLi = 1900;
         Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
 
         // Sell: the dialog names the refund; the coin flies to the bar and is credited.
