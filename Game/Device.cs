@@ -48,12 +48,13 @@ namespace Game
             return a;
         }
 
+        /// <summary>Under a CanvasGroup faded out, as a closed panel is: not seen, not touched.</summary>
         static float F(string s) { return float.Parse(s, NumberStyles.Float, inv); }
 
         static GameObject Get(string path)
         {
             GameObject g = GameObject.Find(path);
-            if (g == null) throw new ArgumentException("nothing active at " + path);
+            if (g == null || Under(g, c => c.alpha <= 0)) throw new ArgumentException("nothing active at " + path);
             return g;
         }
 
