@@ -135,6 +135,7 @@ namespace Game
             UIInformationPanel infoPanel = Child(managers, "UIInformationPanel", typeof(UIInformationPanel)).GetComponent<UIInformationPanel>();
             infoPanel.TitleImg = Enumerable.Range(0, 11).Select(i => new Sprite { name = "Title" + i }).ToArray();
             infoPanel.SubTitleImg = Enumerable.Range(0, 5).Select(i => new Sprite { name = "SubTitle" + i }).ToArray();
+            BuildProgress(cam, managers, gameUI, parentOfAll, d, gm, areas, infoPanel);
 
             // The panels' labels, as the scene shows them in English.
             ChangeLanguage lang = managers.transform.Find("ChangeLanguage").GetComponent<ChangeLanguage>();
@@ -192,7 +193,8 @@ namespace Game
         {
             GameObject coin = Prefab("JinBi_particle", typeof(AudioSource), typeof(ParticleSystem), typeof(JinBiMove));
             coin.GetComponent<JinBiMove>().speed = 1;
-            Building("JiDi", typeof(JiDi), BuildingTypeEnum.JiDi).GetComponent<JiDi>().JinBi = coin;
+            JiDi jiDi = Building("JiDi", typeof(JiDi), BuildingTypeEnum.JiDi).GetComponent<JiDi>();
+            jiDi.JinBi = coin; jiDi.gaincoinInterval = 10;
             Building("DianChang", typeof(DianChang), BuildingTypeEnum.DianChang);
             Building("HuaGongChang", typeof(HuaGongChang), BuildingTypeEnum.HuaGongChang);
             Building("DiBao", typeof(DiBao), BuildingTypeEnum.DiBao, true);
@@ -226,6 +228,107 @@ namespace Game
             shader.yinYing = Child(shader.gameObject, "Shadow", typeof(MeshRenderer));
             shader.TempBuilding = Hidden(shader.gameObject, "TempBuilding", typeof(MeshRenderer));
             return g;
+        }
+
+        /// <summary>
+        /// Income, EXP and rank, base areas, combat power, the info and rank panels, and the daily
+        /// quests' info panel.
+        /// </summary>
+        static void BuildProgress(GameObject cam, GameObject managers, GameObject gameUI, GameObject parentOfAll, Dialog dialog, GameManager gm, BaseAreaManager areas, UIInformationPanel infoPanel)
+        {
+            // Where the coins fly to: the coin counter, seen in front of the camera.
+            gm.JinBiPos = Child(cam, "JinBiPos").transform;
+            gm.JinBiPos.localPosition = new Vector3(-0.5f, 0.4f, 1f);
+            Child(managers, "BattleDetail", typeof(BattleDetail));
+            Label(gameUI, "Force").gameObject.AddComponent<UIgetZhandouli>();
+
+            // The base areas: the switch button, its first child holding one button per area.
+            Button switchArea = Btn(gameUI, "SwitchArea", areas.OnClickSwitchAreaButton);
+            areas.SwitchAreaBtn = switchArea.transform;
+            GameObject areaButtons = Hidden(switchArea.gameObject, "Areas", typeof(RectTransform));
+            for (int i = 0; i < BaseAreaManager.BaseAreaTotalCount; i++)
+            {
+                int index = i;
+                Btn(areaButtons, "Area" + i, () => areas.Move2BaseArea(index)).interactable = false;
+            }
+            HighTechWeaponManager htw = managers.transform.Find("HighTechWeaponManager").GetComponent<HighTechWeaponManager>();
+            htw.SkillBtn = Child(gameUI, "SkillBtn", typeof(RectTransform)).transform;
+            Hidden(htw.SkillBtn.gameObject, "Skills", typeof(RectTransform));
+            // What an area switch goes through: the portal, the panels it closes, the field it clears.
+            ChuanSongMen portal = managers.transform.Find("ChuanSongMen").GetComponent<ChuanSongMen>();
+            portal.dialog = dialog;
+            portal.ParentOfAll = parentOfAll.transform;
+            managers.transform.Find("WinOrLose").GetComponent<WinOrLose>().PlayerUnit = parentOfAll.transform.Find("PlayerUnit");
+            Child(managers, "UISetPosition", typeof(UISetPosition));
+            Child(managers, "DrawRectSelectionBox", typeof(DrawRectSelectionBox));
+            Child(managers, "CtrlChuSheng", typeof(CtrlChuSheng));
+
+            // The base overview: a row per building and unit type, in GetAreaData's order, and a
+            // button per area.
+            GameObject overview = Hidden(gameUI, "Overview", typeof(RectTransform));
+            Btn(gameUI, "OverviewButton", () => overview.SetActive(!overview.activeSelf));
+            string[] types = { "JiDi", "DianChang", "HuaGongChang", "BingYing", "ZhuangJiaCheJian", "ZhanJiChang", "DiBao", "FangKongTa", "BingGongChang", "ParticleLab",
+                "SpaceArmy", "MachineGunRobot", "WarRobot", "DoubleBarreledTank", "MagnetronTank", "WarTank", "MissileTank", "Bomber", "SpaceFighter", "LaserFighter" };
+            foreach (string t in types) Label(Child(overview, t, typeof(RectTransform)), "Count");
+            UIUnitItem item = overview.AddComponent<UIUnitItem>();
+            item.BaseBtns = new Button[BaseAreaManager.BaseAreaTotalCount];
+            for (int i = 0; i < item.BaseBtns.Length; i++)
+            {
+                int index = i;
+                item.BaseBtns[i] = Btn(overview, "Base" + i, () => item.OnClickBaseBtn(index));
+                item.BaseBtns[i].interactable = i == 0;
+            }
+
+            // The player info panel and its two rank panels.
+            infoPanel.InformationButton = Btn(gameUI, "Information", infoPanel.OnClickInformationButton).gameObject;
+            GameObject panel = infoPanel.InformationPanel = Hidden(gameUI, "InformationPanel", typeof(RectTransform));
+            infoPanel.playername = Label(panel, "Name");
+            infoPanel.Title = Child(panel, "Title", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            infoPanel.SubTitle = Child(panel, "SubTitle", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            infoPanel.TitleName = Label(panel, "TitleName");
+            infoPanel.EXP = Child(panel, "EXP", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            panel.AddComponent<UIShowEXP>().curEXP = Label(panel, "EXPText");
+            Btn(panel, "EXPRank", infoPanel.OnClickEXPRankButton);
+            Btn(panel, "ForceRank", infoPanel.OnClickForceRankButton);
+            Btn(panel, "Exit", infoPanel.OnClickExitButton);
+            infoPanel.EXPRankPanel = RankPanel("EXPRankPanel", true, infoPanel.OnClickEXPRankExitButton);
+            infoPanel.ForceRankPanel = RankPanel("ForceRankPanel", false, infoPanel.OnClickForceRankExitButton);
+
+            // The info panel the daily quests are listed in; InfoControl reads its text in Awake,
+            // so it starts open.
+            GameObject info = Child(gameUI, "InfoControl", typeof(RectTransform));
+            InfoControl ic = info.AddComponent<InfoControl>();
+            ic.Image = Child(info, "Info", typeof(RectTransform), typeof(Image));
+            Label(ic.Image, "Text");
+            ic._button_Off = Btn(info, "InfoOff");
+            ic._button_On = Btn(info, "InfoOn");
+            ic._button_On.gameObject.SetActive(false);
+
+            // A rank panel: 50 rows (bg, name, rank, value, title image) and the player's own row.
+            GameObject RankPanel(string name, bool exp, UnityEngine.Events.UnityAction exit)
+            {
+                GameObject ranks = Hidden(gameUI, name, typeof(RectTransform));
+                for (int i = 0; i < RankManager.RankTotalNum; i++)
+                {
+                    GameObject row = Child(ranks, "Row" + i, typeof(RectTransform), typeof(RankItem));
+                    Child(row, "Bg", typeof(RectTransform));
+                    Label(row, "Name");
+                    Label(row, "Rank", (i + 1).ToString());
+                    Label(row, "Value");
+                    Child(row, "Title", typeof(RectTransform), typeof(Image));
+                }
+                GameObject own = Child(ranks, "Player", typeof(RectTransform), typeof(Image));
+                Child(own, exp ? "Title" : "Bg", typeof(RectTransform), typeof(Image));
+                Label(own, "Name");
+                Label(own, "Rank");
+                Label(own, "Value");
+                RankManager rank = ranks.AddComponent<RankManager>();
+                rank.isEXPRANK = exp;
+                if (exp) rank.PlayerEXPRankItem = own.transform.GetChild(0).GetComponent<Image>();
+                else rank.PlayerForceRankeItem = own.GetComponent<Image>();
+                Btn(ranks, "Exit", exit);
+                return ranks;
+            }
         }
 
         static GameObject Building(string name, Type kind, BuildingTypeEnum type, bool attacks = false)

@@ -129,7 +129,11 @@ public class BaseAreaManager : MonoBehaviour
 
     public void UnlockNewArea()
     {
-
+        UnlockAreaCount = Mathf.Clamp(GameManager.Instance.playerWhoCanControl.title + 1, 1, BaseAreaTotalCount);
+        for (int i = 0; i < SwitchAreaBtn.GetChild(0).childCount; i++)
+        {
+            SwitchAreaBtn.GetChild(0).GetChild(i).GetComponent<Button>().interactable = i < UnlockAreaCount && i != BaseIndex;
+        }
     }
 
     /// <summary>
