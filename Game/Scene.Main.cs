@@ -214,6 +214,16 @@ namespace Game
             Army("LaserFighter", typeof(KongJun), DetailedArmyTypeEnum.LaserFighter);
             Army("Bomber", typeof(KongJun), DetailedArmyTypeEnum.Bomber);
             Army("SpaceFighter", typeof(KongJun), DetailedArmyTypeEnum.SpaceFighter);
+            // The army the portal brings to another base area, as the player's (InitMainArmy names no player).
+            ChuanSongMen portal = roots.First(r => r.name == "Managers").GetComponentInChildren<ChuanSongMen>(true);
+            string[] portalArmy = { "SpaceArmy", "MachineGunRobot", "WarRobot", "DoubleBarreledTank", "MagnetronTank", "WarTank", "MissileTank", "Bomber", "SpaceFighter", "LaserFighter" };
+            FieldInfo[] portalFields = new[] { "SpaceArmyPrefab", "jiJiaJiQiangPrefab", "jiJiaPaoGuanPrefab", "DoubleBarreledTankPrefab", "MagnetronTankPrefab", "WarTankPrefab", "MissileTankPrefab", "BomberPrefab", "ziDanZhanDouJiPrefab", "jiGuangZhanDouJiPrefab" }.Select(f => typeof(ChuanSongMen).GetField(f)).ToArray();
+            for (int i = 0; i < portalArmy.Length; i++)
+            {
+                GameObject army = Resources.Load<GameObject>(portalArmy[i]);
+                army.GetComponent<UnitStatus>().playerName = "AA";
+                portalFields[i].SetValue(portal, army);
+            }
         }
 
         static GameObject Unit(string name, string tag, Type status, Type kind)
@@ -262,6 +272,13 @@ namespace Game
             Child(managers, "UISetPosition", typeof(UISetPosition));
             Child(managers, "DrawRectSelectionBox", typeof(DrawRectSelectionBox));
             Child(managers, "CtrlChuSheng", typeof(CtrlChuSheng));
+            MessageManager chatRoom = gameUI.transform.Find("ChatRoom").GetComponent<MessageManager>();
+            if (chatRoom.btn == null)
+            {
+                chatRoom.btn = Btn(chatRoom.gameObject, "Swap", chatRoom.Swap).GetComponent<Image>();
+                Child(chatRoom.btn.gameObject, "Icon", typeof(RectTransform), typeof(Image));
+                chatRoom.swapImg = new[] { new Sprite { name = "Connected" }, new Sprite { name = "Disconnected" }, new Sprite { name = "Connecting" } };
+            }
 
             // The base overview: a row per building and unit type, in GetAreaData's order, and a
             // button per area.
@@ -315,7 +332,7 @@ namespace Game
                     Label(row, "Name");
                     Label(row, "Rank", (i + 1).ToString());
                     Label(row, "Value");
-                    Child(row, "Title", typeof(RectTransform), typeof(Image));
+                    row.GetComponent<RankItem>().Img = Child(row, "Title", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
                 }
                 GameObject own = Child(ranks, "Player", typeof(RectTransform), typeof(Image));
                 Child(own, exp ? "Title" : "Bg", typeof(RectTransform), typeof(Image));

@@ -29,7 +29,9 @@ static class TestScene
         ui.AddComponent<UIZhanJiChangPanel>();
         ui.AddComponent<UIInformationPanel>().TitleName = new GameObject("TitleName").AddComponent<Text>();
         ui.AddComponent<UIShowRescources>().Coin = new GameObject("Coin").AddComponent<Image>();
-        ui.AddComponent<BaseAreaManager>();
+        Transform areas = new GameObject("SwitchArea").transform; // the area buttons UnlockNewArea sets
+        new GameObject("Areas").transform.SetParent(areas);
+        ui.AddComponent<BaseAreaManager>().SwitchAreaBtn = areas;
         ui.AddComponent<UnitManager>();
         ui.AddComponent<HighTechWeaponManager>();
         foreach (string name in new[] { "AA", "BBB" })
