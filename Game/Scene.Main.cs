@@ -249,6 +249,8 @@ namespace Game
             // Where the coins fly to: the coin counter, seen in front of the camera.
             gm.JinBiPos = Child(cam, "JinBiPos").transform;
             gm.JinBiPos.localPosition = new Vector3(-0.5f, 0.4f, 1f);
+            // Saving, quests and combat power start with UnitInfo.OnSend, 5 s after login.
+            managers.transform.Find("UnitInfo").GetComponent<UnitInfo>().IsOnSend = false;
             Child(managers, "BattleDetail", typeof(BattleDetail));
             Label(gameUI, "Force").gameObject.AddComponent<UIgetZhandouli>();
 

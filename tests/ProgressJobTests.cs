@@ -151,4 +151,53 @@ public class ProgressJobTests
         Assert.Equal("21", GameJobTests.Text(UI + "ForceRankPanel/Player/Value"));
         AssertNoException();
     }
+
+    static string Quests() { return GameJobTests.Text(UI + "InfoControl/Info/Text"); }
+
+    static Quary[] Rolled() { return ChallengeQuary.instance.DailyQuary.Where(q => q != null && q.num > 0).ToArray(); }
+
+    static void LogInAgain(string name)
+    {
+        Assert.True(Game.Scene.Load("Main"));
+        GameJobTests.LogIn(name, "pw");
+        Device.Wait(5);
+        Device.Click(UI + "InfoControl/InfoOff");
+        Device.Click(UI + "InfoControl/InfoOn");
+    }
+
+    [Fact]
+    public void DailyQuestsAreRolledAdvancedPaidAndKeptForTheDay()
+    {
+        string name = GameJobTests.LoggedIn();
+        Device.Wait(5);
+        Device.Click(UI + "InfoControl/InfoOff");
+        Device.Click(UI + "InfoControl/InfoOn");
+        Quary[] quests = Rolled();
+        Assert.Equal(3, quests.Length);
+        foreach (Quary q in quests) Assert.Contains(q.type + " 0 / " + q.num, Quests());
+
+        quests = quests.OrderByDescending(q => q.num).ToArray(); // the first gets one step and is kept
+        Quary kept = quests[0], done = quests[1];
+        ChallengeQuary.instance.updateQuary((int)kept.type, 1);
+        Assert.Contains(kept.type + " 1 / " + kept.num, Quests());
+        ChallengeQuary.instance.updateQuary((int)done.type, done.num);
+        Assert.Equal("Mission complete,awards " + done.awards + " gold/exp", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.Equal((2000 + done.awards).ToString(), GameJobTests.Text(UI + "Resources/Coin"));
+        Assert.Equal(done.awards, Player.exp);
+        Assert.True(ChallengeQuary.instance.GetComponent<AudioSource>().isPlaying);
+        Assert.DoesNotContain(done.type + " ", Quests());
+        Device.Wait(3.5f);
+
+        // The same day: the two left, with their progress.
+        LogInAgain(name);
+        Assert.Equal(new[] { kept.type, quests[2].type }.OrderBy(t => t), Rolled().Select(q => q.type).OrderBy(t => t));
+        Assert.Contains(kept.type + " 1 / " + kept.num, Quests());
+
+        // A new day: three new ones.
+        PlayerPrefs.SetString(name + "_date", DateTime.Today.AddDays(-1).Day.ToString());
+        LogInAgain(name);
+        Assert.Equal(3, Rolled().Length);
+        Assert.All(Rolled(), q => Assert.Equal(0, q.curNum));
+        AssertNoException();
+    }
 }
