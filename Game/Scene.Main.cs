@@ -136,7 +136,7 @@ namespace Game
             UIInformationPanel infoPanel = Child(managers, "UIInformationPanel", typeof(UIInformationPanel)).GetComponent<UIInformationPanel>();
             infoPanel.TitleImg = Enumerable.Range(0, 11).Select(i => new Sprite { name = "Title" + i }).ToArray();
             infoPanel.SubTitleImg = Enumerable.Range(0, 5).Select(i => new Sprite { name = "SubTitle" + i }).ToArray();
-            BuildProgress(cam, managers, gameUI, parentOfAll, d, gm, areas, infoPanel);
+            BuildProgress(managers, gameUI, parentOfAll, d, areas, infoPanel);
 
             // The panels' labels, as the scene shows them in English.
             ChangeLanguage lang = managers.transform.Find("ChangeLanguage").GetComponent<ChangeLanguage>();
@@ -354,11 +354,8 @@ namespace Game
         /// Income, EXP and rank, base areas, combat power, the info and rank panels, and the daily
         /// quests' info panel.
         /// </summary>
-        static void BuildProgress(GameObject cam, GameObject managers, GameObject gameUI, GameObject parentOfAll, Dialog dialog, GameManager gm, BaseAreaManager areas, UIInformationPanel infoPanel)
+        static void BuildProgress(GameObject managers, GameObject gameUI, GameObject parentOfAll, Dialog dialog, BaseAreaManager areas, UIInformationPanel infoPanel)
         {
-            // Where the coins fly to: the coin counter, seen in front of the camera.
-            gm.JinBiPos = Child(cam, "JinBiPos").transform;
-            gm.JinBiPos.localPosition = new Vector3(-0.5f, 0.4f, 1f);
             // Saving, quests and combat power start with UnitInfo.OnSend, 5 s after login.
             managers.transform.Find("UnitInfo").GetComponent<UnitInfo>().IsOnSend = false;
             Child(managers, "BattleDetail", typeof(BattleDetail));
@@ -381,16 +378,7 @@ namespace Game
             portal.dialog = dialog;
             portal.ParentOfAll = parentOfAll.transform;
             managers.transform.Find("WinOrLose").GetComponent<WinOrLose>().PlayerUnit = parentOfAll.transform.Find("PlayerUnit");
-            Child(managers, "UISetPosition", typeof(UISetPosition));
-            Child(managers, "DrawRectSelectionBox", typeof(DrawRectSelectionBox));
             Child(managers, "CtrlChuSheng", typeof(CtrlChuSheng));
-            MessageManager chatRoom = gameUI.transform.Find("ChatRoom").GetComponent<MessageManager>();
-            if (chatRoom.btn == null)
-            {
-                chatRoom.btn = Btn(chatRoom.gameObject, "Swap", chatRoom.Swap).GetComponent<Image>();
-                Child(chatRoom.btn.gameObject, "Icon", typeof(RectTransform), typeof(Image));
-                chatRoom.swapImg = new[] { new Sprite { name = "Connected" }, new Sprite { name = "Disconnected" }, new Sprite { name = "Connecting" } };
-            }
 
             // The base overview: a row per building and unit type, in GetAreaData's order, and a
             // button per area.
@@ -422,16 +410,6 @@ namespace Game
             Btn(panel, "Exit", infoPanel.OnClickExitButton);
             infoPanel.EXPRankPanel = RankPanel("EXPRankPanel", true, infoPanel.OnClickEXPRankExitButton);
             infoPanel.ForceRankPanel = RankPanel("ForceRankPanel", false, infoPanel.OnClickForceRankExitButton);
-
-            // The info panel the daily quests are listed in; InfoControl reads its text in Awake,
-            // so it starts open.
-            GameObject info = Child(gameUI, "InfoControl", typeof(RectTransform));
-            InfoControl ic = info.AddComponent<InfoControl>();
-            ic.Image = Child(info, "Info", typeof(RectTransform), typeof(Image));
-            Label(ic.Image, "Text");
-            ic._button_Off = Btn(info, "InfoOff");
-            ic._button_On = Btn(info, "InfoOn");
-            ic._button_On.gameObject.SetActive(false);
 
             // A rank panel: 50 rows (bg, name, rank, value, title image) and the player's own row.
             GameObject RankPanel(string name, bool exp, UnityEngine.Events.UnityAction exit)

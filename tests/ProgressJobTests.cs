@@ -152,7 +152,7 @@ public class ProgressJobTests
         AssertNoException();
     }
 
-    static string Quests() { return GameJobTests.Text(UI + "InfoControl/Info/Text"); }
+    static string Quests() { return GameJobTests.Text(UI + "Info/Image/Text"); }
 
     static Quary[] Rolled() { return ChallengeQuary.instance.DailyQuary.Where(q => q != null && q.num > 0).ToArray(); }
 
@@ -161,8 +161,8 @@ public class ProgressJobTests
         Assert.True(Game.Scene.Load("Main"));
         GameJobTests.LogIn(name, "pw");
         Device.Wait(5);
-        Device.Click(UI + "InfoControl/InfoOff");
-        Device.Click(UI + "InfoControl/InfoOn");
+        Device.Click(UI + "Info/Off");
+        Device.Click(UI + "Info/On");
     }
 
     [Fact]
@@ -170,8 +170,8 @@ public class ProgressJobTests
     {
         string name = GameJobTests.LoggedIn();
         Device.Wait(5);
-        Device.Click(UI + "InfoControl/InfoOff");
-        Device.Click(UI + "InfoControl/InfoOn");
+        Device.Click(UI + "Info/Off");
+        Device.Click(UI + "Info/On");
         Quary[] quests = Rolled();
         Assert.Equal(3, quests.Length);
         foreach (Quary q in quests) Assert.Contains(q.type + " 0 / " + q.num, Quests());
