@@ -61,6 +61,7 @@ namespace Game
         public static void Click(string path)
         {
             GameObject g = Get(path);
+            if (Veiled(g)) throw new ArgumentException(path + " is hidden by its CanvasGroup");
             Button b = g.GetComponent<Button>();
             Toggle t = g.GetComponent<Toggle>();
             if (b != null) { if (!b.IsInteractable()) throw new ArgumentException(path + " is not interactable"); b.onClick.Invoke(); }
@@ -122,6 +123,17 @@ namespace Game
 
         public static void Wait(float seconds) { Engine.Run(seconds); }
 
+        /// <summary>Whether a CanvasGroup above g makes it unseen (alpha 0) or untouchable.</summary>
+        static bool Veiled(GameObject g)
+        {
+            for (Transform t = g.transform; t != null; t = t.parent)
+            {
+                CanvasGroup c = t.GetComponent<CanvasGroup>();
+                if (c != null && (c.alpha == 0 || !c.blocksRaycasts)) return true;
+            }
+            return false;
+        }
+
         public static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
         /// <summary>What the screen shows: the active UI texts and fields by path, the buttons, and the objects in view.</summary>
@@ -129,7 +141,7 @@ namespace Game
         {
             var sb = new System.Text.StringBuilder();
             Camera cam = Camera.main;
-            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy).ToArray())
+            foreach (GameObject g in Engine.Objects.Where(o => o.activeInHierarchy && !Veiled(o)).ToArray())
             {
                 Text text = g.GetComponent<Text>();
                 InputField field = g.GetComponent<InputField>();

@@ -125,6 +125,7 @@ namespace Game
             MatchPlayerManage match = Child(managers, "MatchPlayerManage", typeof(MatchPlayerManage)).GetComponent<MatchPlayerManage>();
             match.PlayerUnit = playerUnit.transform;
             match.MatchButton = Hidden(gameUI, "MatchButton", typeof(RectTransform), typeof(Button));
+            BuildSocket(gameUI, match);
             AdventureModeManager.instance = null;
             GameObject adventure = managers.transform.Find("AdventureModeManager").gameObject;
             adventure.GetComponent<AdventureModeManager>().AdventureButton = Hidden(gameUI, "AdventureButton", typeof(RectTransform), typeof(Button));
@@ -163,6 +164,51 @@ namespace Game
             GameObject effect = Prefab("Effect", typeof(ParticleSystem));
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
+        }
+
+        /// <summary>
+        /// The match panel the match button opens: the socket login (LoginManage), the difficulty
+        /// buttons it shows, the match list, the battle log and the army list a row opens.
+        /// </summary>
+        static void BuildSocket(GameObject gameUI, MatchPlayerManage match)
+        {
+            GameObject fight = Hidden(gameUI, "FightStartPanel", typeof(RectTransform));
+            match.fightStartPanel = fight;
+            match.MatchButton.GetComponent<Button>().onClick.AddListener(() => fight.SetActive(true));
+            Btn(fight, "Close", () => fight.SetActive(false));
+
+            LoginManage login = Child(fight, "SocketLogin", typeof(RectTransform), typeof(LoginManage)).GetComponent<LoginManage>();
+            login.userIdInput = Field(login.gameObject, "UserId");
+            login.passWordInput = Field(login.gameObject, "PassWord");
+            login.messageText = Label(login.gameObject, "Message");
+            Btn(login.gameObject, "Register", login.OnClickRegister);
+            Btn(login.gameObject, "Login", login.OnClickLogin);
+
+            match.difficulty = login.matchGo = Hidden(fight, "Difficulty", typeof(RectTransform));
+            Btn(match.difficulty, "VeryEasy", match.OnMatchVeryEasyButtonClick);
+            Btn(match.difficulty, "Easy", match.OnMatchEasyButtonClick);
+            Btn(match.difficulty, "Normal", match.OnMatchNormalButtonClick);
+            Btn(match.difficulty, "Hard", match.OnMatchHardButtonClick);
+            Btn(match.difficulty, "VeryHard", match.OnMatchVeryHardButtonClick);
+            Btn(match.difficulty, "BattlesLog", match.OnBattlesLogClick);
+            match.ChoosePlayers = Hidden(fight, "ChoosePlayers", typeof(RectTransform));
+            match.matchList = Child(match.ChoosePlayers, "MatchList", typeof(RectTransform));
+            Btn(match.ChoosePlayers, "Back", match.OnMatchButtonClick);
+            match.battlesList = Child(fight, "BattlesList", typeof(RectTransform));
+            GameObject row = Prefab("MatchPlayerItem", typeof(RectTransform), typeof(Image), typeof(Button), typeof(MatchPlayerItem));
+            MatchPlayerItem item = row.GetComponent<MatchPlayerItem>();
+            item.text = Label(row, "Text");
+            row.GetComponent<Button>().onClick.AddListener(item.OnPlayerItemButtonClick);
+            match.matchPlayerItem = row;
+
+            // Hidden by its CanvasGroup (UIArmyCellList.Start) until a row's button shows it.
+            UIArmyListPanel army = Child(fight, "ArmyList", typeof(RectTransform), typeof(CanvasGroup), typeof(UIArmyListPanel)).GetComponent<UIArmyListPanel>();
+            UIArmyCellList cells = Child(army.gameObject, "Cells", typeof(RectTransform), typeof(UIArmyCellList)).GetComponent<UIArmyCellList>();
+            army.list = cells.gameObject;
+            cells.armyCellPrefab = Prefab("UIArmyCell", typeof(RectTransform), typeof(UIArmyCell));
+            Field(cells.armyCellPrefab, "Count");
+            Btn(army.gameObject, "Send", army.OnSendButtonDown);
+            Btn(army.gameObject, "Close", army.OnCloseButtonDown);
         }
 
         static GameObject Tip(GameObject parent, string name)

@@ -22,20 +22,26 @@ public class LoginManage : MonoBehaviour
 
     public void OnClickRegister()
     {
-
+        ClientSocket.sendMessageList.Add("0|" + userIdInput.text + "," + passWordInput.text);
     }
 
     public void OnClickLogin()
     {
-
+        ClientSocket.sendMessageList.Add("1|" + userIdInput.text + "," + passWordInput.text);
     }
 
     public void Register(string s)
     {
-
+        messageText.text = s;
     }
 
     public void Login(string s)
     { 
+        messageText.text = s;
+        if (s == "ok")
+        {
+            isLogin = true;
+            matchGo.SetActive(true);
+        }
     }
 }
