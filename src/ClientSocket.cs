@@ -117,6 +117,12 @@ public class ClientSocket : MonoBehaviour
                 break;
             }
             int length = clientSocket.Receive(data);
+            if (length == 0)
+            {
+                // The server closed the connection: closed here too, so Update reconnects.
+                clientSocket.Close();
+                break;
+            }
             message = Encoding.UTF8.GetString(data, 0, length);
             receiveMessageList.Add(message);
         }

@@ -70,13 +70,18 @@ public class SocketJobTests
     }
 
     [Fact]
-    public void WithoutTheServerTheGameGoesOnRetryingEvery3sAndThenConnects()
+    public void WhenTheServerGoesTheGameGoesOnRetryingEvery3sAndThenConnects()
     {
         string name = GameJobTests.LoggedIn();
         ClientSocket socket = ClientSocket._instance;
         int port = socket.port;
-        socket.port = 1; // nothing listens there
-        Assert.Throws<SocketException>(() => socket.ConnectToServer());
+        var gone = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        gone.Start();
+        socket.port = ((System.Net.IPEndPoint)gone.LocalEndpoint).Port;
+        socket.ConnectToServer();
+        gone.AcceptSocket().Close(); // a server that closes the connection and goes
+        gone.Stop();
+        Thread.Sleep(200);
         TestScene.Log.Clear();
         Device.Wait(6.5f);
         Assert.Equal(2, TestScene.Log.Count(l => l.StartsWith("SocketException")));
