@@ -163,6 +163,7 @@ namespace Game
             GameObject effect = Prefab("Effect", typeof(ParticleSystem));
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
+            BuildCombat(managers, gameUI, ground, parentOfAll, pools);
         }
 
         static GameObject Tip(GameObject parent, string name)
@@ -202,26 +203,129 @@ namespace Game
             Building("BingGongChang", typeof(BingGongChang), BuildingTypeEnum.BingGongChang);
             Building("ZhanJiChang", typeof(ZhanJiChang), BuildingTypeEnum.ZhanJiChang);
             Building("ParticleLab", typeof(ParticleLab), BuildingTypeEnum.ParticleLab);
-            Army("SpaceArmy", typeof(BuBing), DetailedArmyTypeEnum.SpaceArmy);
-            Army("MachineGunRobot", typeof(BuBing), DetailedArmyTypeEnum.MachineGunRobot);
-            Army("WarRobot", typeof(BuBing), DetailedArmyTypeEnum.WarRobot);
-            Army("WarTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.WarTank);
-            Army("DoubleBarreledTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.DoubleBarreledTank).GetComponent<ZhuangJiaChe>().initHp = 600;
-            Army("MagnetronTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MagnetronTank);
-            Army("MissileTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MissileTank);
-            Army("LaserFighter", typeof(KongJun), DetailedArmyTypeEnum.LaserFighter);
-            Army("Bomber", typeof(KongJun), DetailedArmyTypeEnum.Bomber);
-            Army("SpaceFighter", typeof(KongJun), DetailedArmyTypeEnum.SpaceFighter);
+            // The projectiles the fire pools of the same names hand out.
+            Projectile("Bullet", typeof(Bullet));
+            Projectile("DaoDan", typeof(DaoDan));
+            Projectile("ZhaDan", typeof(BomberZhaDan));
+            Army("SpaceArmy", typeof(BuBing), DetailedArmyTypeEnum.SpaceArmy, AttackTypeEnum.ZiDan);
+            Army("MachineGunRobot", typeof(BuBing), DetailedArmyTypeEnum.MachineGunRobot, AttackTypeEnum.ZiDan, true);
+            Army("WarRobot", typeof(BuBing), DetailedArmyTypeEnum.WarRobot, AttackTypeEnum.PaoDan);
+            Army("WarTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.WarTank, AttackTypeEnum.PaoDan);
+            Army("DoubleBarreledTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.DoubleBarreledTank, AttackTypeEnum.PaoDan).GetComponent<ZhuangJiaChe>().initHp = 600;
+            Army("MagnetronTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MagnetronTank, AttackTypeEnum.DianJi);
+            Army("MissileTank", typeof(ZhuangJiaChe), DetailedArmyTypeEnum.MissileTank, AttackTypeEnum.DaoDan, true);
+            GameObject laser = Army("LaserFighter", typeof(KongJun), DetailedArmyTypeEnum.LaserFighter, AttackTypeEnum.JiGuang, true);
+            Child(laser.GetComponentInChildren<SetShader>(true).gameObject, "JiGuang", typeof(JiGuangFire)).GetComponent<JiGuangFire>().status = laser.GetComponent<UnitStatus>();
+            Army("Bomber", typeof(KongJun), DetailedArmyTypeEnum.Bomber, AttackTypeEnum.BomberZhaDan);
+            Army("SpaceFighter", typeof(KongJun), DetailedArmyTypeEnum.SpaceFighter, AttackTypeEnum.ZiDan, true);
+            Weapon(Resources.Load<GameObject>("DiBao"), AttackTypeEnum.PaoDan, true, false);
+            Weapon(Resources.Load<GameObject>("FangKongTa"), AttackTypeEnum.DaoDan, false, true);
+        }
+
+        static void Projectile(string name, Type kind)
+        {
+            GameObject g = Prefab(name, typeof(Rigidbody), typeof(SphereCollider), kind);
+            g.GetComponent<SphereCollider>().isTrigger = true;
+            g.GetComponent<SphereCollider>().radius = 0.005f;
+            g.SetActive(false);
+        }
+
+        /// <summary>
+        /// The unit's weapon, on its UnitAttack child as the attack scripts look it up: UnitFire with
+        /// its fire pool, a turret that RotateToTarget turns, the muzzle, and for bullets the flash
+        /// that runs BulletFire while shown.
+        /// </summary>
+        static void Weapon(GameObject unit, AttackTypeEnum type, bool ground, bool sky)
+        {
+            UnitStatus s = unit.GetComponent<UnitStatus>();
+            s.attackType = type;
+            s.isThisUnitCanAttack = true;
+            s.isCanAttackUnitOnTheGround = ground;
+            s.isCanAttackUnitInTheSky = sky;
+            s.isAoeDamage = type == AttackTypeEnum.PaoDan || type == AttackTypeEnum.DianJi;
+            GameObject attack = unit.GetComponentInChildren<UnitAttack>(true).gameObject;
+            GameObject turret = Child(attack, "Turret", typeof(RotateToTarget));
+            turret.GetComponent<RotateToTarget>().rotateSmooting = 5;
+            turret.transform.localPosition = new Vector3(0, 0.02f, 0);
+            UnitFire fire = attack.AddComponent<UnitFire>();
+            fire.firePosition = Child(turret, "FirePoint").transform;
+            fire.firePoolName = type == AttackTypeEnum.DaoDan ? "DaoDan" : type == AttackTypeEnum.BomberZhaDan ? "ZhaDan" : "Effect";
+            if (type == AttackTypeEnum.ZiDan)
+            {
+                FireAnimationHide flash = Hidden(turret, "Fire", typeof(FireAnimationHide)).GetComponent<FireAnimationHide>();
+                flash.delayTimeToHide = 0.2f;
+                flash.bulletFire = attack.AddComponent<BulletFire>();
+                flash.bulletFire.bulletPoolName = "Bullet";
+                fire.fireAnimation = flash.gameObject;
+            }
+        }
+
+        /// <summary>
+        /// Commanding and fighting: the army HUD buttons, taps on the ground, the side containers the
+        /// auto attack reads, the area-damage prefab and the projectile pools.
+        /// </summary>
+        static void BuildCombat(GameObject managers, GameObject gameUI, GameObject ground, GameObject parentOfAll, PoolManager pools)
+        {
+            C<OnMouseDownOnUnit>(ground);
+            Existing<UISetPosition>(managers, "UISetPosition");
+            Existing<DrawRectSelectionBox>(managers, "DrawRectSelectionBox");
+            GameManager gm = managers.GetComponentInChildren<GameManager>(true);
+            gm.AOEDamage = Prefab("AOEDamage", typeof(Rigidbody), typeof(SphereCollider), typeof(AOEDamage));
+            gm.AOEDamage.GetComponent<Rigidbody>().isKinematic = true;
+            gm.AOEDamage.GetComponent<SphereCollider>().isTrigger = true;
+            gm.AOEDamage.GetComponent<SphereCollider>().radius = 0.05f;
+            foreach (string name in new[] { "Bullet", "DaoDan", "ZhaDan" })
+                pools.transform.Find(name).GetComponent<ParticlePool>().fireSmokePrefab = Resources.Load<GameObject>(name);
+
+            WinOrLose wol = managers.GetComponentInChildren<WinOrLose>(true);
+            wol.PlayerUnit = parentOfAll.transform.Find("PlayerUnit");
+            wol.enemy = Child(parentOfAll, "Enemy").transform;
+            managers.GetComponentInChildren<ChuanSongMen>(true).enemy = wol.enemy;
+
+            UIManager ui = managers.GetComponentInChildren<UIManager>(true);
+            ui.isRadio = true;
+            GameObject army = Child(gameUI, "Army", typeof(RectTransform));
+            Button all = Btn(army, "All");
+            Label(all.gameObject, "Text", "ALL");
+            all.onClick.AddListener(() => ui.OnAlllArmySelectButtonDown(all));
+            Btn(army, "ClickAll", ui.OnAllArmyClickButtonDown);
+            Btn(army, "Cancel", ui.OnAllArmyCancelButtonDown);
+            Btn(army, "Box", ui.SingleChooseButton);
+            Btn(army, "Multi", ui.DoubleChooseButton);
+            Btn(army, "WeAttack", ui.OnWeAttackButtonDown);
+            Btn(army, "EnemyAttack", ui.OnEnemyAutoAttackButtonDown);
+            Btn(army, "BothAttack", ui.OnBothAttackButtonDown);
+            Btn(army, "HpBar", ui.OnShowOrHideHpAndLevelButtonDown);
+            Button splat = Btn(army, "Splat");
+            splat.onClick.AddListener(splat.gameObject.AddComponent<SplatTool>().Splat);
+        }
+
+        /// <summary>The scene's one T, made under parent when no other part of the scene has made it.</summary>
+        static T Existing<T>(GameObject parent, string name) where T : Component
+        {
+            foreach (GameObject r in roots)
+            {
+                T t = r.GetComponentInChildren<T>(true);
+                if (t != null) return t;
+            }
+            return Child(parent, name, typeof(T)).GetComponent<T>();
         }
 
         static GameObject Unit(string name, string tag, Type status, Type kind)
         {
-            GameObject g = Prefab(name, status, kind, typeof(CapsuleCollider));
+            GameObject g = Prefab(name, status, kind, typeof(CapsuleCollider), typeof(OnMouseDownOnUnit));
             g.tag = tag;
+            g.GetComponent<CapsuleCollider>().radius = 0.02f;
+            g.GetComponent<CapsuleCollider>().height = 0.06f;
             UnitStatus s = g.GetComponent<UnitStatus>();
             s.maxHp = s.currentHp = 100;
             GameObject hit = Child(g, "HitPoint", typeof(HitPoint));
             s.hitPoint = hit.GetComponent<HitPoint>();
+            hit.transform.localPosition = new Vector3(0, 0.02f, 0);
+            Child(hit, "Top"); Child(hit, "Centre");
+            UnitUI ui = Child(g, "UnitUI", typeof(RectTransform), typeof(UnitUI)).GetComponent<UnitUI>();
+            ui.hpSlider = Child(ui.gameObject, "HP", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            ui.levelText = Label(ui.gameObject, "Level");
             SetShader shader = Child(g, "Model", typeof(MeshRenderer), typeof(SetShader)).GetComponent<SetShader>();
             shader.yinYing = Child(shader.gameObject, "Shadow", typeof(MeshRenderer));
             shader.TempBuilding = Hidden(shader.gameObject, "TempBuilding", typeof(MeshRenderer));
@@ -239,19 +343,29 @@ namespace Game
             return g;
         }
 
-        static GameObject Army(string name, Type kind, DetailedArmyTypeEnum type)
+        /// <summary>Ground units walk by their agent, flying ones (KongJun) by their transform.</summary>
+        static GameObject Army(string name, Type kind, DetailedArmyTypeEnum type, AttackTypeEnum attackType, bool sky = false)
         {
             GameObject g = Unit(name, "Army", typeof(ArmyStatus), kind);
+            bool flies = kind == typeof(KongJun);
             g.AddComponent<Rigidbody>();
-            g.AddComponent<NavMeshAgent>();
             g.AddComponent<Animator>();
             g.AddComponent<AnimController>();
-            g.AddComponent<ArmyMoveByNavMesh>();
+            if (flies) g.AddComponent<ArmyMoveByTransform>();
+            else
+            {
+                NavMeshAgent agent = g.AddComponent<NavMeshAgent>();
+                agent.speed = 0.1f;
+                agent.radius = 0.01f;
+                g.AddComponent<ArmyMoveByNavMesh>();
+            }
             g.GetComponent<ArmyStatus>().detailedArmyType = type;
+            g.GetComponent<ArmyStatus>().isCanFly = flies;
+            Hidden(g, "FenSan", typeof(SphereCollider)).GetComponent<SphereCollider>().radius = 0.02f;
             GameObject attack = Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(ArmyAttack));
             attack.GetComponent<CapsuleCollider>().isTrigger = true;
             attack.layer = 2;
-            Child(attack, "Turret", typeof(RotateToTarget), typeof(UnitFire));
+            Weapon(g, attackType, true, sky);
             return g;
         }
 
