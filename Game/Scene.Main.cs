@@ -249,6 +249,7 @@ namespace Game
             turret.transform.localPosition = new Vector3(0, 0.02f, 0);
             UnitFire fire = attack.AddComponent<UnitFire>();
             fire.firePosition = Child(turret, "FirePoint").transform;
+            fire.offFirePosition = Child(turret, "OffFirePoint").transform;
             fire.firePoolName = type == AttackTypeEnum.DaoDan ? "DaoDan" : type == AttackTypeEnum.BomberZhaDan ? "ZhaDan" : "Effect";
             if (type == AttackTypeEnum.ZiDan)
             {

@@ -65,4 +65,106 @@ public class CombatJobTests
         Assert.Equal(new[] { true, true, true, false }, Selected());
         NoExceptions();
     }
+
+    [Fact]
+    public void TapOnTheGroundSendsTheSelectedUnitsThereAndShowsTheMarker()
+    {
+        GameJobTests.LoggedIn();
+        ArmyStatus[] mine = Mine();
+        Device.Click(Hud + "Multi");
+        Device.Tap(Seen(mine[0]));
+        Device.Tap(Seen(mine[3]));
+        Vector3 soldier = mine[1].transform.position;
+
+        Vector3 point = new Vector3(0.3f, 0, -0.3f);
+        Device.Tap(Camera.main.WorldToScreenPoint(point));
+        DianJiParticle marker = GameManager.Instance.dianJiParticle;
+        Assert.True(marker.gameObject.activeSelf);
+        Assert.True(Vector3.Distance(point, marker.transform.position) < 0.01f, marker.transform.position.ToString());
+        Assert.Equal(UnitStatusEnum.Move, mine[0].status);
+        Quaternion facing = mine[3].transform.rotation;
+        Device.Wait(0.5f);
+        Assert.NotEqual(facing, mine[3].transform.rotation); // turning first
+
+        Device.Wait(10);
+        foreach (ArmyStatus a in new[] { mine[0], mine[3] })
+        {
+            Vector3 p = a.transform.position;
+            Assert.True(new Vector2(p.x - point.x, p.z - point.z).magnitude < 0.02f, p.ToString());
+            Assert.Equal(UnitStatusEnum.Idle, a.status);
+        }
+        Assert.Equal(soldier, mine[1].transform.position);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TwoGroupsFightUntilOneIsGoneAndTheKillerGetsTheReward()
+    {
+        GameJobTests.LoggedIn();
+        GameObject.Find("ParentOfAll/PlayerUnit/JiDi(Clone)").GetComponent<JiDi>().gaincoinInterval = float.MaxValue; // no base income meanwhile
+        PlayerManager aa = GameManager.Instance.playerWhoCanControl;
+        ArmyStatus[] enemies = Enemies("SpaceArmy", 2, new Vector3(-0.22f, 0.008f, -0.25f));
+        Device.Wait(8); // both sides fade in before they can fire
+        int coin = aa.coin;
+        float exp = aa.exp;
+        int reward = enemies.Sum(e => e.coin);
+        float rewardExp = enemies.Sum(e => (int)e.exp);
+        Assert.True(reward > 0);
+
+        Device.Click(Hud + "BothAttack");
+        Assert.True(Mine().All(a => a.isOnAutoAttack) && enemies.All(e => e.isOnAutoAttack));
+        for (int i = 0; i < 60 && enemies.Any(e => e != null); i++) Device.Wait(1);
+        Assert.All(enemies, e => Assert.True(e == null));
+        Assert.Empty(UnitManager.instance.EnemyArmyList);
+        Assert.Equal(0, WinOrLose.instance.enemy.childCount);
+        Assert.NotEmpty(Mine());
+        Device.Wait(1.5f);
+        Assert.Equal(exp + rewardExp, aa.exp);
+        Assert.Equal(coin + reward, aa.coin);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TapOnAnEnemySendsTheSelectedUnitsAtItAndTheButtonsSetSidesAttacking()
+    {
+        GameJobTests.LoggedIn();
+        ArmyStatus[] mine = Mine();
+        ArmyStatus enemy = Enemies("WarTank", 1, new Vector3(0.5f, 0.008f, -0.3f))[0];
+        Device.Wait(8);
+        Device.Tap(Seen(mine[3]));
+        Device.Tap(Seen(enemy));
+        Assert.False(enemy.isSelected());
+        ArmyAttack attack = mine[3].GetComponentInChildren<ArmyAttack>();
+        Assert.Equal(enemy, attack.prepareToAttackTarget);
+        Assert.Equal(UnitStatusEnum.Move, mine[3].status);
+        Device.Wait(8);
+        Assert.Equal(enemy, attack.attackedTarget);
+        Assert.True(enemy.currentHp < enemy.maxHp);
+        Assert.False(mine[0].isOnAutoAttack);
+
+        Device.Click(Hud + "WeAttack");
+        Assert.True(mine.All(a => a.isOnAutoAttack));
+        Assert.False(enemy.isOnAutoAttack);
+        Device.Click(Hud + "EnemyAttack");
+        Assert.True(enemy.isOnAutoAttack);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheHpButtonShowsAndHidesEveryUnitsHpAndLevel()
+    {
+        GameJobTests.LoggedIn();
+        Assert.DoesNotContain("UnitUI", Device.Screen());
+        Device.Click(Hud + "HpBar");
+        string screen = Device.Screen();
+        Assert.Contains("text   ParentOfAll/PlayerUnit/DoubleBarreledTank(Clone)/UnitUI/Level: LV1", screen);
+        Assert.Contains("text   ParentOfAll/PlayerUnit/JiDi(Clone)/UnitUI/Level: LV1", screen);
+        Slider hp = Mine()[3].GetComponentInChildren<Slider>();
+        Mine()[3].currentHp = 150;
+        Device.Wait(0.1f);
+        Assert.Equal(0.25f, hp.value, 3);
+        Device.Click(Hud + "HpBar");
+        Assert.DoesNotContain("UnitUI", Device.Screen());
+        Assert.False(hp.gameObject.activeSelf);
+    }
 }
