@@ -167,4 +167,45 @@ public class CombatJobTests
         Assert.DoesNotContain("UnitUI", Device.Screen());
         Assert.False(hp.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void SplatWidensThePlayersSoldiersForAboutASecond()
+    {
+        GameJobTests.LoggedIn();
+        ArmyStatus[] mine = Mine();
+        ArmyStatus enemy = Enemies("SpaceArmy", 1, new Vector3(0.5f, 0.008f, 0.5f))[0];
+        Device.Tap(Seen(mine[3]));
+        Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(-0.3f, 0, 0)));
+        Device.Wait(3); // stopped: its agent is off, so its FenSan collider widens instead
+        Device.Click(Hud + "Splat");
+        Device.Wait(0.5f);
+        Assert.All(mine.Take(3), a => Assert.InRange(a.GetComponent<NavMeshAgent>().radius, 0.025f, 0.045f));
+        SphereCollider fenSan = mine[3].transform.Find("FenSan").GetComponent<SphereCollider>();
+        Assert.True(fenSan.gameObject.activeSelf);
+        Assert.InRange(fenSan.radius, 0.035f, 0.055f);
+        Assert.Equal(0.01f, enemy.GetComponent<NavMeshAgent>().radius);
+        Device.Wait(0.7f);
+        Assert.All(mine.Take(3), a => Assert.Equal(0.01f, a.GetComponent<NavMeshAgent>().radius));
+        Assert.False(fenSan.gameObject.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void MissilesAndADefenceBuildingsShellsHitThroughTheirPools()
+    {
+        GameJobTests.LoggedIn();
+        GameObject missiles = (GameObject)Object.Instantiate(Resources.Load("MissileTank"), new Vector3(0.3f, 0.008f, 0.3f), Quaternion.identity);
+        missiles.transform.SetParent(WinOrLose.instance.PlayerUnit);
+        missiles.GetComponent<UnitStatus>().SetPlayerName("AA");
+        ArmyStatus target = Enemies("SpaceArmy", 1, new Vector3(0.3f, 0.008f, 0.45f))[0];
+        GameObject diBao = (GameObject)Object.Instantiate(Resources.Load("DiBao"), new Vector3(0.45f, 0.008f, 0.3f), Quaternion.identity);
+        diBao.transform.SetParent(WinOrLose.instance.enemy);
+        diBao.GetComponent<UnitStatus>().SetPlayerName("BBB");
+        Device.Wait(8);
+        missiles.GetComponentInChildren<ArmyAttack>().SetTarget(target);
+        Device.Wait(6);
+        Assert.True(target == null || target.currentHp < target.maxHp);
+        Assert.True(missiles.GetComponent<UnitStatus>().currentHp < missiles.GetComponent<UnitStatus>().maxHp);
+        NoExceptions();
+    }
 }
