@@ -137,7 +137,7 @@ public class CombatJobTests
         ArmyAttack attack = mine[3].GetComponentInChildren<ArmyAttack>();
         Assert.Equal(enemy, attack.prepareToAttackTarget);
         Assert.Equal(UnitStatusEnum.Move, mine[3].status);
-        Device.Wait(8);
+        for (int i = 0; i < 20 && enemy.currentHp == enemy.maxHp; i++) Device.Wait(1);
         Assert.Equal(enemy, attack.attackedTarget);
         Assert.True(enemy.currentHp < enemy.maxHp);
         Assert.False(mine[0].isOnAutoAttack);
@@ -203,9 +203,9 @@ public class CombatJobTests
         diBao.GetComponent<UnitStatus>().SetPlayerName("BBB");
         Device.Wait(8);
         missiles.GetComponentInChildren<ArmyAttack>().SetTarget(target);
-        Device.Wait(6);
-        Assert.True(target == null || target.currentHp < target.maxHp);
-        Assert.True(missiles.GetComponent<UnitStatus>().currentHp < missiles.GetComponent<UnitStatus>().maxHp);
+        for (int i = 0; i < 20 && target != null && target.currentHp == target.maxHp; i++) Device.Wait(1);
+        Assert.True(target == null || target.currentHp < target.maxHp, "the missiles missed");
+        Assert.True(missiles.GetComponent<UnitStatus>().currentHp < missiles.GetComponent<UnitStatus>().maxHp, "the shells missed");
         NoExceptions();
     }
 }
