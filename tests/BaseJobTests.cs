@@ -89,7 +89,7 @@ public class BaseJobTests
 
         // Inspect: a tap on the bunker shows its stats.
         Device.TapOn("ParentOfAll/PlayerUnit/DiBao(Clone)");
-        Assert.Equal("Bunker|Level：1|HP：2000.0 / 2000|Attack Range：0.3 m|Damage：20.0|Attack Interval：1 s|Anti-Air：NO|Anti-Ground：NO",
+        Assert.Equal("Bunker|Level：1|HP：2000.0 / 2000|Attack Range：0.3 m|Damage：20.0|Attack Interval：1 s|Anti-Air：NO|Anti-Ground：YES",
             GameJobTests.Text(UI + "Info/Image/UnitDetail").Replace("\n", "|"));
         Device.Wait(1);
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
