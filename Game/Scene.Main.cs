@@ -162,6 +162,7 @@ namespace Game
 
             BuildPrefabs();
             BuildBase(cam, ground, managers, gameUI, d, playerUnit.transform, daoHang);
+            BuildTrain(canvas, managers, gameUI.transform.Find("BuildingPanels").GetComponent<UISetPosition>(), playerUnit.transform);
             // Pools the scripts name, each a child of PoolManager with a plain effect to copy.
             GameObject effect = Prefab("Effect", typeof(ParticleSystem));
             foreach (string name in PoolNames().Distinct())
@@ -284,6 +285,57 @@ namespace Game
             tanks.shiJiButton = UnitButtons(tanks, 4, out tanks.erShiJiButton);
             UIZhanJiChangPanel starport = UIPanel<UIZhanJiChangPanel>(panels);
             starport.shiJiButton = UnitButtons(starport, 3, out starport.erShiJiButton);
+        }
+
+        /// <summary>
+        /// Training: the army panels' unit lists and buttons with the dialog that picks how many, the
+        /// producers on the three army buildings, the armoury's defence buttons and costs, and what a
+        /// unit needs to open its panel (Level Up) when held.
+        /// </summary>
+        static void BuildTrain(GameObject canvas, GameObject managers, UISetPosition panels, Transform playerUnit)
+        {
+            GameObject dialog = Hidden(canvas, "CreateArmyDialog", typeof(RectTransform), typeof(CreateArmyDialog));
+            CreateArmyDialog create = dialog.GetComponent<CreateArmyDialog>();
+            create.content = Label(dialog, "Content");
+            create.Yes_Btn = Btn(dialog, "Yes"); create.No_Btn = Btn(dialog, "No");
+            create.img = Child(dialog, "Cost", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            create.slider = Child(dialog, "Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+            create.slider.wholeNumbers = true;
+            create.number_txt = Label(create.img.gameObject, "Number");
+            managers.transform.Find("WinOrLose").GetComponent<WinOrLose>().PlayerUnit = playerUnit;
+
+            UIBingYingPanel bingYing = UIPanel<UIBingYingPanel>(panels);
+            UIZhuangJiaCheJianPanel tanks = UIPanel<UIZhuangJiaCheJianPanel>(panels);
+            UIZhanJiChangPanel starport = UIPanel<UIZhanJiChangPanel>(panels);
+            bingYing.CreateArmydialog = tanks.CreateArmydialog = starport.CreateArmydialog = create;
+            Trains(bingYing, bingYing.ArmyList, bingYing.OpenCreateArmyDialog, "SpaceArmy", "MachineGunRobot", "WarRobot");
+            Trains(tanks, tanks.ArmyList, tanks.OpenCreateArmyDialog, "DoubleBarreledTank", "MagnetronTank", "WarTank", "MissileTank");
+            Trains(starport, starport.ArmyList, starport.OpenCreateArmyDialog, "Bomber", "SpaceFighter", "LaserFighter");
+            Resources.Load<GameObject>("BingYing").AddComponent<BingYingCreateArmy>();
+            Resources.Load<GameObject>("ZhuangJiaCheJian").AddComponent<ZhuangJiaCheJianCreateArmy>();
+            Resources.Load<GameObject>("ZhanJiChang").AddComponent<ZhanJiChangCreateArmy>();
+
+            UIBingGongChangPanel armoury = UIPanel<UIBingGongChangPanel>(panels);
+            Btn(armoury.gameObject, "BuBing", armoury.OnBuBingButtonDown);
+            Btn(armoury.gameObject, "ZhuangJiaChe", armoury.OnZhuangJiaCheButtonDown);
+            Btn(armoury.gameObject, "KongJun", armoury.OnKongJunButtonDown);
+            BingGongChang science = Resources.Load<GameObject>("BingGongChang").GetComponent<BingGongChang>();
+            science.BuBingDeffence = new Cost { coin = 100, yuanLiao = 100 };
+            science.ZhuangJiaCheDeffence = new Cost { coin = 100, yuanLiao = 100 };
+            science.KongJunDeffence = new Cost { coin = 100, yuanLiao = 100 };
+
+            // An army panel's list of prefabs, each one's button opening the dialog with its index.
+            void Trains(UIBasePanel panel, List<GameObject> list, UnityEngine.Events.UnityAction<string> open, params string[] names)
+            {
+                for (int i = 0; i < names.Length; i++)
+                {
+                    string index = i.ToString();
+                    GameObject unit = Resources.Load<GameObject>(names[i]);
+                    list.Add(unit);
+                    C<OnMouseDownOnUnit>(unit).AddBuildingParticleName = "AddBuildingParticle";
+                    panel.transform.Find("Army" + i).GetComponent<Button>().onClick.AddListener(() => open(index));
+                }
+            }
         }
 
         static T UIPanel<T>(UISetPosition panels) where T : UIBasePanel { return (T)panels.UIPanels.Select(p => p.GetComponent<T>()).First(p => p != null); }

@@ -12,9 +12,9 @@ public class BaseJobTests
     const string UI = "Canvas/GameUI/";
     const string Menu = UI + "BuildMenu/";
 
-    static PlayerManager Player { get { return GameManager.Instance.playerWhoCanControl; } }
+    internal static PlayerManager Player { get { return GameManager.Instance.playerWhoCanControl; } }
 
-    static void TapGround(float x, float z)
+    internal static void TapGround(float x, float z)
     {
         Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0.005f, z));
         Device.Tap(new Vector3(s.x, s.y, 0));
@@ -32,7 +32,7 @@ public class BaseJobTests
     }
 
     /// <summary>A logged-in player whose base earns no coin meanwhile, so the bar moves only by payments.</summary>
-    static void LoggedInQuiet()
+    internal static void LoggedInQuiet()
     {
         GameJobTests.LoggedIn();
         JiDi.instance.gaincoinInterval = 1e6f;
