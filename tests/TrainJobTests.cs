@@ -153,4 +153,65 @@ public class TrainJobTests
         Assert.Equal(1995, Player.coin);
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void TheArmouryAddsDefenceAfterTwoSecondsUpToItsLevel()
+    {
+        BaseJobTests.LoggedInQuiet();
+        Place("BingGongChang", 0.3f, 0.3f);
+        const string Armoury = UI + "BuildingPanels/UIBingGongChangPanel/";
+        Device.TapOn("ParentOfAll/PlayerUnit/BingGongChang(Clone)");
+        int coin = Player.coin, yuanLiao = Player.yuanLiao;
+
+        // A second press while one waits is dropped; each costs 100 gold and 100 resources.
+        Device.Click(Armoury + "BuBing");
+        Device.Click(Armoury + "BuBing");
+        Device.Wait(1.8f);
+        Assert.Equal(0, Player.buBingDefence);
+        Device.Wait(0.3f);
+        Assert.Equal(5, Player.buBingDefence);
+        Assert.Equal("Deffence Upgraded", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Device.Click(Armoury + "ZhuangJiaChe");
+        Device.Click(Armoury + "KongJun");
+        Device.Wait(2.1f);
+        Assert.Equal(new[] { 5, 5, 5 }, new[] { Player.buBingDefence, Player.zhuangJiaCheDefence, Player.kongJunDefence });
+        Assert.Equal(new[] { coin - 300, yuanLiao - 300 }, new[] { Player.coin, Player.yuanLiao });
+
+        // Level 1 allows one upgrade of each; level 2 a second.
+        Device.Click(Armoury + "BuBing");
+        Device.Wait(2.1f);
+        Assert.Equal("Please upgrade the Science Facility first", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.Equal(5, Player.buBingDefence);
+        Player.jiDiLevel = 2;
+        Device.Click(Armoury + "LevelUp");
+        Device.Click(Armoury + "BuBing");
+        Device.Wait(2.1f);
+        Assert.Equal(10, Player.buBingDefence);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void DailyQuestSixCountsEachUnitTrainedOrMerged()
+    {
+        BaseJobTests.LoggedInQuiet();
+        Place("BingYing", 0.3f, 0.3f);
+        ChallengeQuary.instance.DailyQuary[6] = new Quary(QuaryType.Upgrade, 0, 2, 40);
+        ChallengeQuary.InQuary[6] = true;
+        int coin = Player.coin;
+
+        // Three soldiers stand already, so each one trained joins a group.
+        Device.TapOn("ParentOfAll/PlayerUnit/BingYing(Clone)");
+        Device.Click("Managers/UIBingYingPanel/Army0");
+        Device.Click(Dialog + "Yes");
+        Device.Wait(1.2f);
+        Assert.Equal(1, ChallengeQuary.instance.DailyQuary[6].curNum);
+        Device.Click("Managers/UIBingYingPanel/Army0");
+        Device.Click(Dialog + "Yes");
+        Device.Wait(1.2f);
+        Assert.Equal("Mission complete,awards 40 gold/exp", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.False(ChallengeQuary.InQuary[6]);
+        Assert.Equal(coin - 50 + 40, Player.coin);
+        Assert.Equal(new[] { 1, 2, 2 }, Units(DetailedArmyTypeEnum.SpaceArmy).Select(u => u.count).OrderBy(c => c).ToArray());
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
 }
