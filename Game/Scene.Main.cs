@@ -164,7 +164,7 @@ namespace Game
 
             BuildPrefabs();
             BuildBase(cam, ground, managers, gameUI, d, playerUnit.transform, daoHang);
-            BuildTrain(canvas, managers, gameUI.transform.Find("BuildingPanels").GetComponent<UISetPosition>(), playerUnit.transform);
+            BuildTrain(canvas, managers, gameUI.transform.Find("BuildingPanels").GetComponent<UISetPosition>());
             // Pools the scripts name, each a child of PoolManager with a plain effect to copy.
             GameObject effect = Prefab("Effect", typeof(ParticleSystem));
             foreach (string name in PoolNames().Distinct())
@@ -340,7 +340,7 @@ namespace Game
         /// producers on the three army buildings, the armoury's defence buttons and costs, and what a
         /// unit needs to open its panel (Level Up) when held.
         /// </summary>
-        static void BuildTrain(GameObject canvas, GameObject managers, UISetPosition panels, Transform playerUnit)
+        static void BuildTrain(GameObject canvas, GameObject managers, UISetPosition panels)
         {
             GameObject dialog = Hidden(canvas, "CreateArmyDialog", typeof(RectTransform), typeof(CreateArmyDialog));
             CreateArmyDialog create = dialog.GetComponent<CreateArmyDialog>();
@@ -350,7 +350,6 @@ namespace Game
             create.slider = Child(dialog, "Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
             create.slider.wholeNumbers = true;
             create.number_txt = Label(create.img.gameObject, "Number");
-            managers.transform.Find("WinOrLose").GetComponent<WinOrLose>().PlayerUnit = playerUnit;
 
             UIBingYingPanel bingYing = UIPanel<UIBingYingPanel>(panels);
             UIZhuangJiaCheJianPanel tanks = UIPanel<UIZhuangJiaCheJianPanel>(panels);
