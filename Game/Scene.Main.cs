@@ -159,9 +159,10 @@ namespace Game
             foreach (Type t in new[] { typeof(UIBingYingPanel), typeof(UIZhuangJiaCheJianPanel), typeof(UIZhanJiChangPanel) })
                 Child(managers, t.Name, typeof(RectTransform), t);
 
+            BuildEffects(managers);
             BuildPrefabs();
             // Pools the scripts name, each a child of PoolManager with a plain effect to copy.
-            GameObject effect = Prefab("Effect", typeof(ParticleSystem));
+            GameObject effect = Prefab("Effect", typeof(ParticleSystem), typeof(HideParticle));
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
         }
@@ -171,6 +172,27 @@ namespace Game
             GameObject tip = Hidden(parent, name, typeof(RectTransform), typeof(Image));
             Label(tip, "Text");
             return tip;
+        }
+
+        /// <summary>
+        /// The effects pack's fixed pools: explosions that hide after their time, and missiles that
+        /// pass their collision to EffectSettings, which lays a short-lived debuff on the units in its radius.
+        /// </summary>
+        static void BuildEffects(GameObject managers)
+        {
+            Child(managers, "ExplosionPool", typeof(ExplosionPool)).GetComponent<ExplosionPool>().explosionPrefab =
+                Prefab("Explosion", typeof(ParticleSystem), typeof(AudioSource), typeof(HideParticle));
+            GameObject missile = Prefab("EffectDaoDan", typeof(EffectSettings), typeof(ResetDaoDan), typeof(DebuffOnEnemyFromCollision));
+            EffectSettings settings = missile.GetComponent<EffectSettings>();
+            settings.EffectRadius = 0.2f;
+            settings.LayerMask = 1;
+            DebuffOnEnemyFromCollision debuff = missile.GetComponent<DebuffOnEnemyFromCollision>();
+            debuff.EffectSettings = settings;
+            debuff.Effect = Prefab("Debuff", typeof(AddMaterialOnHit), typeof(DeadTime));
+            GameObject projectile = Child(missile, "Projectile", typeof(Rigidbody), typeof(SphereCollider), typeof(OnRigidbodySendCollision), typeof(ResetPositionOnDiactivated));
+            projectile.GetComponent<SphereCollider>().radius = 0.02f;
+            projectile.GetComponent<ResetPositionOnDiactivated>().EffectSettings = settings;
+            Child(managers, "DaoDanPool", typeof(DaoDanPool)).GetComponent<DaoDanPool>().daoDanPrefab = missile;
         }
 
         /// <summary>Pool names: the fixed ones the scripts look up, and each *PoolName field a prefab leaves empty, named after the field.</summary>

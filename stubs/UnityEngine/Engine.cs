@@ -51,7 +51,7 @@ namespace UnityEngine
             }
             Guard(Mouse.Frame);
             foreach (Behaviour b in behaviours.ToArray())
-                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; Message(b, "Start"); }
+                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; IEnumerator r = Message(b, "Start") as IEnumerator; if (r != null) StartCoroutine((MonoBehaviour)b, r, "Start"); }
             ForEachBehaviour(b => b.m_Started, "Update");
             RunCoroutines(false);
             RunInvokes();
