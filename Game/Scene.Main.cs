@@ -191,6 +191,7 @@ namespace Game
             debuff.Effect = Prefab("Debuff", typeof(AddMaterialOnHit), typeof(DeadTime));
             GameObject projectile = Child(missile, "Projectile", typeof(Rigidbody), typeof(SphereCollider), typeof(OnRigidbodySendCollision), typeof(ResetPositionOnDiactivated));
             projectile.GetComponent<SphereCollider>().radius = 0.02f;
+            projectile.layer = 2;
             projectile.GetComponent<ResetPositionOnDiactivated>().EffectSettings = settings;
             Child(managers, "DaoDanPool", typeof(DaoDanPool)).GetComponent<DaoDanPool>().daoDanPrefab = missile;
         }

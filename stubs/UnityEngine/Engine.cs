@@ -44,14 +44,14 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance();
+            StartNew();
             if (Time.timeScale > 0)
             {
                 ForEachBehaviour(b => b.m_Started, "FixedUpdate");
                 Guard(Physics.Step);
             }
             Guard(Mouse.Frame);
-            foreach (Behaviour b in behaviours.ToArray())
-                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; IEnumerator r = Message(b, "Start") as IEnumerator; if (r != null) StartCoroutine((MonoBehaviour)b, r, "Start"); }
+            StartNew();
             ForEachBehaviour(b => b.m_Started, "Update");
             RunCoroutines(false);
             RunInvokes();
@@ -61,6 +61,13 @@ namespace UnityEngine
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
             Input.EndFrame();
+        }
+
+        /// <summary>Start, once, for the behaviours enabled since: before the physics step and again before Update, as Unity does; a coroutine Start runs as one.</summary>
+        static void StartNew()
+        {
+            foreach (Behaviour b in behaviours.ToArray())
+                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; IEnumerator r = Message(b, "Start") as IEnumerator; if (r != null) StartCoroutine((MonoBehaviour)b, r, "Start"); }
         }
 
         static void Guard(Action a)
@@ -214,15 +221,15 @@ namespace UnityEngine
         {
             if (g.m_Destroyed || was == g.activeInHierarchy) return;
             bool now = !was;
-            foreach (GameObject o in Subtree(g, true))
+            foreach (GameObject o in Subtree(g, true, true))
                 foreach (Behaviour b in o.components.OfType<Behaviour>().ToArray())
                     if (now) Wake(b); else Sleep(b);
         }
 
-        /// <summary>g and its descendants, parents first; activeOnly skips subtrees whose own activeSelf is false.</summary>
-        internal static IEnumerable<GameObject> Subtree(GameObject g, bool activeOnly)
+        /// <summary>g and its descendants, parents first; activeOnly skips subtrees whose own activeSelf is false (but for g itself when withRoot: the object just deactivated).</summary>
+        internal static IEnumerable<GameObject> Subtree(GameObject g, bool activeOnly, bool withRoot = false)
         {
-            if (activeOnly && !g.m_ActiveSelf) yield break;
+            if (activeOnly && !g.m_ActiveSelf && !withRoot) yield break;
             yield return g;
             foreach (Transform c in g.transform.m_Children.ToArray())
                 foreach (GameObject o in Subtree(c.gameObject, activeOnly)) yield return o;

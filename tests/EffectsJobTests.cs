@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Device = Game.Device;
+
+/// <summary>The pool rules the other jobs' effects rest on, through the pools of the scene that Game/ builds.</summary>
+public class EffectsJobTests
+{
+    static int Active(Component pool) { return pool.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
+
+    [Fact]
+    public void AUsedUpPoolHandsOutNothingAndTheCallerGoesOn()
+    {
+        GameJobTests.Start();
+        ParticlePool lieFeng = PoolManager.Instance.GetPoolByName("LieFengPool").GetComponent<ParticlePool>();
+        HideParticle[] taken = Enumerable.Range(0, 6).Select(i => lieFeng.SetBomb<HideParticle>(new Vector3(i * 0.1f, 0, 0))).ToArray();
+        Assert.Equal(6, taken.Where(h => h != null).Distinct().Count());
+        Assert.Null(lieFeng.SetBomb<HideParticle>(Vector3.zero));
+
+        GameObject target = GameObject.Find("Ground");
+        for (int i = 0; i < 7; i++) { ExplosionPool.Instance.SetParticle(Vector3.one * i); DaoDanPool.Instance.SetBullet(Vector3.zero, target); }
+        Assert.Equal(6, Active(ExplosionPool.Instance));
+        Assert.Equal(6, Active(DaoDanPool.Instance));
+        Device.Wait(0.5f);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void APooledEffectReturnsToItsPoolAfterItsTime()
+    {
+        GameJobTests.Start();
+        Device.Wait(2.5f);
+        ParticlePool duYe = PoolManager.Instance.GetPoolByName("DuYe_BaoZha").GetComponent<ParticlePool>();
+        Transform at = GameObject.Find("Ground").transform;
+        duYe.SetParticle(at);
+        ExplosionPool.Instance.SetParticle(Vector3.one);
+        GameObject enemy = new GameObject("Enemy");
+        DaoDanPool.Instance.SetBullet(Vector3.one, enemy);
+        Assert.Equal(5, duYe.transform.childCount);
+        Device.Wait(1.5f);
+        Assert.Equal(new[] { 1, 1 }, new[] { Active(ExplosionPool.Instance), Active(DaoDanPool.Instance) });
+
+        Object.Destroy(enemy);
+        Device.Wait(1);
+        Assert.Equal(6, duYe.transform.childCount);
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { Active(duYe), Active(ExplosionPool.Instance), Active(DaoDanPool.Instance) });
+        Assert.Equal(Vector3.zero, DaoDanPool.Instance.transform.GetChild(0).localPosition);
+    }
+}
