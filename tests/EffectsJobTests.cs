@@ -15,6 +15,7 @@ public class EffectsJobTests
         ParticlePool lieFeng = PoolManager.Instance.GetPoolByName("LieFengPool").GetComponent<ParticlePool>();
         HideParticle[] taken = Enumerable.Range(0, 6).Select(i => lieFeng.SetBomb<HideParticle>(new Vector3(i * 0.1f, 0, 0))).ToArray();
         Assert.Equal(6, taken.Where(h => h != null).Distinct().Count());
+        Assert.Equal(new Vector3(0.2f, 0, 0), taken[2].transform.position);
         Assert.Null(lieFeng.SetBomb<HideParticle>(Vector3.zero));
 
         GameObject target = GameObject.Find("Ground");
