@@ -65,6 +65,8 @@ namespace Game
             Button b = g.GetComponent<Button>();
             Toggle t = g.GetComponent<Toggle>();
             if (Under(g, c => !c.blocksRaycasts)) throw new ArgumentException(path + " does not catch clicks");
+            foreach (UnityEngine.EventSystems.IPointerDownHandler h in g.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>())
+                h.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             if (b != null) { if (!b.IsInteractable()) throw new ArgumentException(path + " is not interactable"); b.onClick.Invoke(); }
             else if (t != null) { if (!t.IsInteractable()) throw new ArgumentException(path + " is not interactable"); t.isOn = !t.isOn; }
             else throw new ArgumentException("no button at " + path);

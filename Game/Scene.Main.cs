@@ -171,6 +171,7 @@ namespace Game
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
             BuildCombat(managers, gameUI, parentOfAll, pools);
+            BuildMech(managers, gameUI, pools);
         }
 
         /// <summary>
@@ -499,6 +500,170 @@ namespace Game
                 flash.bulletFire = attack.AddComponent<BulletFire>();
                 flash.bulletFire.bulletPoolName = "Bullet";
                 fire.fireAnimation = flash.gameObject;
+            }
+        }
+
+        /// <summary>
+        /// The mech: its prefab with weapons (the lab builds it for the player), the repair drones, the
+        /// skill prefabs in the pools MechStatus names and the quantum bomb's pool; the weapon manager's
+        /// values; the lab panel's buttons, the mech panel's skill slots (cooldown fill, lock with its buy
+        /// button) and the skill button that shows the quantum bomb.
+        /// </summary>
+        static void BuildMech(GameObject managers, GameObject gameUI, PoolManager pools)
+        {
+            GameObject mech = Unit("MechWarrior", "Mech", typeof(MechStatus), typeof(MechCreateAndLevelUp));
+            MechStatus ms = mech.GetComponent<MechStatus>();
+            ms.playerName = "AA";
+            ms.attackType = AttackTypeEnum.ZiDan;
+            ms.isThisUnitCanAttack = ms.isCanAttackUnitOnTheGround = ms.isCanAttackUnitInTheSky = true;
+            mech.GetComponent<MechCreateAndLevelUp>().renKouCost = 50;
+            mech.AddComponent<Rigidbody>();
+            mech.AddComponent<Animator>();
+            mech.AddComponent<AnimController>();
+            NavMeshAgent agent = mech.AddComponent<NavMeshAgent>();
+            agent.speed = 0.1f;
+            agent.radius = 0.01f;
+            mech.AddComponent<MechMove>();
+            GameObject attack = Child(mech, "UnitAttack", typeof(CapsuleCollider), typeof(MechAttack), typeof(UnitFire));
+            attack.GetComponent<CapsuleCollider>().isTrigger = true;
+            attack.GetComponent<CapsuleCollider>().radius = 0.3f;
+            attack.layer = 2;
+            GameObject turret = Child(attack, "Turret", typeof(RotateToTarget));
+            turret.GetComponent<RotateToTarget>().rotateSmooting = 5;
+            turret.transform.localPosition = new Vector3(0, 0.03f, 0);
+            UnitFire fire = attack.GetComponent<UnitFire>();
+            fire.firePosition = Child(turret, "FirePoint").transform;
+            fire.firePoolName = "Effect";
+            fire.fireAnimation = Hidden(turret, "Fire", typeof(FireAnimationHide));
+            fire.fireAnimation.GetComponent<FireAnimationHide>().delayTimeToHide = 0.2f;
+            MechWeapon gun = Child(turret, "MachineGun", typeof(MechWeapon)).GetComponent<MechWeapon>();
+            gun.weaponType = MechWeaponType.MachineGun;
+            gun.isActive = true;
+            MechWeapon laser = Child(turret, "Laser", typeof(MechWeapon)).GetComponent<MechWeapon>();
+            laser.weaponType = MechWeaponType.Laser;
+            gun.unitFire = laser.unitFire = fire;
+            Child(laser.gameObject, "JiGuang", typeof(JiGuangFire)).GetComponent<JiGuangFire>().status = ms;
+            MechAttack ma = attack.GetComponent<MechAttack>();
+            ma.Weapons = new[] { gun, laser };
+            ma.LaunchMissilePos = Child(turret, "MissilePos").transform;
+            ms.LaunchMissilePos = new[] { -1, 1 }.Select(x => { Transform t = Child(mech, "LaunchMissilePos", typeof(RectTransform)).transform; t.localPosition = new Vector3(0.01f * x, 0.05f, 0); return t; }).ToArray();
+            ms.TailFirePos = new[] { Hidden(mech, "TailFire0").transform, Hidden(mech, "TailFire1").transform };
+            ms.RepairMechCreatePos = Child(mech, "RepairMechCreatePos").transform;
+            MechUIExp exp = mech.GetComponentInChildren<UnitUI>(true).gameObject.AddComponent<MechUIExp>();
+            exp.Mech = ms;
+            exp.expSlider = Child(exp.gameObject, "EXP", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+
+            // The repair drone: a flying own unit whose trigger reaches the units below it.
+            GameObject drone = Unit("RepairMech", "Army", typeof(ArmyStatus), typeof(Rigidbody));
+            drone.AddComponent<Animator>();
+            drone.AddComponent<AnimController>();
+            drone.GetComponent<ArmyStatus>().isCanFly = true;
+            drone.GetComponent<ArmyStatus>().attackInterval = 1;
+            GameObject heal = Child(drone, "Heal", typeof(CapsuleCollider), typeof(RepairMech));
+            heal.GetComponent<CapsuleCollider>().isTrigger = true;
+            heal.GetComponent<CapsuleCollider>().radius = 0.03f;
+            heal.GetComponent<CapsuleCollider>().height = 0.3f;
+            heal.layer = 2;
+            ms.RepairMechPrefab = drone;
+
+            // The skills' prefabs in their pools; the shield stops what is tagged Bullet.
+            Resources.Load<GameObject>("Bullet").tag = Resources.Load<GameObject>("DaoDan").tag = "Bullet";
+            pools.transform.Find("MechDaoDanPool").GetComponent<ParticlePool>().fireSmokePrefab = Resources.Load<GameObject>("DaoDan");
+            GameObject shield = Skill("ParticleShield", HTWeaponType.ParticleShield, 0.3f);
+            Skill("MagnetronWave", HTWeaponType.MagnetronWave);
+            Skill("ShockWave", HTWeaponType.ShockWave);
+            MagnetronBall ball = Skill("MagnetronBall", HTWeaponType.MagnetronBall, 0.01f).GetComponent<MagnetronBall>();
+            ball.sCol = ball.GetComponent<SphereCollider>();
+            ball.Ball = Child(ball.gameObject, "Ball").transform;
+            ball.Net = Hidden(ball.gameObject, "Net").transform;
+            GameObject bomb = Skill("QuantumExplosiveBomb", HTWeaponType.BombsLaunchedFromTheAir, 0.15f);
+            Child(pools.gameObject, "QuantumExplosiveBombPool", typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = bomb;
+
+            HighTechWeaponManager htw = managers.GetComponentInChildren<HighTechWeaponManager>(true);
+            htw.MechPrefab = mech;
+            htw.HTWeapon_Data = Enum.GetValues(typeof(HTWeaponType)).Cast<HTWeaponType>().Select(t => new HTWeaponData { weaponType = t }).ToArray();
+            // Level 1's values of OnLevelUpSetHTWData; the shield's are its defence bonus, duration and endurance.
+            htw.HTWeapon_Data[0].Update(200, 5, 100);
+            htw.HTWeapon_Data[1].Update(200, 5, 100);
+            htw.HTWeapon_Data[2].Update(200, 5, 100);
+            htw.HTWeapon_Data[3].Update(250, 5, 0.3f);
+            htw.HTWeapon_Data[4].Update(300, 3, 0.6f);
+            htw.HTWeapon_Data[5].Update(250, 5, 0.3f);
+            htw.QuantumExplosiveBombLevel = htw.ParticleShieldLevel = 1;
+            htw.QuantumExplosiveBombDamage = 1000;
+            htw.QuantumExplosiveBombDuration = 2;
+            htw.QuantumExplosiveBombDamageRange = 0.15f;
+            htw.QEB_costofNextLevel = new Cost { coin = 500, yuanLiao = 500, dianLi = 500, shuiJing = 5 };
+            htw.PS_costofNextLevel = new Cost { coin = 500, yuanLiao = 500, dianLi = 500, shuiJing = 5 };
+
+            // The lab's panel.
+            UISetPosition panels = gameUI.transform.Find("BuildingPanels").GetComponent<UISetPosition>();
+            UIParticleLabPanel lab = UIPanel<UIParticleLabPanel>(panels);
+            lab.DeffenceCost = new Cost { coin = 500, yuanLiao = 500, shuiJing = 1 };
+            Btn(lab.gameObject, "CreateMech", lab.OnCreateMech);
+            Btn(lab.gameObject, "AddMechDeffence", lab.OnAddMechDeffence);
+            Btn(lab.gameObject, "UpgradeBomb", lab.OnUpgradeBombButtonDown);
+
+            // The mech's panel: eight skill slots in unlock order (slot 2 rises, slot 6 lands, usable
+            // while flying), each with its cooldown fill and its lock; then the weapon switch.
+            UIMechPanel skills = UIPanel<UIMechPanel>(panels);
+            htw.panel = skills.transform;
+            htw.CD = new float[] { 20, 20, 10, 20, 20, 20, 2, 30 };
+            htw.CDnow = new float[8];
+            skills.unlockLevel = new[] { 26, 19, 9, 39, 4, 13, 32, 46 };
+            Slot("ParticleShield", htw.SetShield_Mech, HTWeaponType.ParticleShield, null, null);
+            Slot("MagnetronWave", htw.SetMegnetronWave_Mech, HTWeaponType.MagnetronWave, null, null);
+            Slot("Fly", htw.SwitchFly_Mech, HTWeaponType.BombsLaunchedFromTheAir, "Fly\\nRise and hover for 10 s, out of reach of ground weapons", "飞行\\n起飞并悬停10秒");
+            Slot("Missile", htw.SetLaunchMissile_Mech, HTWeaponType.MissileLaunch, "Missiles\\nThree volleys of missiles at the enemies in range", "导弹\\n向范围内的敌人发射三轮导弹");
+            Slot("ShockWave", htw.SetShockWave_Mech, HTWeaponType.ShockWave, null, null);
+            Slot("MagnetronBall", htw.SetMagnetronBall_Mech, HTWeaponType.MagnetronBall, null, null);
+            Slot("Land", htw.SwitchFly_Mech, HTWeaponType.BombsLaunchedFromTheAir, "Land\\nLand the flying mech", "降落\\n机甲降落").interactable = false;
+            Slot("RepairMech", htw.RepairMech_Mech, HTWeaponType.BombsLaunchedFromTheAir, "Repair drones\\nUp to 5 drones that heal your damaged units", "维修无人机\\n最多5架，为受伤的友方单位回血");
+            Btn(skills.gameObject, "SwitchWeapon", htw.SwitchMainWeapon_Mech);
+
+            // The skill button opens the quantum bomb's button.
+            Button skillBtn = C<Button>(C<Image>(htw.SkillBtn.gameObject).gameObject);
+            skillBtn.onClick.AddListener(htw.OnClickSkillBtn);
+            Btn(htw.SkillBtn.GetChild(0).gameObject, "QuantumBomb", htw.SetBomb);
+            mech.GetComponent<OnMouseDownOnUnit>().AddBuildingParticleName = drone.GetComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";
+            // The pool names these prefabs leave empty, named as PoolNames names them.
+            foreach (string name in PoolNames().Distinct().Where(n => pools.transform.Find(n) == null).ToList())
+                Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = Resources.Load<GameObject>("Effect");
+
+            // A skill's prefab in the pool of its name; a trigger of the radius if given.
+            GameObject Skill(string name, HTWeaponType type, float radius = 0)
+            {
+                GameObject g = Prefab(name);
+                if (radius > 0)
+                {
+                    SphereCollider col = g.AddComponent<SphereCollider>();
+                    col.isTrigger = true;
+                    col.radius = radius;
+                    g.AddComponent<Rigidbody>().isKinematic = true;
+                }
+                g.AddComponent(Type.GetType(name + ", Assembly-CSharp")).GetComponent<HighTechWeapon>().weaponType = type;
+                Transform pool = pools.transform.Find(name + "Pool");
+                if (pool != null) pool.GetComponent<ParticlePool>().fireSmokePrefab = g;
+                return g;
+            }
+
+            // A skill slot: the handler and the cooldown, the description shown when pressed (tools
+            // give theirs), the fill and the lock with its buy button.
+            Button Slot(string name, UnityEngine.Events.UnityAction use, HTWeaponType type, string en, string ch)
+            {
+                int index = skills.transform.childCount;
+                Button b = Btn(skills.gameObject, name, use);
+                b.onClick.AddListener(() => htw.StartRunCD(index));
+                UIHTWShowInfo info = b.gameObject.AddComponent<UIHTWShowInfo>();
+                info.isWeapon = en == null;
+                info.weaponType = type;
+                info.ToolInfo_en = en ?? "";
+                info.ToolInfo_ch = ch ?? "";
+                info.cost2Buy = new Cost { coin = 1000, shuiJing = 10 };
+                Child(b.gameObject, "CD", typeof(RectTransform), typeof(Image)).GetComponent<Image>().fillAmount = 0;
+                GameObject lockImage = Child(b.gameObject, "Lock", typeof(RectTransform), typeof(Image));
+                Btn(lockImage, "Buy", () => skills.BuySkill(index));
+                return b;
             }
         }
 

@@ -491,7 +491,7 @@ public class HighTechWeaponManager : MonoBehaviour
                     if (hit.collider.gameObject.CompareTag("Ground"))
                     {
                         planted = true;
-                        
+                        PoolManager.Instance.GetPoolByName("QuantumExplosiveBombPool").GetComponent<ParticlePool>().SetBomb<QuantumExplosiveBomb>(hit.point);
                         UnitInfo.instance.XiaFangTiShi1.SetActive(false);
                     }
                 }
