@@ -58,7 +58,7 @@ namespace Game
             return g;
         }
 
-        /// <summary>Presses the Button or Toggle at path.</summary>
+        /// <summary>Presses the Button or Toggle at path, its pointer-down handlers first.</summary>
         public static void Click(string path)
         {
             GameObject g = Get(path);

@@ -534,8 +534,7 @@ namespace Game
             UnitFire fire = attack.GetComponent<UnitFire>();
             fire.firePosition = Child(turret, "FirePoint").transform;
             fire.firePoolName = "Effect";
-            fire.fireAnimation = Hidden(turret, "Fire", typeof(FireAnimationHide));
-            fire.fireAnimation.GetComponent<FireAnimationHide>().delayTimeToHide = 0.2f;
+            fire.fireAnimation = Hidden(turret, "Fire");
             MechWeapon gun = Child(turret, "MachineGun", typeof(MechWeapon)).GetComponent<MechWeapon>();
             gun.weaponType = MechWeaponType.MachineGun;
             gun.isActive = true;
