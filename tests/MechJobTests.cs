@@ -82,4 +82,46 @@ public class MechJobTests
         Assert.Empty(Object.FindObjectsOfType<MechStatus>());
         NoExceptions();
     }
+
+    [Fact]
+    public void TheLabRaisesMechDefenceAndTheBombLevelUpToItsOwnLevelAndCharges()
+    {
+        WithLab();
+        CreateMech();
+        MechStatus mech = HighTechWeaponManager.instance.Mech;
+        Player.shuiJing = 20;
+        Device.TapOn("ParentOfAll/PlayerUnit/ParticleLab(Clone)");
+        Device.Click(Lab + "AddMechDeffence");
+        Device.Wait(2.2f);
+        Assert.Equal("Please upgrade the MechLab first", Tip());
+        Device.Click(Lab + "UpgradeBomb");
+        Device.Wait(2.2f);
+        Assert.Equal("Please upgrade the ParticleLab first", Tip());
+        Assert.Equal(1, HighTechWeaponManager.instance.QuantumExplosiveBombLevel);
+
+        Device.TapOn("ParentOfAll/PlayerUnit/JiDi(Clone)");
+        Device.Click(UI + "BuildingPanels/UIJiDiPanel/LevelUp");
+        Device.TapOn("ParentOfAll/PlayerUnit/ParticleLab(Clone)");
+        Device.Click(Lab + "LevelUp");
+        Assert.Equal(2, Player.ParticleLabLevel);
+        int coin = Player.coin, yuanLiao = Player.yuanLiao;
+        Device.Click(Lab + "AddMechDeffence");
+        Device.Click(Lab + "AddMechDeffence"); // pressed again during the delay: dropped
+        Device.Wait(1.5f);
+        Assert.Equal(50, mech.defence);
+        Device.Wait(0.7f);
+        Assert.Equal(60, mech.defence);
+        Assert.Equal(60, Player.MechDeffence);
+        Assert.Equal(new[] { coin - 500, yuanLiao - 500, 19 }, new[] { Player.coin, Player.yuanLiao, Player.shuiJing });
+        Device.Click(Lab + "AddMechDeffence");
+        Device.Wait(2.2f);
+        Assert.Equal(60, mech.defence);
+
+        Device.Click(Lab + "UpgradeBomb");
+        Device.Wait(2.2f);
+        Assert.Equal(2, HighTechWeaponManager.instance.QuantumExplosiveBombLevel);
+        Assert.Equal(1200, HighTechWeaponManager.instance.QuantumExplosiveBombDamage);
+        Assert.Equal(new[] { coin - 1000, yuanLiao - 1000, 14 }, new[] { Player.coin, Player.yuanLiao, Player.shuiJing });
+        NoExceptions();
+    }
 }
