@@ -124,4 +124,56 @@ public class MechJobTests
         Assert.Equal(new[] { coin - 1000, yuanLiao - 1000, 14 }, new[] { Player.coin, Player.yuanLiao, Player.shuiJing });
         NoExceptions();
     }
+
+    /// <summary>Enemy units of player "BBB" in a row from the point, made as the army loaders make them.</summary>
+    static UnitStatus[] Enemies(string prefab, int count, Vector3 at)
+    {
+        return Enumerable.Range(0, count).Select(i =>
+        {
+            GameObject g = (GameObject)Object.Instantiate(Resources.Load(prefab), at + new Vector3(0.04f * i, 0, 0), Quaternion.identity);
+            g.transform.SetParent(WinOrLose.instance.enemy);
+            g.GetComponent<UnitStatus>().SetPlayerName("BBB");
+            return g.GetComponent<UnitStatus>();
+        }).ToArray();
+    }
+
+    static bool Locked(string skill) { return UISetPosition.Instance.transform.Find("UIMechPanel/" + skill + "/Lock").gameObject.activeSelf; }
+
+    static void WaitFor(System.Func<bool> done, float seconds) { for (float t = 0; t < seconds && !done(); t += 0.5f) Device.Wait(0.5f); }
+
+    [Fact]
+    public void OnAutoAttackTheMechShootsWithItsLoadedWeaponAndItsKillsRaiseItsLevel()
+    {
+        MechStatus mech = Mech();
+        UnitStatus[] enemies = Enemies("SpaceArmy", 2, mech.transform.position + new Vector3(-0.05f, 0, 0.15f));
+        Device.Wait(8);
+        HighTechWeaponManager.instance.MechCurEXP = 5000;
+        Device.Click("Canvas/GameUI/Army/BothAttack");
+        Assert.True(mech.isOnAutoAttack);
+        WaitFor(() => enemies[0] == null || enemies[1] == null, 10);
+        Assert.True(enemies[0] == null || enemies[1] == null, "the machine gun missed");
+        Assert.Equal(MechWeaponType.MachineGun, mech.LoadedWeaponType);
+        Assert.True(mech.currentHp < mech.maxHp, "the mech took no damage");
+
+        // The kill's EXP: three levels up and more, the bar, the skill that level 4 opens.
+        Assert.Equal(5, Player.MechWarriorLevel);
+        Assert.Equal(5, mech.level);
+        Assert.Equal(540, mech.damage);
+        Assert.InRange(HighTechWeaponManager.instance.MechCurEXP, 359, 400);
+        Device.Wait(0.1f);
+        Assert.Equal(HighTechWeaponManager.instance.MechCurEXP / 1464.1f, mech.GetComponentInChildren<MechUIExp>().expSlider.value, 3);
+        Assert.False(Locked("ShockWave"));
+        Assert.True(Locked("MagnetronBall"));
+
+        // The laser: a 2 s charge, the beam on, twice the damage.
+        Device.Click(Skills + "SwitchWeapon");
+        Assert.Equal(MechWeaponType.Laser, mech.LoadedWeaponType);
+        UnitStatus last = enemies.Single(e => e != null);
+        mech.isOnAutoAttack = true;
+        WaitFor(() => last == null, 10);
+        Assert.True(last == null, "the laser missed");
+        Device.Click(Skills + "SwitchWeapon");
+        Assert.Equal(MechWeaponType.MachineGun, mech.LoadedWeaponType);
+        NoExceptions();
+    }
 }
