@@ -176,4 +176,82 @@ public class MechJobTests
         Assert.Equal(MechWeaponType.MachineGun, mech.LoadedWeaponType);
         NoExceptions();
     }
+
+    [Fact]
+    public void EachSkillButtonCastsItsSkillShowsItsNumbersAndCoolsDown()
+    {
+        MechStatus mech = Mech();
+        UnitStatus[] tanks = Enemies("WarTank", 2, mech.transform.position + new Vector3(-0.05f, 0, 0.15f));
+        UnitStatus gunner = Enemies("SpaceArmy", 1, mech.transform.position + new Vector3(0.25f, 0, 0))[0];
+        Device.Wait(8);
+        foreach (UnitStatus t in tanks) t.maxHp = t.currentHp = 1e6f;
+        mech.damage = 0;
+
+        // Shield: the defence bonus, the enemy's bullets stopped on it.
+        Device.Click(Skills + "ParticleShield");
+        Assert.Equal("Particle Shield|Protect your army inside the shield|Last certail period of time or destroyed by enemy|Provides extra armor：200|Duration：5|Endurace：100",
+            GameJobTests.Text(UI + "Info/Image/Text").Replace("\n", "|"));
+        Device.Wait(0.1f);
+        Image fill = GameObject.Find(Skills + "ParticleShield/CD").GetComponent<Image>();
+        Assert.InRange(fill.fillAmount, 0.9f, 1);
+        Assert.False(GameObject.Find(Skills + "ParticleShield").GetComponent<Button>().interactable);
+        Assert.False(GameObject.Find(Skills + "MagnetronWave").GetComponent<Button>().interactable);
+        Device.Wait(1.2f);
+        ParticleShield shield = mech.GetComponentInChildren<ParticleShield>();
+        Assert.NotNull(shield);
+        Assert.Equal(200, mech.defenceadd);
+        gunner.SetAutoAttack(true);
+        WaitFor(() => shield.Endurace < 100, 3);
+        Assert.True(shield.Endurace < 100, "no bullet stopped");
+        gunner.SetAutoAttack(false);
+        Object.Destroy(gunner.gameObject);
+        Device.Wait(1);
+        Assert.True(GameObject.Find(Skills + "MagnetronWave").GetComponent<Button>().interactable);
+
+        // Magnetron wave, around the mech.
+        Device.Click(Skills + "MagnetronWave");
+        Assert.StartsWith("Electromagnetic Nova", GameJobTests.Text(UI + "Info/Image/Text"));
+        Device.Wait(2.5f);
+        Assert.NotNull(mech.GetComponentInChildren<MagnetronWave>());
+        Assert.All(tanks, t => Assert.True(t.currentHp < 1e6f));
+
+        // Missiles: volleys at the enemies in range.
+        Device.Click(Skills + "Missile");
+        Assert.StartsWith("Missiles\nThree volleys", GameJobTests.Text(UI + "Info/Image/Text"));
+        Device.Wait(1.1f);
+        Assert.NotEmpty(Object.FindObjectsOfType<DaoDan>());
+
+        // Shock wave and magnetron ball: the wave spreads from the mech, the ball opens its net.
+        Device.Wait(2);
+        Device.Click(Skills + "ShockWave");
+        Device.Wait(2.5f);
+        Assert.NotNull(Object.FindObjectOfType<ShockWave>());
+        Device.Click(Skills + "MagnetronBall");
+        Assert.StartsWith("Electromagnetic Ball", GameJobTests.Text(UI + "Info/Image/Text"));
+        MagnetronBall ball = null;
+        WaitFor(() => (ball = Object.FindObjectOfType<MagnetronBall>()) != null && ball.Net.gameObject.activeSelf, 4);
+        Assert.True(ball.Net.gameObject.activeSelf, "the ball opened no net");
+
+        // Fly, then land with the button that opens while flying.
+        Device.Wait(2);
+        Device.Click(Skills + "Fly");
+        Device.Wait(2.2f);
+        Assert.True(mech.isCanFly);
+        Assert.Equal(0.1f, mech.transform.localPosition.y, 3);
+        Device.Click(Skills + "Land");
+        Device.Wait(2);
+        Assert.False(mech.isCanFly);
+        Assert.Equal(0, mech.transform.localPosition.y, 3);
+
+        // Repair drones: five, healing a damaged unit of the player's.
+        ArmyStatus hurt = GameObject.Find("ParentOfAll/PlayerUnit/SpaceArmy(Clone)").GetComponent<ArmyStatus>();
+        hurt.currentHp = 10;
+        Device.Wait(1);
+        Device.Click(Skills + "RepairMech");
+        Device.Wait(2.5f);
+        Assert.Equal(5, WinOrLose.instance.PlayerUnit.Cast<Transform>().Count(t => t.name == "RepairMech(Clone)"));
+        WaitFor(() => hurt.currentHp == hurt.maxHp, 8);
+        Assert.Equal(hurt.maxHp, hurt.currentHp);
+        NoExceptions();
+    }
 }
