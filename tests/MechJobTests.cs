@@ -254,4 +254,53 @@ public class MechJobTests
         Assert.Equal(hurt.maxHp, hurt.currentHp);
         NoExceptions();
     }
+
+    [Fact]
+    public void TheQuantumBombFallsWhereTheGroundIsTappedAndHitsTheEnemiesInItsBlastOnce()
+    {
+        BaseJobTests.LoggedInQuiet();
+        UnitStatus[] soldiers = Enemies("SpaceArmy", 2, new Vector3(0.3f, 0.008f, -0.3f));
+        UnitStatus bunker = (GameObject.Instantiate(Resources.Load<GameObject>("DiBao"), new Vector3(0.35f, 0.008f, -0.2f), Quaternion.identity)).GetComponent<UnitStatus>();
+        bunker.transform.SetParent(WinOrLose.instance.enemy);
+        bunker.SetPlayerName("BBB");
+        UnitStatus far = Enemies("SpaceArmy", 1, new Vector3(-0.5f, 0.008f, -0.3f))[0];
+        Device.Wait(8);
+        Device.Click(UI + "SkillBtn");
+        Device.Click(UI + "SkillBtn/Skills/QuantumBomb");
+        Device.Wait(0.6f);
+        Assert.Equal("Press to locate your quantum explosive bumb", Tip());
+        float hp = bunker.currentHp;
+        BaseJobTests.TapGround(0.32f, -0.28f);
+        Assert.Null(GameObject.Find("Canvas/XiaFangTiShi1"));
+        Device.Wait(0.5f);
+        Assert.All(soldiers, s => Assert.True(s == null));
+        Assert.Equal(hp - 1000 * 100f / (100 + bunker.defence), bunker.currentHp, 1);
+        Assert.True(far != null && far.currentHp == far.maxHp);
+        Device.Wait(2);
+        Assert.Equal(hp - 1000 * 100f / (100 + bunker.defence), bunker.currentHp, 1);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ALockedSkillsBuyButtonAsksThePriceAndUnlocksIt()
+    {
+        Mech();
+        Player.shuiJing = 15;
+        int coin = Player.coin;
+        Assert.True(Locked("MagnetronBall"));
+        Device.Click(Skills + "MagnetronBall/Lock/Buy");
+        Assert.Equal("Do you want to unlock this skill? (Cost 1000 gold and 10 diamonds)\nUnlock level: 13", GameJobTests.Text("Canvas/Dialog/Content"));
+        Device.Click("Canvas/Dialog/Yes");
+        Assert.False(Locked("MagnetronBall"));
+        Assert.True(Locked("ParticleShield"));
+        Assert.Equal("0|0|0|0|0|1|0|0", UISetPosition.Instance.GetComponentInChildren<UIMechPanel>().UnlockInfo);
+        Assert.Equal(new[] { coin - 1000, 5 }, new[] { Player.coin, Player.shuiJing });
+
+        // Too few diamonds: the lock stays.
+        Device.Click(Skills + "ParticleShield/Lock/Buy");
+        Device.Click("Canvas/Dialog/Yes");
+        Assert.True(Locked("ParticleShield"));
+        Assert.Equal("Lack of diamonds", Tip());
+        NoExceptions();
+    }
 }
