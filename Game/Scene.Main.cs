@@ -568,7 +568,7 @@ namespace Game
             // The skills' prefabs in their pools; the shield stops what is tagged Bullet.
             Resources.Load<GameObject>("Bullet").tag = Resources.Load<GameObject>("DaoDan").tag = "Bullet";
             pools.transform.Find("MechDaoDanPool").GetComponent<ParticlePool>().fireSmokePrefab = Resources.Load<GameObject>("DaoDan");
-            GameObject shield = Skill("ParticleShield", HTWeaponType.ParticleShield, 0.3f);
+            Skill("ParticleShield", HTWeaponType.ParticleShield, 0.3f);
             Skill("MagnetronWave", HTWeaponType.MagnetronWave);
             Skill("ShockWave", HTWeaponType.ShockWave);
             MagnetronBall ball = Skill("MagnetronBall", HTWeaponType.MagnetronBall, 0.01f).GetComponent<MagnetronBall>();
