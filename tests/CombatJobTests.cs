@@ -20,7 +20,7 @@ public class CombatJobTests
     static bool[] Selected() { return Mine().Select(a => a.isSelected()).ToArray(); }
 
     /// <summary>An enemy group of player "BBB" at the point, made as the army loaders make one.</summary>
-    static ArmyStatus[] Enemies(string prefab, int count, Vector3 at)
+    internal static ArmyStatus[] Enemies(string prefab, int count, Vector3 at)
     {
         return Enumerable.Range(0, count).Select(i =>
         {

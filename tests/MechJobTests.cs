@@ -125,17 +125,7 @@ public class MechJobTests
         NoExceptions();
     }
 
-    /// <summary>Enemy units of player "BBB" in a row from the point, made as the army loaders make them.</summary>
-    static UnitStatus[] Enemies(string prefab, int count, Vector3 at)
-    {
-        return Enumerable.Range(0, count).Select(i =>
-        {
-            GameObject g = (GameObject)Object.Instantiate(Resources.Load(prefab), at + new Vector3(0.04f * i, 0, 0), Quaternion.identity);
-            g.transform.SetParent(WinOrLose.instance.enemy);
-            g.GetComponent<UnitStatus>().SetPlayerName("BBB");
-            return g.GetComponent<UnitStatus>();
-        }).ToArray();
-    }
+    static UnitStatus[] Enemies(string prefab, int count, Vector3 at) { return CombatJobTests.Enemies(prefab, count, at); }
 
     static bool Locked(string skill) { return UISetPosition.Instance.transform.Find("UIMechPanel/" + skill + "/Lock").gameObject.activeSelf; }
 
