@@ -48,7 +48,6 @@ namespace Game
             return a;
         }
 
-        /// <summary>Under a CanvasGroup faded out, as a closed panel is: not seen, not touched.</summary>
         static float F(string s) { return float.Parse(s, NumberStyles.Float, inv); }
 
         static GameObject Get(string path)
