@@ -28,7 +28,7 @@ namespace Game
             GameObject parentOfAll = Root("ParentOfAll");
             GameObject playerUnit = Child(parentOfAll, "PlayerUnit");
             Root("HitCubeParent");
-            Root("NPC_Parent");
+            Root("NPC_Parent", typeof(NPC_List));
             GameObject daoHang = Prefab("DaoHangMuBiao");
             daoHang.tag = "MuBiao";
 
@@ -51,7 +51,7 @@ namespace Game
             Child(managers, "ClientSocket", typeof(ClientSocket)).GetComponent<ClientSocket>().ipAddress = "127.0.0.1";
             Child(managers, "HTTP", typeof(HTTP)).GetComponent<HTTP>().url = "http://127.0.0.1/game/index.php/Home/Game/storage";
             foreach (Type t in new[] { typeof(ChangeLanguage), typeof(AutoAddResourcesManager), typeof(EnemyInvation), typeof(AdventureModeManager),
-                typeof(ChallengeQuary), typeof(HighTechWeaponManager), typeof(MechAI), typeof(NPC_List), typeof(ChuanSongMen), typeof(WinOrLose), typeof(UICreateBuilding) })
+                typeof(ChallengeQuary), typeof(HighTechWeaponManager), typeof(MechAI), typeof(ChuanSongMen), typeof(WinOrLose), typeof(UICreateBuilding) })
                 Child(managers, t.Name, typeof(AudioSource), t);
 
             // The UI: the login screen, and the game screen that StartGame turns to.
@@ -171,6 +171,7 @@ namespace Game
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
             BuildCombat(managers, gameUI, parentOfAll, pools);
+            BuildCreatures(managers);
         }
 
         /// <summary>
@@ -288,6 +289,120 @@ namespace Game
         /// The base: the build menu and its hints, the build probe, the info texts, and
         /// the building panels that UISetPosition opens over a tapped building.
         /// </summary>
+        /// <summary>
+        /// Creatures at home: the lair that CtrlChuSheng shows while a bunker stands, its spawners
+        /// (KeLong) of monsters, a plant turret and the three dragons, the waypoint that
+        /// RandomDaoHangMuBiao moves, and the creature prefabs with the methods their clips call.
+        /// </summary>
+        static void BuildCreatures(GameObject managers)
+        {
+            Transform npcs = roots.First(r => r.name == "NPC_Parent").transform;
+            GameObject coin = Resources.Load<GameObject>("JinBi_particle");
+            foreach (PlayerManager p in managers.GetComponentsInChildren<PlayerManager>(true)) p.JinBi = coin;
+            HitPoint pools = Resources.Load<GameObject>("SpaceArmy").GetComponentInChildren<HitPoint>(true);
+
+            GameObject lair = Root("ShengChengDian");
+            lair.transform.position = new Vector3(0.7f, 0.008f, 0.7f);
+            managers.GetComponentInChildren<CtrlChuSheng>(true).ShengChengDian = lair;
+            GameObject waypoint = Child(lair, "DaoHangMuBiao", typeof(RandomDaoHangMuBiao));
+            waypoint.tag = "MuBiao";
+            waypoint.GetComponent<RandomDaoHangMuBiao>().DaoHangDian = waypoint;
+
+            GameObject held = new GameObject("~Creatures");
+            held.SetActive(false);
+            NPC monster = Monster("GuaiWu", 0.1f, 0.1f);
+            NPC plant = Monster("ZhiWu", 0, 0.3f);
+            plant.CanMove = false;
+            plant.gameObject.AddComponent<ZhiWuLookRotate>().head = Child(plant.gameObject, "Head").transform;
+            Spawner("S_GuaiWu", monster.gameObject, Vector3.zero, 5, 3);
+            Spawner("S_ZhiWu", plant.gameObject, new Vector3(-0.6f, 0, 0.4f), 5, 1);
+            string[] dragons = { "HuoLong", "BingLong", "ShiLong" };
+            for (int i = 0; i < dragons.Length; i++)
+                Spawner("S_" + dragons[i], Dragon(dragons[i]), new Vector3(0.2f * i, 0.4f, 0), 60 + 20 * i, 1).islong = true;
+
+            // A creature: tagged GuiWu, tapped to be attacked, its clip "isAttack" calling attackEvent. Kept
+            // apart from the prefab root, as Fill would give NPC's targets (G_MuBiao, lastEnemy, xunhang) placeholders.
+            GameObject Creature(string name, string attackEvent, params Type[] parts)
+            {
+                GameObject g = Child(held, name, new[] { typeof(ArmyStatus), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(AnimController), typeof(OnMouseDownOnUnit) }.Concat(parts).ToArray());
+                g.tag = "GuiWu";
+                g.GetComponent<CapsuleCollider>().radius = 0.02f;
+                g.GetComponent<CapsuleCollider>().height = 0.06f;
+                g.GetComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";
+                g.GetComponent<Animator>().Events["isAttack"] = attackEvent;
+                ArmyStatus s = g.GetComponent<ArmyStatus>();
+                s.maxHp = s.currentHp = 100;
+                s.coin = 20;
+                s.exp = 10;
+                HitPoint hit = s.hitPoint = Child(g, "HitPoint", typeof(HitPoint)).GetComponent<HitPoint>();
+                hit.explosionPoolName = pools.explosionPoolName; hit.dianCiPoolName = pools.dianCiPoolName; hit.dieParticlePoolName = pools.dieParticlePoolName;
+                Child(hit.gameObject, "Top"); Child(hit.gameObject, "Centre");
+                return g;
+            }
+
+            // A walking NPC: its hits and its end land through its clips (Attack, AnimEndDestroy).
+            NPC Monster(string name, float speed, float range)
+            {
+                GameObject g = Creature(name, "Attack", typeof(AudioSource), typeof(AudioController), typeof(NavMeshAgent), typeof(NPC));
+                g.GetComponent<Animator>().Events["isDeath"] = "AnimEndDestroy";
+                g.GetComponent<NavMeshAgent>().enabled = false;
+                AudioController audio = g.GetComponent<AudioController>();
+                audio.AudioPlay = g.GetComponent<AudioSource>();
+                audio.clip = Enumerable.Range(0, 5).Select(i => new AudioClip()).ToArray();
+                NPC npc = g.GetComponent<NPC>();
+                npc.MAXhp = npc.curHP = 100;
+                npc.mydamage = 10;
+                npc.G_Speed = speed;
+                GameObject reach = Child(g, "Range", typeof(CapsuleCollider));
+                reach.layer = 2;
+                reach.GetComponent<CapsuleCollider>().isTrigger = true;
+                reach.GetComponent<CapsuleCollider>().radius = range;
+                return npc;
+            }
+
+            // A dragon: it flies, and its shots (UnitFire) start the clip that breathes the fire ball.
+            GameObject Dragon(string name)
+            {
+                GameObject g = Creature(name, "TuHuo", typeof(ShiLong));
+                g.GetComponent<Rigidbody>().isKinematic = true;
+                ArmyStatus s = g.GetComponent<ArmyStatus>();
+                s.isCanFly = true;
+                s.maxHp = s.currentHp = 300;
+                s.damage = 10;
+                s.attackInterval = 2;
+                s.coin = 100;
+                s.exp = 50;
+                GameObject attack = Child(g, "UnitAttack", typeof(CapsuleCollider), typeof(ArmyAttack), typeof(HuoQiuFire));
+                attack.layer = 2;
+                attack.GetComponent<CapsuleCollider>().isTrigger = true;
+                attack.GetComponent<CapsuleCollider>().radius = 0.3f;
+                attack.GetComponent<CapsuleCollider>().height = 1;
+                attack.GetComponent<ArmyAttack>().isCanAttack = true;
+                Weapon(g, AttackTypeEnum.PaoDan, true, false);
+                ShiLong dragon = g.GetComponent<ShiLong>();
+                dragon.G_Speed = 0.005f;
+                dragon.rotationToTarget = Child(g, "LookAt");
+                dragon.MuBiaoDian = Child(g, "MuBiaoDian").transform;
+                HuoQiuFire fire = attack.GetComponent<HuoQiuFire>();
+                fire.huoqiu = dragon.HuoQiu = Hidden(g, "HuoQiu", typeof(ParticleSystem));
+                fire.obj_yuanshi = Child(g, "Mouth").transform;
+                return g;
+            }
+
+            KeLong Spawner(string name, GameObject prefab, Vector3 at, int interval, int count)
+            {
+                KeLong k = Child(lair, name, typeof(KeLong)).GetComponent<KeLong>();
+                k.transform.localPosition = at;
+                k.G_ShiLong = prefab;
+                k.G_ShengChengJianGe = interval;
+                k.NPC_Parent = npcs;
+                k.num = count;
+                k.mininum = 1;
+                k.maxnum = 2;
+                return k;
+            }
+        }
+
         static void BuildBase(GameObject cam, GameObject ground, GameObject managers, GameObject gameUI, Dialog dialog, Transform playerUnit, GameObject daoHang)
         {
             ground.AddComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";

@@ -177,6 +177,9 @@ public class ShiLong : MonoBehaviour
     {
         Destroy(HuoQiu);
         Destroy(MuBiaoDian.gameObject);
+        // Its spawner may make another.
+        if (LongKelong != null)
+            LongKelong.curNum--;
     }
 
     public void TuHuo()

@@ -96,18 +96,22 @@ namespace UnityEngine
         public float weight;
     }
 
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>The clips' events live here, so an Animator's copies share them, as they share Unity's controller asset.</summary>
+    public class RuntimeAnimatorController : Object { public readonly Dictionary<string, string> Events = new Dictionary<string, string>(); }
 
     /// <summary>
     /// Holds the parameters the scripts set. The scene may name, for a trigger, bool or state, the clip
     /// that it starts and the animation event method that clip calls (Events): starting the clip sends it.
+    /// A clip that a bool holds loops, sending its event again each second while the bool stays true.
     /// </summary>
     public class Animator : Behaviour
     {
         public float speed = 1;
-        public readonly Dictionary<string, string> Events = new Dictionary<string, string>();
+        public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
+        public Dictionary<string, string> Events { get { return runtimeAnimatorController.Events; } }
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public string CurrentClip = "Idle";
+        float clipStart;
         public void SetBool(string name, bool v) { bool old = GetBool(name); parameters[name] = v; if (v && !old) StartClip(name); }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public void SetFloat(string name, float v) { parameters[name] = v; }
@@ -119,9 +123,11 @@ namespace UnityEngine
         {
             return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip }, weight = 1 } };
         }
+        void Update() { if (GetBool(CurrentClip) && Time.time - clipStart >= 1f) StartClip(CurrentClip); }
         void StartClip(string name)
         {
             CurrentClip = name;
+            clipStart = Time.time;
             string method;
             if (Events.TryGetValue(name, out method) && isActiveAndEnabled) gameObject.SendMessage(method);
         }
