@@ -312,7 +312,6 @@ namespace Game
             held.SetActive(false);
             NPC monster = Monster("GuaiWu", 0.1f, 0.1f);
             NPC plant = Monster("ZhiWu", 0, 0.3f);
-            plant.CanMove = false;
             plant.gameObject.AddComponent<ZhiWuLookRotate>().head = Child(plant.gameObject, "Head").transform;
             Spawner("S_GuaiWu", monster.gameObject, Vector3.zero, 5, 3);
             Spawner("S_ZhiWu", plant.gameObject, new Vector3(-0.6f, 0, 0.4f), 5, 1);

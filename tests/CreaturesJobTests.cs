@@ -28,12 +28,14 @@ public class CreaturesJobTests
     [Fact]
     public void AMonsterSpawnedAtHomeAttacksIsKilledAndPaysItsExpAndCoin()
     {
-        Vector3 spawn = new Vector3(0.7f, 0, 0.7f);
-        BuildingStatus bunker = WithBunker(spawn.x - 0.08f, spawn.z - 0.08f);
+        BuildingStatus bunker = WithBunker(0.38f, 0.38f); // 0.45 from the spawn point: out of a new monster's reach
         Device.Wait(0.1f);
         Assert.True(CtrlChuSheng.instance.ShengChengDian.activeSelf);
         KeLong spawner = Lair("S_GuaiWu").GetComponent<KeLong>();
         spawner.num = 1;
+        RandomDaoHangMuBiao wander = Lair("DaoHangMuBiao").GetComponent<RandomDaoHangMuBiao>();
+        wander.oldPos = wander.newPos = bunker.transform.position; // the waypoint rests at the bunker
+        wander.f = float.MaxValue;
         ChallengeQuary.instance.DailyQuary[1] = new Quary(QuaryType.Work, 0, 40, 400);
         ChallengeQuary.InQuary[1] = true;
 
@@ -46,7 +48,7 @@ public class CreaturesJobTests
         float exp = player.exp + status.exp;
 
         for (int i = 0; i < 30 && monster != null; i++) Device.Wait(1);
-        Assert.True(monster == null, "alive with " + (monster != null ? monster.curHP : 0) + "; log: " + string.Join(" | ", TestScene.Log));
+        Assert.True(monster == null);
         Assert.True(bunker.currentHp < bunker.maxHp);
         Assert.Equal(exp, player.exp);
         Assert.Equal(1, ChallengeQuary.instance.DailyQuary[1].curNum);
@@ -54,6 +56,35 @@ public class CreaturesJobTests
         Assert.Equal(coin, player.coin);
         for (int i = 0; i < 60 && spawner.curNum == 0; i++) Device.Wait(0.1f);
         Assert.Contains(NPC_List.instance.GetComponentsInChildren<NPC>(), n => n.name == "GuaiWu(Clone)"); // the spawner makes another
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void ADragonPatrolsBreathesFireAndWhenKilledItsSpawnerMakesAnother()
+    {
+        WithBunker(0.38f, 0.38f);
+        KeLong spawner = Lair("S_HuoLong").GetComponent<KeLong>();
+        spawner.G_ShengChengJianGe = 1;
+        for (int i = 0; i < 30 && spawner.curNum == 0; i++) Device.Wait(0.1f);
+        ShiLong dragon = NPC_List.instance.GetComponentInChildren<ShiLong>();
+        Assert.Equal("HuoLong(Clone)", dragon.name);
+        Assert.Equal(spawner, dragon.LongKelong);
+        Vector3 start = dragon.transform.position;
+        for (int i = 0; i < 300 && !dragon.HuoQiu.activeSelf; i++) Device.Wait(0.1f);
+        Assert.True(dragon.HuoQiu.activeSelf); // TuHuo, sent by the attack clip its shot starts
+        Assert.True(Vector3.Distance(start, dragon.transform.position) > 0.1f);
+        Assert.InRange(Mathf.Abs(dragon.MuBiaoDian.localPosition.x), 0.9f, 1.2f); // one corner of its patrol
+
+        UnitStatus tank = GameObject.Find("ParentOfAll/PlayerUnit/DoubleBarreledTank(Clone)").GetComponent<UnitStatus>();
+        float exp = BaseJobTests.Player.exp + dragon.G_ZhuangTai.exp;
+        dragon.GetComponentInChildren<UnitAttack>().BeAttacked(10000, tank); // the tank's shell
+        Device.Wait(0.1f);
+        Assert.True(dragon == null);
+        Assert.Equal(exp, BaseJobTests.Player.exp);
+        Assert.Equal(0, spawner.curNum);
+        Device.Wait(1.5f);
+        Assert.Equal(1, spawner.curNum);
+        Assert.NotNull(NPC_List.instance.GetComponentInChildren<ShiLong>());
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
 }
