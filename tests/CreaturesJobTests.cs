@@ -72,7 +72,8 @@ public class CreaturesJobTests
         Vector3 start = dragon.transform.position;
         for (int i = 0; i < 300 && !dragon.HuoQiu.activeSelf; i++) Device.Wait(0.1f);
         Assert.True(dragon.HuoQiu.activeSelf); // TuHuo, sent by the attack clip its shot starts
-        Assert.True(Vector3.Distance(start, dragon.transform.position) > 0.1f);
+        Device.Wait(2);
+        Assert.True(Vector3.Distance(start, dragon.transform.position) > 0.3f);
         Assert.InRange(Mathf.Abs(dragon.MuBiaoDian.localPosition.x), 0.9f, 1.2f); // one corner of its patrol
 
         UnitStatus tank = GameObject.Find("ParentOfAll/PlayerUnit/DoubleBarreledTank(Clone)").GetComponent<UnitStatus>();
