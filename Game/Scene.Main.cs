@@ -286,10 +286,6 @@ namespace Game
         }
 
         /// <summary>
-        /// The base: the build menu and its hints, the build probe, the info texts, and
-        /// the building panels that UISetPosition opens over a tapped building.
-        /// </summary>
-        /// <summary>
         /// Creatures at home: the lair that CtrlChuSheng shows while a bunker stands, its spawners
         /// (KeLong) of monsters, a plant turret and the three dragons, the waypoint that
         /// RandomDaoHangMuBiao moves, and the creature prefabs with the methods their clips call.
@@ -402,6 +398,10 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The base: the build menu and its hints, the build probe, the info texts, and
+        /// the building panels that UISetPosition opens over a tapped building.
+        /// </summary>
         static void BuildBase(GameObject cam, GameObject ground, GameObject managers, GameObject gameUI, Dialog dialog, Transform playerUnit, GameObject daoHang)
         {
             ground.AddComponent<OnMouseDownOnUnit>().AddBuildingParticleName = "AddBuildingParticle";

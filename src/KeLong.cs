@@ -33,8 +33,7 @@ public class KeLong : MonoBehaviour
             G_YiCiShengChengShu = Random.Range(mininum, maxnum);
             for (int i = 0; i < G_YiCiShengChengShu; i++)
             {
-                // curNum is never lowered here, so once num characters exist, spawning stops for
-                // good.
+                // curNum is lowered by the character itself when it dies, which frees the slot.
                 if (curNum < num)
                 {
                     // islong clones use a wider scatter of ±0.4 instead of ±0.2 and are not
