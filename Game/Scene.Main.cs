@@ -101,7 +101,6 @@ namespace Game
             info.daohangmubiao = daoHang;
             info.XiaFangTiShi = Tip(canvas, "XiaFangTiShi");
             info.XiaFangTiShi1 = Tip(canvas, "XiaFangTiShi1");
-            info.lastEnemies = Enumerable.Range(0, 10).Select(i => Label(gameUI, "LastEnemy" + i)).ToArray();
             GameObject bar = Child(gameUI, "Resources", typeof(RectTransform), typeof(UIShowRescources));
             UIShowRescources res = bar.GetComponent<UIShowRescources>();
             res.texts = new List<Text>();
@@ -171,6 +170,7 @@ namespace Game
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
             BuildCombat(managers, gameUI, parentOfAll, pools);
+            BuildPvp(managers, gameUI, parentOfAll, match, lang, cam);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Game
         {
             GameObject fight = Hidden(gameUI, "FightStartPanel", typeof(RectTransform));
             match.fightStartPanel = fight;
-            match.MatchButton.GetComponent<Button>().onClick.AddListener(() => fight.SetActive(true));
+            match.MatchButton.GetComponent<Button>().onClick.AddListener(match.OnFightAgainstButton);
             Btn(fight, "Close", () => fight.SetActive(false));
 
             LoginManage login = Child(fight, "SocketLogin", typeof(RectTransform), typeof(LoginManage)).GetComponent<LoginManage>();
@@ -563,6 +563,89 @@ namespace Game
         /// Income, EXP and rank, base areas, combat power, the info and rank panels, and the daily
         /// quests' info panel.
         /// </summary>
+        /// <summary>
+        /// PvP through the portal: the difficulty screen the match button opens, the opponent
+        /// buttons and Confirm, random match, the portal's objects, the retreat button, the win,
+        /// lose and detail panels, and the defender's production (AIAutoCreate over the loaded base).
+        /// </summary>
+        static void BuildPvp(GameObject managers, GameObject gameUI, GameObject parentOfAll, MatchPlayerManage match, ChangeLanguage lang, GameObject cam)
+        {
+            GameObject fight = match.fightStartPanel;
+            match.difficulty = Hidden(fight, "MatchDifficulty", typeof(RectTransform));
+            string[] levels = { "VeryEasy", "Easy", "Normal", "Hard", "VeryHard" };
+            UnityEngine.Events.UnityAction[] pick = { match.OnMatchVeryEasyButtonClick, match.OnMatchEasyButtonClick, match.OnMatchNormalButtonClick, match.OnMatchHardButtonClick, match.OnMatchVeryHardButtonClick };
+            string[] labels = { "Very Easy", "Easy", "Normal", "Hard", "Very Hard" };
+            string[] langFields = { "DiffVEbtn", "DiffEbtn", "DiffNorbtn", "DiffHardbtn", "DiffVHbtn" };
+            for (int i = 0; i < levels.Length; i++)
+                typeof(ChangeLanguage).GetField("FightStartPanel_" + langFields[i] + "_text").SetValue(lang, Label(Btn(match.difficulty, levels[i], pick[i]).gameObject, "Text", labels[i]));
+            match.PlayerFight = Btn(fight, "Random", match.OnPlayerButtonClick).gameObject;
+            lang.PlayerFightBtn_text = Label(match.PlayerFight, "Text", "Random");
+            lang.HardChooseBtn_text = Label(Btn(fight, "ChooseDifficulty", match.OnMatchButtonClick).gameObject, "Text", "Difficulty");
+            match.Mask = Hidden(gameUI, "Mask", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+
+            // The opponents MatchPK lists (each button's first child is its name), and Confirm.
+            UnitInfo info = managers.GetComponentInChildren<UnitInfo>(true);
+            info.lastEnemies = Enumerable.Range(0, 10).Select(i => Label(Btn(match.ChoosePlayers, "Player" + i).gameObject.AddComponent<PlayerButton>().gameObject, "Text")).ToArray();
+            match.Confirm = Btn(match.ChoosePlayers, "Confirm");
+            lang.FightStartPanel_ConfirmBtn_text = Label(match.Confirm.gameObject, "Text", "Confirm");
+            match.UIPanle = gameUI.transform.Find("Army").gameObject;
+            match.CreatePanel = gameUI.transform.Find("Build").gameObject;
+            GameObject select = gameUI.transform.Find("SelectBtnPanel").gameObject;
+            match.ShopButton = select.transform.Find("Recharge").gameObject;
+
+            // The portal: its effect in front of the camera, the landing point, the portal prefab, retreat and exit.
+            ChuanSongMen portal = managers.GetComponentInChildren<ChuanSongMen>(true);
+            portal.chuansongmen3 = Hidden(cam.GetComponent<CameraPan>().portalView.gameObject, "Chuansongmen3", typeof(ParticleSystem));
+            portal.InitPoint = Child(parentOfAll, "InitPoint").transform;
+            portal.Chuansongmen = Resources.Load<GameObject>("Chuansongmen");
+            portal.But_Fallback = Btn(select, "FallBack", portal.FallBack);
+            portal.But_Fallback.gameObject.SetActive(false);
+            lang.SelectBtnPanel_BtnFallBack_text = Label(portal.But_Fallback.gameObject, "Text", "Home");
+            portal.Exit = gameUI.transform.Find("Exit").GetComponent<Button>();
+            Child(managers, "ObstacleManager", typeof(ObstacleManager));
+
+            // The defender's base loads under PlayerUnit: its barracks, tank and air factories are the AI's children.
+            AIAutoCreate ai = parentOfAll.transform.Find("PlayerUnit").gameObject.AddComponent<AIAutoCreate>();
+            ai.Prefabs = new[] { Resources.Load<GameObject>("FangKongTa"), Resources.Load<GameObject>("DiBao") };
+            ai.CreateInterval = 10;
+            ai.EventTimes = 5;
+
+            // The result screens: win (coin, EXP, details, go on), lose, and their detail views.
+            WinOrLose wol = managers.GetComponentInChildren<WinOrLose>(true);
+            wol.ResultSound = wol.GetComponent<AudioSource>();
+            UIShowDuiZhanXinXi show = Child(managers, "UIShowDuiZhanXinXi", typeof(UIShowDuiZhanXinXi)).GetComponent<UIShowDuiZhanXinXi>();
+            string[] rows = { "DianChang", "BingGongChang", "Bomber", "HuaGongChang", "ZhanJiChang", "SpaceFighter", "DiBao", "DoubleBarreledTank", "LaserFighter",
+                "ZhuangJiaCheJian", "MagnetronTank", "WarRobot", "BingYing", "WarTank", "MachineGunRobot", "FangKongTa", "MissileTank", "SpaceArmy" };
+            GameObject win = wol.Win = Hidden(gameUI, "Win", typeof(RectTransform), typeof(Image));
+            show.Img_ShengLiJiXuYouXi = win.GetComponent<Image>();
+            lang.Win_text = Label(win, "Title", "VICTORY");
+            lang.Win_Coins_text = Label(win, "Coins", "Coins +");
+            wol.Win_CoinCount = Label(win, "CoinCount");
+            lang.Win_EXP_text = Label(win, "EXP", "EXP +");
+            wol.Win_EXPCount = Label(win, "EXPCount");
+            show.btn_DuiZhanXiangQing_Win = Btn(win, "Details", show.OnClickBtnDuiZhanXiangQing);
+            lang.Win_BtnXiangQ_text = Label(show.btn_DuiZhanXiangQing_Win.gameObject, "Text", "Battle Details");
+            wol.GoOn = Btn(win, "GoOn", show.OnClickBtnWinJiXuYouXi).gameObject;
+            lang.Win_BtnGoOn_text = Label(wol.GoOn, "Text", "Go On");
+            GameObject winDetail = Child(gameUI, "WinDetail", typeof(RectTransform), typeof(Image));
+            show.Img_DuiZhanXiangQing_Win = winDetail.GetComponent<Image>();
+            lang.DuiZhanXQ_Win_text = Label(winDetail, "Title", "VICTORY");
+            wol.Victory_Texts = rows.Select(r => Label(winDetail, r)).ToArray();
+            lang.DuiZhanXQ_WinGoOn_text = Label(Btn(winDetail, "Back", show.OnClickBtnJiXuYouXi).gameObject, "Text", "Go On");
+
+            GameObject lose = wol.Lose = Hidden(gameUI, "Lose", typeof(RectTransform), typeof(Image));
+            show.Img_ShiBaiJiXuYouXi = lose.GetComponent<Image>();
+            lang.Lose_text = Label(lose, "Title", "FAILURE");
+            show.btn_DuiZhanXiangQing_Lose = Btn(lose, "Details", show.OnClickBtnDuiZhanXiangQing_lose);
+            lang.Lose_BtnXiangQ_text = Label(show.btn_DuiZhanXiangQing_Lose.gameObject, "Text", "Battle Details");
+            lang.Lose_BtnGoOn_text = Label(Btn(lose, "GoOn", show.OnClickLoseBtnJiXuYouXi).gameObject, "Text", "Go On");
+            GameObject loseDetail = Child(gameUI, "LoseDetail", typeof(RectTransform), typeof(Image));
+            show.Img_DuiZhanXiangQing_Lose = loseDetail.GetComponent<Image>();
+            lang.DuiZhanXQ_Lose_text = Label(loseDetail, "Title", "FAILURE");
+            wol.Failure_Texts = rows.Select(r => Label(loseDetail, r)).ToArray();
+            lang.DuiZhanXQ_LoseGoOn_text = Label(Btn(loseDetail, "Back", show.OnClickBtnJiXuYouXi_Lose).gameObject, "Text", "Go On");
+        }
+
         static void BuildProgress(GameObject managers, GameObject gameUI, GameObject parentOfAll, Dialog dialog, BaseAreaManager areas, UIInformationPanel infoPanel)
         {
             // Saving, quests and combat power start with UnitInfo.OnSend, 5 s after login.
