@@ -89,4 +89,125 @@ public class PvpJobTests
         Assert.True(Shown("Canvas/GameUI/SelectBtnPanel/FallBack"));
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
+
+    /// <summary>Lets the battle run until the panel at path shows.</summary>
+    static void Fight(string path)
+    {
+        for (int i = 0; i < 120 && !Shown(path); i++) Device.Wait(1);
+        Assert.True(Shown(path), path + "; log: " + string.Join(" | ", TestScene.Log));
+    }
+
+    /// <summary>Home again with the player's own base reloaded and the buttons back.</summary>
+    static void AssertHome(string name)
+    {
+        Until(() => Side("PlayerUnit").Any(u => u.name == "JiDi(Clone)" && u.playerName == "AA"));
+        Device.Wait(5);
+        Assert.Equal(name, UnitInfo.instance.SaveUserName);
+        Assert.All(Side("PlayerUnit"), u => Assert.Equal("AA", u.playerName));
+        Assert.Empty(Side("Enemy"));
+        Assert.True(Shown("Canvas/GameUI/MatchButton"));
+        Assert.True(Shown("Canvas/GameUI/Exit"));
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void TheWinPanelCountsTheCoinUpShowsTheDefendersUnitsAndGoesHome()
+    {
+        string opponent = Opponent();
+        string name = UnitInfo.instance.SaveUserName;
+        Attack(opponent);
+        Land();
+        foreach (UnitStatus u in Side("PlayerUnit")) u.currentHp = 1;
+        Fight("Canvas/GameUI/Win");
+        PlayerManager aa = GameManager.Instance.playerWhoCanControl;
+        int won = int.Parse(GameJobTests.Text("Canvas/GameUI/Win/CoinCount"));
+        Assert.True(won > 0);
+        Assert.Equal((won / 5f).ToString("F0"), GameJobTests.Text("Canvas/GameUI/Win/EXPCount"));
+        Assert.False(Shown("Canvas/GameUI/Win/GoOn"));
+        Device.Wait(1.2f);
+        int counting = int.Parse(GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
+        Assert.True(counting < aa.coin, counting + " of " + aa.coin);
+        for (int i = 0; i < 20 && !Shown("Canvas/GameUI/Win/GoOn"); i++) Device.Wait(0.5f);
+        Assert.Equal(aa.coin.ToString(), GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
+
+        Device.Click("Canvas/GameUI/Win/Details");
+        Assert.Equal("3", GameJobTests.Text("Canvas/GameUI/WinDetail/SpaceArmy"));
+        Assert.Equal("1", GameJobTests.Text("Canvas/GameUI/WinDetail/DoubleBarreledTank"));
+        Assert.Equal("0", GameJobTests.Text("Canvas/GameUI/WinDetail/BingYing"));
+        Device.Click("Canvas/GameUI/WinDetail/Back");
+        Device.Click("Canvas/GameUI/Win/GoOn");
+        Assert.True(CameraPan.instance.isLocked);
+        AssertHome(name);
+    }
+
+    [Fact]
+    public void TheLosePanelShowsTheLossesAndGoesHomeWithoutTheArmy()
+    {
+        string opponent = Opponent();
+        string name = UnitInfo.instance.SaveUserName;
+        Attack(opponent);
+        Land();
+        foreach (UnitStatus u in Side("Enemy")) u.currentHp = 1;
+        Fight("Canvas/GameUI/Lose");
+        Device.Click("Canvas/GameUI/Lose/Details");
+        Assert.Equal("3", GameJobTests.Text("Canvas/GameUI/LoseDetail/SpaceArmy"));
+        Assert.Equal("1", GameJobTests.Text("Canvas/GameUI/LoseDetail/DoubleBarreledTank"));
+        Device.Click("Canvas/GameUI/LoseDetail/Back");
+        Device.Click("Canvas/GameUI/Lose/GoOn");
+        AssertHome(name);
+        Assert.Equal(new[] { "JiDi(Clone)" }, Side("PlayerUnit").Select(u => u.name).ToArray());
+    }
+
+    [Fact]
+    public void RandomMatchFindsAnOpponentAndStartsTheBattle()
+    {
+        string opponent = Opponent();
+        Device.Click("Canvas/GameUI/MatchButton");
+        Device.Click(Panel + "Random");
+        Assert.Equal("Matching...", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Until(() => Side("PlayerUnit").Any(u => u.playerName == "BBB"));
+        Assert.False(Shown("Canvas/GameUI/Mask"));
+        Assert.Equal(9, GameManager.Instance.playerWhoCanControl.shuiJing);
+        Assert.NotEqual(UnitInfo.instance.PlayerName, UnitInfo.instance.SaveUserName);
+        Assert.All(Side("PlayerUnit"), u => Assert.Equal("BBB", u.playerName));
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void RetreatPlaysThePortalSavesTheArmyAndGoesHome()
+    {
+        string opponent = Opponent();
+        string name = UnitInfo.instance.SaveUserName;
+        Attack(opponent);
+        Land();
+        Device.Click("Canvas/GameUI/SelectBtnPanel/FallBack");
+        Assert.False(Shown("Canvas/GameUI/SelectBtnPanel/FallBack"));
+        Assert.False(WinOrLose.instance.StartPanDuan);
+        Assert.True(Shown("Chuansongmen(Clone)"));
+        Device.Wait(3.1f);
+        Assert.True(CameraPan.instance.isLocked);
+        AssertHome(name);
+        Assert.NotEmpty(Side("PlayerUnit").OfType<ArmyStatus>());
+        Assert.False(Shown("Canvas/GameUI/Win"));
+        Assert.False(Shown("Canvas/GameUI/Lose"));
+    }
+
+    [Fact]
+    public void NoArmyOrNoDiamondsStopsTheMatch()
+    {
+        string opponent = Opponent();
+        PlayerManager aa = GameManager.Instance.playerWhoCanControl;
+        aa.shuiJing = 0;
+        Attack(opponent);
+        Assert.Equal("Not Enough Diamonds!", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.True(Shown("Canvas/GameUI/MatchButton"));
+        Assert.All(Side("PlayerUnit"), u => Assert.Equal("AA", u.playerName));
+
+        Device.Click(Panel + "Close");
+        foreach (ArmyStatus a in Side("PlayerUnit").OfType<ArmyStatus>()) UnityEngine.Object.Destroy(a.gameObject);
+        Device.Wait(0.1f);
+        Device.Click("Canvas/GameUI/MatchButton");
+        Assert.Equal("You can't match enemy without Army", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.False(Shown(Panel));
+    }
 }
