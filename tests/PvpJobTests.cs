@@ -210,4 +210,35 @@ public class PvpJobTests
         Assert.Equal("You can't match enemy without Army", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
         Assert.False(Shown(Panel));
     }
+
+    [Fact]
+    public void ARaidComesWithinFifteenMinutesAndTheArmyBeatsIt()
+    {
+        GameJobTests.LoggedIn();
+        Device.Wait(5.5f); // at home
+        Time.timeScale = 20; // the minutes at home pass fast until the warning
+        for (int i = 0; i < 500 && Shown("Canvas/GameUI/MatchButton"); i++) Device.Wait(0.1f);
+        Time.timeScale = 1;
+        Assert.Equal("Warning!Enemy Attack!Prepare for battle", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.False(Shown("Canvas/GameUI/AdventureButton"));
+        Assert.False(Shown("Canvas/GameUI/SwitchArea"));
+        Device.Wait(11.5f); // the raiders land 10 s after the warning
+        UnitStatus[] raiders = Side("Enemy");
+        Assert.NotEmpty(raiders);
+        Assert.All(raiders, u => Assert.Equal("BBB", u.playerName));
+        Assert.All(raiders, u => Assert.InRange(Vector3.Distance(u.transform.position, Vector3.zero), 0.3f, 0.9f));
+        bool quest = ChallengeQuary.InQuary[4]; // the daily "fight back a raid" quest, when it was dealt
+        int count = quest ? ChallengeQuary.instance.DailyQuary[4].curNum : 0;
+        foreach (UnitStatus u in raiders) u.currentHp = 1;
+        for (int i = 0; i < 60 && Side("Enemy").Length > 0; i++) Device.Wait(1);
+        Device.Wait(0.5f);
+        string said = GameJobTests.Text("Canvas/XiaFangTiShi1/Text");
+        if (!quest) Assert.Equal("Well done!Enemy has been fought back", said);
+        else if (ChallengeQuary.InQuary[4]) Assert.Equal(count + 1, ChallengeQuary.instance.DailyQuary[4].curNum);
+        else Assert.StartsWith("Mission complete", said);
+        Assert.True(Shown("Canvas/GameUI/MatchButton"));
+        Assert.True(Shown("Canvas/GameUI/AdventureButton"));
+        Assert.NotEmpty(Side("PlayerUnit").OfType<ArmyStatus>());
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
 }
