@@ -28,11 +28,12 @@ public class PvpJobTests
     static string Opponent()
     {
         string name = GameJobTests.Start();
-        GameJobTests.RegisterAccount(name + "b", "pw");
+        string opponent = "0" + name.Substring(1); // first of the bases of combat power 0 the server lists, by name
+        GameJobTests.RegisterAccount(opponent, "pw");
         GameJobTests.RegisterAccount(name, "pw");
         GameJobTests.LogIn(name, "pw");
         Device.Wait(9); // home: the match button shows, the base with its combat power is saved
-        return name + "b";
+        return opponent;
     }
 
     /// <summary>Opens the match panel, picks the opponent on the very easy list and confirms: the portal starts.</summary>
