@@ -91,6 +91,14 @@ public class PvpJobTests
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
 
+    /// <summary>A battle against the opponent's base, landed and attacking; the player's name.</summary>
+    static string Battle()
+    {
+        Attack(Opponent());
+        Land();
+        return ChuanSongMen.Instance.Tempstring0;
+    }
+
     /// <summary>Lets the battle run until the panel at path shows.</summary>
     static void Fight(string path)
     {
@@ -114,10 +122,7 @@ public class PvpJobTests
     [Fact]
     public void TheWinPanelCountsTheCoinUpShowsTheDefendersUnitsAndGoesHome()
     {
-        string opponent = Opponent();
-        string name = UnitInfo.instance.SaveUserName;
-        Attack(opponent);
-        Land();
+        string name = Battle();
         foreach (UnitStatus u in Side("PlayerUnit")) u.currentHp = 1;
         Fight("Canvas/GameUI/Win");
         PlayerManager aa = GameManager.Instance.playerWhoCanControl;
@@ -144,10 +149,7 @@ public class PvpJobTests
     [Fact]
     public void TheLosePanelShowsTheLossesAndGoesHomeWithoutTheArmy()
     {
-        string opponent = Opponent();
-        string name = UnitInfo.instance.SaveUserName;
-        Attack(opponent);
-        Land();
+        string name = Battle();
         foreach (UnitStatus u in Side("Enemy")) u.currentHp = 1;
         Fight("Canvas/GameUI/Lose");
         Device.Click("Canvas/GameUI/Lose/Details");
@@ -177,10 +179,7 @@ public class PvpJobTests
     [Fact]
     public void RetreatPlaysThePortalSavesTheArmyAndGoesHome()
     {
-        string opponent = Opponent();
-        string name = UnitInfo.instance.SaveUserName;
-        Attack(opponent);
-        Land();
+        string name = Battle();
         Device.Click("Canvas/GameUI/SelectBtnPanel/FallBack");
         Assert.False(Shown("Canvas/GameUI/SelectBtnPanel/FallBack"));
         Assert.False(WinOrLose.instance.StartPanDuan);
