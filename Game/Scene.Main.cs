@@ -28,7 +28,7 @@ namespace Game
             GameObject parentOfAll = Root("ParentOfAll");
             GameObject playerUnit = Child(parentOfAll, "PlayerUnit");
             Root("HitCubeParent");
-            Root("NPC_Parent");
+            Root("NPC_Parent", typeof(NPC_List));
             GameObject daoHang = Prefab("DaoHangMuBiao");
             daoHang.tag = "MuBiao";
 
@@ -51,7 +51,7 @@ namespace Game
             Child(managers, "ClientSocket", typeof(ClientSocket)).GetComponent<ClientSocket>().ipAddress = "127.0.0.1";
             Child(managers, "HTTP", typeof(HTTP)).GetComponent<HTTP>().url = "http://127.0.0.1/game/index.php/Home/Game/storage";
             foreach (Type t in new[] { typeof(ChangeLanguage), typeof(AutoAddResourcesManager), typeof(EnemyInvation), typeof(AdventureModeManager),
-                typeof(ChallengeQuary), typeof(HighTechWeaponManager), typeof(MechAI), typeof(NPC_List), typeof(ChuanSongMen), typeof(WinOrLose), typeof(UICreateBuilding) })
+                typeof(ChallengeQuary), typeof(HighTechWeaponManager), typeof(MechAI), typeof(ChuanSongMen), typeof(WinOrLose), typeof(UICreateBuilding) })
                 Child(managers, t.Name, typeof(AudioSource), t);
 
             // The UI: the login screen, and the game screen that StartGame turns to.
@@ -171,6 +171,7 @@ namespace Game
             foreach (string name in PoolNames().Distinct())
                 Child(pools.gameObject, name, typeof(ParticlePool)).GetComponent<ParticlePool>().fireSmokePrefab = effect;
             BuildCombat(managers, gameUI, parentOfAll, pools);
+            BuildAdventure(canvas, managers, gameUI);
         }
 
         /// <summary>
@@ -356,6 +357,197 @@ namespace Game
             tanks.shiJiButton = UnitButtons(tanks, 4, out tanks.erShiJiButton);
             UIZhanJiChangPanel starport = UIPanel<UIZhanJiChangPanel>(panels);
             starport.shiJiButton = UnitButtons(starport, 3, out starport.erShiJiButton);
+        }
+
+        /// <summary>
+        /// Adventure stages: the panel the adventure button opens (stage buttons, the typed-out
+        /// description and award, difficulty, confirm), the four stages under AdventureModeManager in
+        /// button order with their entry costs, AdventureInfo and NPC prefabs, and the plain win and
+        /// lose screens a stage ends on.
+        /// </summary>
+        static void BuildAdventure(GameObject canvas, GameObject managers, GameObject gameUI)
+        {
+            AdventureModeManager adventure = managers.GetComponentInChildren<AdventureModeManager>(true);
+            adventure.AdventureButton.GetComponent<Button>().onClick.AddListener(adventure.OnClickAdventureButton);
+            GameObject panel = adventure.AdventurePanel = Hidden(gameUI, "AdventurePanel", typeof(RectTransform), typeof(UIAdventurePanel));
+            UIAdventurePanel ui = panel.GetComponent<UIAdventurePanel>();
+            // The text panels sit beside the panel: closing it collapses and empties them (UIAdventurePanel.OnDisable).
+            ui.infopanel = Hidden(gameUI, "AdventureInfo", typeof(RectTransform), typeof(UIReadMessage)).GetComponent<UIReadMessage>();
+            ui.awardpanel = Hidden(gameUI, "AdventureAward", typeof(RectTransform), typeof(UIReadMessage)).GetComponent<UIReadMessage>();
+            Label(ui.infopanel.gameObject, "Text");
+            Label(ui.awardpanel.gameObject, "Text");
+            // The difficulty buttons show once the description is typed out.
+            ui.difficulty = ui.infopanel.difficulty = Hidden(panel, "Difficulty", typeof(RectTransform));
+            string[] levels = { "Easy", "Normal", "Hard" };
+            for (int i = 0; i < levels.Length; i++) { int index = i; Label(Btn(ui.difficulty, levels[i], () => adventure.OnClickAdventureDifficulty(index)).gameObject, "Text", levels[i]); }
+            Button confirm = Btn(panel, "Confirm", adventure.OnClickConfirm);
+            confirm.interactable = false;
+            Button back = Btn(panel, "Return", adventure.OnClickCloseAdventurePanel);
+            string[] stages = { "WildIsland", "DragonIsland", "PowerCenter", "ResourceCenter" };
+            ui.ad_buttons = new Button[stages.Length];
+            for (int i = 0; i < stages.Length; i++)
+            {
+                int index = i;
+                Button b = ui.ad_buttons[i] = Btn(panel, stages[i]);
+                b.gameObject.AddComponent<Animation>();
+                Label(b.gameObject, "Text", stages[i]);
+                EventOpenInfoPanel open = b.gameObject.AddComponent<EventOpenInfoPanel>();
+                open.infopanel = ui.infopanel.gameObject; open.awardpanel = ui.awardpanel.gameObject;
+                open.Confirm = confirm; open.Return = back;
+                // The slide-in clip opens the text panels at its end (OpenInfopanel); the stage's text then types out in them.
+                b.onClick.AddListener(() => ui.OnClickAdventureButton(index));
+                b.onClick.AddListener(open.OpenInfopanel);
+                b.onClick.AddListener(() => adventure.OnClickAdventureType(index));
+            }
+
+            // Wild creatures: the last three ordinary ones hit flyers too, the last two prefabs are the bosses.
+            GameObject beast = Wild("AdventureBeast", 300, 20, false, "Attack");
+            GameObject spitter = Wild("AdventureSpitter", 200, 15, true, "Attack");
+            GameObject sword = Wild("AdventureBossSword", 2000, 80, true, "BossStartAttack");
+            GameObject weapon = Child(sword, "Weapon", typeof(BoxCollider), typeof(BossWeapon));
+            weapon.GetComponent<BoxCollider>().isTrigger = true;
+            weapon.GetComponent<BoxCollider>().size = new Vector3(0.08f, 0.04f, 0.08f);
+            weapon.transform.localPosition = new Vector3(0, 0.02f, 0.04f);
+            sword.GetComponent<NPC>().Weapon = weapon.GetComponent<BossWeapon>();
+            weapon.GetComponent<BossWeapon>().Boss = sword.GetComponent<NPC>();
+            sword.GetComponent<Animator>().Events["isRun"] = "BossEndAttack";
+            GameObject spear = Wild("AdventureBossSpear", 1500, 60, true, "TossWeapon");
+            NPC thrower = spear.GetComponent<NPC>();
+            thrower.ReloadPos = Child(spear, "ReloadPos").transform;
+            thrower.ReloadPos.localPosition = new Vector3(0.02f, 0.04f, 0);
+            thrower.WeaponPrefab = Prefab("AdventureBiaoQiang", typeof(SphereCollider), typeof(BiaoQiang));
+            thrower.WeaponPrefab.GetComponent<SphereCollider>().isTrigger = true;
+            thrower.WeaponPrefab.GetComponent<SphereCollider>().radius = 0.01f;
+            thrower.WeaponPrefab.GetComponent<BiaoQiang>().Speed = 0.5f;
+            Hidden(thrower.WeaponPrefab, "DuYe");
+            foreach (GameObject boss in new[] { sword, spear }) boss.GetComponent<NPC>().isBoss = true;
+
+            // A dragon: an enemy flyer whose attack clip breathes the fire ball (TuHuo) while its ArmyAttack deals the damage.
+            GameObject dragon = Unit("AdventureDragon", "GuiWu", typeof(ArmyStatus), typeof(ShiLong));
+            dragon.AddComponent<Rigidbody>();
+            dragon.AddComponent<Animator>().Events["isAttack"] = "TuHuo";
+            dragon.AddComponent<AnimController>();
+            dragon.AddComponent<ArmyMoveByTransform>();
+            Hidden(dragon, "FenSan", typeof(SphereCollider)).GetComponent<SphereCollider>().radius = 0.02f;
+            GameObject breath = Child(dragon, "UnitAttack", typeof(CapsuleCollider), typeof(ArmyAttack), typeof(HuoQiuFire));
+            breath.GetComponent<CapsuleCollider>().isTrigger = true;
+            breath.GetComponent<CapsuleCollider>().radius = 0.3f;
+            breath.GetComponent<CapsuleCollider>().height = 1;
+            breath.layer = 2;
+            Weapon(dragon, AttackTypeEnum.None, true, true);
+            ArmyStatus fly = dragon.GetComponent<ArmyStatus>();
+            fly.isCanFly = true;
+            fly.playerName = "BBB";
+            fly.maxHp = fly.currentHp = 200;
+            fly.damage = 20; fly.attackInterval = 2; fly.damageRange = 0.3f; fly.coin = 20; fly.exp = 4;
+            ShiLong shiLong = dragon.GetComponent<ShiLong>();
+            shiLong.rotationToTarget = Child(dragon, "RotationToTarget");
+            shiLong.MuBiaoDian = Child(dragon, "MuBiaoDian").transform;
+            HuoQiuFire fire = breath.GetComponent<HuoQiuFire>();
+            fire.obj_yuanshi = Child(dragon, "Mouth").transform;
+            fire.huoqiu = shiLong.HuoQiu = Hidden(dragon, "HuoQiu", typeof(ParticleSystem));
+
+            // The centres: the plant or refinery at 0, guards 1 to 6, the missile turret at 7.
+            string[] guards = { "SpaceArmy", "MachineGunRobot", "WarRobot", "WarTank", "DoubleBarreledTank", "MissileTank", "FangKongTa" };
+            GameObject[] Centre(string building) { return new[] { building }.Concat(guards).Select(n => Resources.Load<GameObject>(n)).ToArray(); }
+
+            Stage("WildIsland", AdventureType.WildEnemy, 200, 0, new[] { beast, spitter, spitter, spitter, sword, spear }, 0, "wild creatures",
+                "Wild Island: wild creatures come in waves, led by one boss (two away from your main base). Kill them all.",
+                "荒野岛：野兽成群来袭，由一个首领带领（不在主基地时两个）。消灭所有敌人。");
+            Stage("DragonIsland", AdventureType.DragonIsland, 300, 0, new[] { dragon }, 0, "dragons",
+                "Dragon Island: dragons guard the sky. Only units that can hit flyers can beat them.",
+                "巨龙岛：巨龙守卫天空，只有能攻击空中单位的部队才能战胜它们。");
+            Stage("PowerCenter", AdventureType.PowerCenter, 400, 60, Centre("DianChang"), 1, "guards",
+                "Power Centre: a power plant held by missile turrets and guards. Destroy them before the time runs out.",
+                "能源中心：导弹塔和守卫把守着发电厂，在时间结束前摧毁它们。");
+            Stage("ResourceCenter", AdventureType.ResourceCenter, 400, 60, Centre("HuaGongChang"), 1, "guards",
+                "Resource Centre: a refinery held by missile turrets and guards. Destroy them before the time runs out.",
+                "资源中心：导弹塔和守卫把守着化工厂，在时间结束前摧毁它们。");
+
+            // One stage: its entry cost in coin, time limit (0: none), NPC prefabs, and per difficulty the enemy and building counts.
+            void Stage(string name, AdventureType type, int cost, float time, GameObject[] npcs, int buildings, string enemies, string info, string info_ch)
+            {
+                Adventure stage = Child(adventure.gameObject, name, typeof(Adventure)).GetComponent<Adventure>();
+                stage.adType = type;
+                stage.EntryCost = new Cost { coin = cost };
+                stage.TimeLimit = time;
+                stage.NPCPrefabs = npcs;
+                string[] levels_ch = { "简单", "普通", "困难" };
+                AdventureInfo[] infos = new AdventureInfo[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    infos[i] = new AdventureInfo { ad_difficulty = (AdventureDifficulty)i, minCount_Enemy = i + 1, maxCount_Enemy = 2 * i + 1,
+                        minCount_Building = buildings * (2 * i + 1), maxCount_Building = buildings * (2 * i + 1) + i, InfoDescribe = info, InfoDescribe_ch = info_ch };
+                    infos[i].AwardDescribe = levels[i] + ": " + infos[i].minCount_Enemy + " to " + infos[i].maxCount_Enemy + " " + enemies + ". Award: the coin won, 100 EXP (500 away from your main base).";
+                    infos[i].AwardDescribe_ch = levels_ch[i] + "：" + infos[i].minCount_Enemy + " 至 " + infos[i].maxCount_Enemy + " 个敌人。奖励：所得金币，100 经验（不在主基地时 500）。";
+                }
+                stage.Easy_ad_info = infos[0]; stage.Normal_ad_info = infos[1]; stage.Hard_ad_info = infos[2];
+            }
+
+            // The result screens the stage ends on, and what a stage hides meanwhile.
+            WinOrLose wol = managers.GetComponentInChildren<WinOrLose>(true);
+            managers.GetComponentInChildren<ChuanSongMen>(true).Exit = gameUI.transform.Find("Exit").GetComponent<Button>();
+            UIShowDuiZhanXinXi result = Child(canvas, "Result", typeof(RectTransform), typeof(UIShowDuiZhanXinXi)).GetComponent<UIShowDuiZhanXinXi>();
+            GameObject win = wol.Win = Hidden(result.gameObject, "Win", typeof(RectTransform), typeof(Image));
+            result.Img_ShengLiJiXuYouXi = win.GetComponent<Image>();
+            wol.Win_CoinCount = Label(win, "Coin");
+            wol.Win_EXPCount = Label(win, "EXP");
+            result.btn_DuiZhanXiangQing_Win = Btn(win, "Detail", result.OnClickBtnDuiZhanXiangQing);
+            Btn(win, "GoOn", result.OnClickBtnWinJiXuYouXi);
+            GameObject lose = wol.Lose = Hidden(result.gameObject, "Lose", typeof(RectTransform), typeof(Image));
+            result.Img_ShiBaiJiXuYouXi = lose.GetComponent<Image>();
+            result.btn_DuiZhanXiangQing_Lose = Btn(lose, "Detail", result.OnClickBtnDuiZhanXiangQing_lose);
+            Btn(lose, "GoOn", result.OnClickLoseBtnJiXuYouXi);
+            result.Img_DuiZhanXiangQing_Win = Details("WinDetail", out wol.Victory_Texts, result.OnClickBtnJiXuYouXi);
+            result.Img_DuiZhanXiangQing_Lose = Details("LoseDetail", out wol.Failure_Texts, result.OnClickBtnJiXuYouXi_Lose);
+
+            Image Details(string name, out Text[] rows, UnityEngine.Events.UnityAction close)
+            {
+                GameObject d = Hidden(result.gameObject, name, typeof(RectTransform), typeof(Image));
+                rows = Enumerable.Range(0, 18).Select(i => Label(d, "Row" + i)).ToArray();
+                Btn(d, "Back", close);
+                return d.GetComponent<Image>();
+            }
+        }
+
+        /// <summary>
+        /// A wild creature of the adventure stages: NPC with its agent, animator and sounds, a body
+        /// and an attack range; its attack clips send the attack event named, its death clip AnimEndDestroy.
+        /// </summary>
+        static GameObject Wild(string name, float hp, float damage, bool sky, string attack)
+        {
+            foreach (string f in new[] { "G_MuBiao", "lastEnemy", "xunhang", "WeaponInHand", "NPCKelong" }) LeftEmpty.Add(typeof(NPC).GetField(f));
+            GameObject g = Prefab(name, typeof(ArmyStatus), typeof(Rigidbody), typeof(CapsuleCollider), typeof(NavMeshAgent), typeof(Animator),
+                typeof(AnimController), typeof(AudioSource), typeof(AudioController), typeof(NPC));
+            g.tag = "GuiWu";
+            g.GetComponent<CapsuleCollider>().radius = 0.02f;
+            g.GetComponent<CapsuleCollider>().height = 0.06f;
+            g.GetComponent<NavMeshAgent>().speed = 0.1f;
+            g.GetComponent<NavMeshAgent>().radius = 0.01f;
+            ArmyStatus s = g.GetComponent<ArmyStatus>();
+            s.playerName = "BBB";
+            s.maxHp = s.currentHp = hp;
+            s.coin = 10;
+            s.isThisUnitCanAttack = true;
+            s.isCanAttackUnitOnTheGround = true;
+            s.isCanAttackUnitInTheSky = sky;
+            s.hitPoint = Child(g, "HitPoint", typeof(HitPoint)).GetComponent<HitPoint>();
+            s.hitPoint.transform.localPosition = new Vector3(0, 0.02f, 0);
+            Child(s.hitPoint.gameObject, "Top"); Child(s.hitPoint.gameObject, "Centre");
+            NPC npc = g.GetComponent<NPC>();
+            npc.MAXhp = npc.curHP = hp;
+            npc.mydamage = damage;
+            npc.CanAttackUnitInSky = sky;
+            AudioController sound = g.GetComponent<AudioController>();
+            sound.AudioPlay = g.GetComponent<AudioSource>();
+            sound.clip = Enumerable.Range(0, 5).Select(i => new AudioClip()).ToArray();
+            Animator anim = g.GetComponent<Animator>();
+            anim.Events["isAttack"] = anim.Events["isAttack2"] = attack;
+            anim.Events["isDeath"] = "AnimEndDestroy";
+            SphereCollider range = Child(g, "AttackRange", typeof(SphereCollider)).GetComponent<SphereCollider>();
+            range.isTrigger = true;
+            range.radius = 0.06f;
+            return g;
         }
 
         /// <summary>

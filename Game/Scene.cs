@@ -115,11 +115,14 @@ namespace Game
                 FieldInfo f = field.Value;
                 Type ft = f.FieldType;
                 if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || typeof(UnitStatus).IsAssignableFrom(ft)) continue;
-                if (f.GetValue(mb) as UnityEngine.Object != null) continue;
+                if (f.GetValue(mb) as UnityEngine.Object != null || LeftEmpty.Contains(f)) continue;
                 object v = Placeholder(mb.gameObject, f.Name, ft);
                 if (v != null) f.SetValue(mb, v);
             }
         }
+
+        /// <summary>Fields the scene leaves empty, as a script fills them at run time and tests them for null.</summary>
+        static readonly HashSet<FieldInfo> LeftEmpty = new HashSet<FieldInfo>();
 
         /// <summary>The serialized fields of the game's scripts under root, as the inspector lists them.</summary>
         static IEnumerable<KeyValuePair<MonoBehaviour, FieldInfo>> InspectorFields(GameObject root)

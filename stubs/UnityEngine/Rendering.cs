@@ -96,7 +96,8 @@ namespace UnityEngine
         public float weight;
     }
 
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>The controller asset: its clips' animation events (clip name -> method), shared by an animator's copies.</summary>
+    public class RuntimeAnimatorController : Object { public readonly Dictionary<string, string> Events = new Dictionary<string, string>(); }
 
     /// <summary>
     /// Holds the parameters the scripts set. The scene may name, for a trigger, bool or state, the clip
@@ -105,7 +106,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1;
-        public readonly Dictionary<string, string> Events = new Dictionary<string, string>();
+        public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
+        public Dictionary<string, string> Events { get { return runtimeAnimatorController.Events; } }
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public string CurrentClip = "Idle";
         public void SetBool(string name, bool v) { bool old = GetBool(name); parameters[name] = v; if (v && !old) StartClip(name); }

@@ -1,0 +1,87 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Device = Game.Device;
+
+/// <summary>
+/// The adventure stages, entered from the adventure panel by a logged-in player with the starter
+/// army, through the scene that Game/ builds and the input device's calls.
+/// </summary>
+public class AdventureJobTests
+{
+    const string Panel = "Canvas/GameUI/AdventurePanel/";
+
+    static string Text(string path) { return GameJobTests.Text(path); }
+
+    static void NoExceptions() { Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception")); }
+
+    static PlayerManager Player { get { return GameManager.Instance.playerWhoCanControl; } }
+
+    /// <summary>Logged in (in Chinese if asked), the adventure panel opened and the stage chosen, its text typed out.</summary>
+    static void Choose(string stage, bool chinese = false)
+    {
+        string name = GameJobTests.Start();
+        GameJobTests.RegisterAccount(name, "pw");
+        if (chinese) Device.Click("Canvas/LoginUI/Chinese");
+        GameJobTests.LogIn(name, "pw");
+        Device.Wait(5); // the adventure button shows once the base is sent
+        Device.Click("Canvas/GameUI/AdventureButton");
+        Device.Click(Panel + stage);
+        Device.Wait(4);
+    }
+
+    /// <summary>Confirms, waits out the portal, lands the army near the middle and lets its portal open.</summary>
+    static ArmyStatus[] EnterAndLand(int cost)
+    {
+        int coin = Player.coin;
+        Device.Click(Panel + "Confirm");
+        Assert.Equal(coin - cost, Player.coin);
+        Assert.Null(GameObject.Find(Panel + "Confirm"));
+        Assert.Equal(0, WinOrLose.instance.PlayerUnit.childCount); // the home field is cleared
+        Device.Wait(9);
+        Assert.Equal("Press to locate your portal", Text("Canvas/XiaFangTiShi1/Text"));
+        Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0.6f)));
+        Device.Click("Canvas/Dialog/Yes");
+        Device.Wait(2);
+        return WinOrLose.instance.enemy.GetComponentsInChildren<ArmyStatus>();
+    }
+
+    static void WaitFor(System.Func<bool> done, int seconds) { for (int i = 0; i < seconds && !done(); i++) Device.Wait(1); }
+
+    [Fact]
+    public void WildIslandIsWonAfterItsWavesAndBossAndPaysCoinExpAndQuest()
+    {
+        Choose("WildIsland");
+        Assert.Equal("Wild Island: wild creatures come in waves, led by one boss (two away from your main base). Kill them all.", Text("Canvas/GameUI/AdventureInfo/Text"));
+        Assert.Equal("Easy: 1 to 1 wild creatures. Award: the coin won, 100 EXP (500 away from your main base).", Text("Canvas/GameUI/AdventureAward/Text"));
+        Device.Click(Panel + "Difficulty/Normal");
+        Device.Wait(2);
+        Assert.Equal("Normal: 2 to 3 wild creatures. Award: the coin won, 100 EXP (500 away from your main base).", Text("Canvas/GameUI/AdventureAward/Text"));
+        Device.Click(Panel + "Difficulty/Easy");
+        Device.Wait(2);
+        ChallengeQuary.instance.DailyQuary[2] = new Quary(QuaryType.SmallStage, 0, 2, 1000);
+        ChallengeQuary.InQuary[2] = true;
+        float exp = Player.exp;
+
+        ArmyStatus[] army = EnterAndLand(200);
+        Assert.Equal(4, army.Length);
+        Assert.True(GroundManager.instance.groundList[4].activeSelf);
+        Assert.True(NPC_List.instance.GetComponentsInChildren<NPC>().Single(n => n.isBoss).inAdventureMode);
+        WaitFor(() => NPC_List.instance.GetComponentsInChildren<NPC>().Length > 1, 60); // a wave comes in
+        WaitFor(() => WinOrLose.instance.Win.activeSelf, 90);
+        Assert.True(WinOrLose.instance.Win.activeSelf, "not won; log: " + string.Join(" | ", TestScene.Log));
+        Assert.True(army.Any(a => a == null || a.currentHp < a.maxHp)); // the creatures hit back
+        Assert.Equal("100", Text("Canvas/Result/Win/EXP"));
+        Assert.Equal(1, ChallengeQuary.instance.DailyQuary[2].curNum);
+        Device.Wait(4);
+        Assert.True(Player.exp >= exp + 100);
+        Assert.True(Player.coin > 1800);
+
+        Device.Click("Canvas/Result/Win/GoOn");
+        Device.Wait(8);
+        Assert.Contains(WinOrLose.instance.PlayerUnit.Cast<Transform>(), t => t.name == "JiDi(Clone)");
+        Assert.NotNull(GameObject.Find("Canvas/GameUI/AdventureButton"));
+        Assert.False(AdventureModeManager.instance.inAdventureMode);
+        NoExceptions();
+    }
+}
