@@ -484,7 +484,8 @@ namespace Game
                 stage.Easy_ad_info = infos[0]; stage.Normal_ad_info = infos[1]; stage.Hard_ad_info = infos[2];
             }
 
-            // The result screens the stage ends on, and what a stage hides meanwhile.
+            // The result screens the stage ends on, what a stage hides meanwhile, and where its obstacles go.
+            Child(managers, "ObstacleManager", typeof(ObstacleManager));
             WinOrLose wol = managers.GetComponentInChildren<WinOrLose>(true);
             managers.GetComponentInChildren<ChuanSongMen>(true).Exit = gameUI.transform.Find("Exit").GetComponent<Button>();
             UIShowDuiZhanXinXi result = Child(canvas, "Result", typeof(RectTransform), typeof(UIShowDuiZhanXinXi)).GetComponent<UIShowDuiZhanXinXi>();

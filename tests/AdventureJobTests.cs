@@ -67,9 +67,9 @@ public class AdventureJobTests
         Assert.Equal(4, army.Length);
         Assert.True(GroundManager.instance.groundList[4].activeSelf);
         Assert.True(NPC_List.instance.GetComponentsInChildren<NPC>().Single(n => n.isBoss).inAdventureMode);
-        WaitFor(() => NPC_List.instance.GetComponentsInChildren<NPC>().Length > 1, 60); // a wave comes in
-        WaitFor(() => WinOrLose.instance.Win.activeSelf, 90);
-        Assert.True(WinOrLose.instance.Win.activeSelf, "not won; log: " + string.Join(" | ", TestScene.Log));
+        WaitFor(() => AdventureModeManager.instance.inRounds, 1);
+        WaitFor(() => WinOrLose.instance.Win.activeSelf, 150); // two waves come 20 s apart, the first 40 s after the boss
+        Assert.True(WinOrLose.instance.Win.activeSelf, "not won");
         Assert.True(army.Any(a => a == null || a.currentHp < a.maxHp)); // the creatures hit back
         Assert.Equal("100", Text("Canvas/Result/Win/EXP"));
         Assert.Equal(1, ChallengeQuary.instance.DailyQuary[2].curNum);
@@ -82,6 +82,37 @@ public class AdventureJobTests
         Assert.Contains(WinOrLose.instance.PlayerUnit.Cast<Transform>(), t => t.name == "JiDi(Clone)");
         Assert.NotNull(GameObject.Find("Canvas/GameUI/AdventureButton"));
         Assert.False(AdventureModeManager.instance.inAdventureMode);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void DragonIslandRefusesWithoutTheCostAndIsLostWhenTheDragonsKillTheArmy()
+    {
+        Choose("DragonIsland");
+        Device.Click(Panel + "Difficulty/Easy");
+        Player.coin = 100;
+        Device.Click(Panel + "Confirm");
+        Assert.Equal("Lack of gold", Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.NotNull(GameObject.Find(Panel + "Confirm"));
+        Assert.Equal(5, WinOrLose.instance.PlayerUnit.childCount);
+        Player.coin = 2000;
+
+        EnterAndLand(300);
+        Assert.True(GroundManager.instance.groundList[5].activeSelf);
+        ShiLong dragon = NPC_List.instance.GetComponentInChildren<ShiLong>();
+        Assert.True(dragon.inAdventureMode);
+        Assert.Equal(1000, dragon.G_ZhuangTai.maxHp);
+        WaitFor(() => dragon.showball, 30); // its attack clip breathes the fire ball
+        Assert.True(dragon.showball);
+        WaitFor(() => WinOrLose.instance.Lose.activeSelf, 90);
+        Assert.True(WinOrLose.instance.Lose.activeSelf, "not lost");
+        Assert.Equal(0, WinOrLose.instance.enemy.childCount);
+        Assert.Equal("3", WinOrLose.instance.Failure_Texts[17].text); // the soldiers lost
+
+        Device.Click("Canvas/Result/Lose/GoOn");
+        Device.Wait(8);
+        Assert.Equal(new[] { "JiDi(Clone)" }, WinOrLose.instance.PlayerUnit.Cast<Transform>().Select(t => t.name).ToArray());
+        Assert.Equal(0, NPC_List.instance.transform.childCount);
         NoExceptions();
     }
 }
