@@ -115,4 +115,53 @@ public class AdventureJobTests
         Assert.Equal(0, NPC_List.instance.transform.childCount);
         NoExceptions();
     }
+
+    [Fact]
+    public void PowerCentreCountsDownAndIsWonByDestroyingThePlantAndItsGuards()
+    {
+        Choose("PowerCenter");
+        Device.Click(Panel + "Difficulty/Easy");
+        ArmyStatus[] army = EnterAndLand(400);
+        Assert.True(GroundManager.instance.groundList[3].activeSelf);
+        UnitStatus plant = NPC_List.instance.GetComponentInChildren<DianChang>().GetComponent<UnitStatus>();
+        Assert.Equal("BBB", plant.playerName);
+        Assert.Equal(1000 * plant.count, plant.maxHp);
+        Assert.Single(NPC_List.instance.GetComponentsInChildren<ArmyStatus>()); // one guard
+        Assert.Matches("^00 : 5[0-9]$", Text("Canvas/XiaFangTiShi1/Text"));
+        foreach (ArmyStatus a in army) a.damage *= 20; // an army strong enough
+
+        WaitFor(() => WinOrLose.instance.Win.activeSelf, 55);
+        Assert.True(WinOrLose.instance.Win.activeSelf, "not won");
+        Assert.True(plant == null);
+        Assert.True(int.Parse(Text("Canvas/Result/Win/Coin")) > 0); // the plant and guard paid out
+        Assert.False(AdventureModeManager.instance.startTick);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ResourceCentreShowsItsTextInChineseAndRetreatsTheArmyHomeWhenTimeRunsOut()
+    {
+        Choose("ResourceCenter", true);
+        Assert.Equal("资源中心：导弹塔和守卫把守着化工厂，在时间结束前摧毁它们。", Text("Canvas/GameUI/AdventureInfo/Text"));
+        Device.Click(Panel + "Difficulty/Easy");
+        Device.Wait(2);
+        Assert.StartsWith("简单：1 至 1 个敌人", Text("Canvas/GameUI/AdventureAward/Text"));
+        Device.Click(Panel + "Confirm");
+        Device.Wait(9);
+        Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0.6f)));
+        Device.Click("Canvas/Dialog/Yes");
+        Assert.True(GroundManager.instance.groundList[2].activeSelf);
+        Assert.NotNull(NPC_List.instance.GetComponentInChildren<HuaGongChang>());
+        Device.Wait(58);
+        Assert.Matches("^00 : 0[0-2]$", Text("Canvas/XiaFangTiShi1/Text"));
+        Device.Wait(3);
+        Assert.Null(GameObject.Find("Canvas/XiaFangTiShi1"));
+        Assert.False(AdventureModeManager.instance.startTick);
+        Device.Wait(8);
+        Assert.Equal(0, WinOrLose.instance.enemy.childCount);
+        Assert.Equal(0, NPC_List.instance.transform.childCount);
+        Assert.Contains(WinOrLose.instance.PlayerUnit.Cast<Transform>(), t => t.name == "SpaceArmy(Clone)");
+        Assert.Contains(WinOrLose.instance.PlayerUnit.Cast<Transform>(), t => t.name == "JiDi(Clone)");
+        NoExceptions();
+    }
 }
