@@ -368,6 +368,8 @@ namespace Game
         static void BuildAdventure(GameObject canvas, GameObject managers, GameObject gameUI)
         {
             AdventureModeManager adventure = managers.GetComponentInChildren<AdventureModeManager>(true);
+            LeftEmpty.Add(typeof(AdventureModeManager).GetField("curAdventure"));
+            foreach (string f in new[] { "G_MuBiao", "lastEnemy", "xunhang", "WeaponInHand", "NPCKelong" }) LeftEmpty.Add(typeof(NPC).GetField(f));
             adventure.AdventureButton.GetComponent<Button>().onClick.AddListener(adventure.OnClickAdventureButton);
             GameObject panel = adventure.AdventurePanel = Hidden(gameUI, "AdventurePanel", typeof(RectTransform), typeof(UIAdventurePanel));
             UIAdventurePanel ui = panel.GetComponent<UIAdventurePanel>();
@@ -517,7 +519,6 @@ namespace Game
         /// </summary>
         static GameObject Wild(string name, float hp, float damage, bool sky, string attack)
         {
-            foreach (string f in new[] { "G_MuBiao", "lastEnemy", "xunhang", "WeaponInHand", "NPCKelong" }) LeftEmpty.Add(typeof(NPC).GetField(f));
             GameObject g = Prefab(name, typeof(ArmyStatus), typeof(Rigidbody), typeof(CapsuleCollider), typeof(NavMeshAgent), typeof(Animator),
                 typeof(AnimController), typeof(AudioSource), typeof(AudioController), typeof(NPC));
             g.tag = "GuiWu";

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Device = Game.Device;
 
@@ -39,7 +40,7 @@ public class AdventureJobTests
         Assert.Null(GameObject.Find(Panel + "Confirm"));
         Assert.Equal(0, WinOrLose.instance.PlayerUnit.childCount); // the home field is cleared
         Device.Wait(9);
-        Assert.Equal("Press to locate your portal", Text("Canvas/XiaFangTiShi1/Text"));
+        Assert.Equal(ChangeLanguage.isOnClickBtn_Chinese ? "请选择传送门位置" : "Press to locate your portal", Text("Canvas/XiaFangTiShi1/Text"));
         Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0.6f)));
         Device.Click("Canvas/Dialog/Yes");
         Device.Wait(2);
@@ -52,6 +53,8 @@ public class AdventureJobTests
     public void WildIslandIsWonAfterItsWavesAndBossAndPaysCoinExpAndQuest()
     {
         Choose("WildIsland");
+        Button[] stages = UIAdventurePanel.instance.ad_buttons;
+        Assert.Equal(new[] { "AdventureButAnim1a", "AdventureButAnim2b", "AdventureButAnim3b", "AdventureButAnim4b" }, stages.Select(b => b.GetComponent<Animation>().Playing).ToArray());
         Assert.Equal("Wild Island: wild creatures come in waves, led by one boss (two away from your main base). Kill them all.", Text("Canvas/GameUI/AdventureInfo/Text"));
         Assert.Equal("Easy: 1 to 1 wild creatures. Award: the coin won, 100 EXP (500 away from your main base).", Text("Canvas/GameUI/AdventureAward/Text"));
         Device.Click(Panel + "Difficulty/Normal");
@@ -126,7 +129,7 @@ public class AdventureJobTests
         UnitStatus plant = NPC_List.instance.GetComponentInChildren<DianChang>().GetComponent<UnitStatus>();
         Assert.Equal("BBB", plant.playerName);
         Assert.Equal(1000 * plant.count, plant.maxHp);
-        Assert.Single(NPC_List.instance.GetComponentsInChildren<ArmyStatus>()); // one guard
+        Assert.Equal(2, NPC_List.instance.GetComponentsInChildren<UnitStatus>().Length); // and one guard
         Assert.Matches("^00 : 5[0-9]$", Text("Canvas/XiaFangTiShi1/Text"));
         foreach (ArmyStatus a in army) a.damage *= 20; // an army strong enough
 
@@ -146,17 +149,14 @@ public class AdventureJobTests
         Device.Click(Panel + "Difficulty/Easy");
         Device.Wait(2);
         Assert.StartsWith("简单：1 至 1 个敌人", Text("Canvas/GameUI/AdventureAward/Text"));
-        Device.Click(Panel + "Confirm");
-        Device.Wait(9);
-        Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(0, 0, 0.6f)));
-        Device.Click("Canvas/Dialog/Yes");
+        foreach (ArmyStatus a in EnterAndLand(400)) { a.damage = 0; a.maxHp = a.currentHp = 100000; } // holds out, takes nothing
         Assert.True(GroundManager.instance.groundList[2].activeSelf);
         Assert.NotNull(NPC_List.instance.GetComponentInChildren<HuaGongChang>());
-        Device.Wait(58);
-        Assert.Matches("^00 : 0[0-2]$", Text("Canvas/XiaFangTiShi1/Text"));
-        Device.Wait(3);
-        Assert.Null(GameObject.Find("Canvas/XiaFangTiShi1"));
+        Device.Wait(30);
+        Assert.Matches("^00 : 2[0-9]$", Text("Canvas/XiaFangTiShi1/Text"));
+        WaitFor(() => !AdventureModeManager.instance.startTick, 35);
         Assert.False(AdventureModeManager.instance.startTick);
+        Assert.False(WinOrLose.instance.Win.activeSelf || WinOrLose.instance.Lose.activeSelf);
         Device.Wait(8);
         Assert.Equal(0, WinOrLose.instance.enemy.childCount);
         Assert.Equal(0, NPC_List.instance.transform.childCount);
