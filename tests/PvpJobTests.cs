@@ -215,6 +215,7 @@ public class PvpJobTests
     public void ARaidComesWithinFifteenMinutesAndTheArmyBeatsIt()
     {
         GameJobTests.LoggedIn();
+        UnityEngine.Random.InitState(1); // the raid's size is rolled, and may roll no raider at all
         Device.Wait(5.5f); // at home
         Time.timeScale = 20; // the minutes at home pass fast until the warning
         for (int i = 0; i < 500 && Shown("Canvas/GameUI/MatchButton"); i++) Device.Wait(0.1f);
