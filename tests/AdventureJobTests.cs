@@ -68,16 +68,19 @@ public class AdventureJobTests
 
         ArmyStatus[] army = EnterAndLand(200);
         Assert.Equal(4, army.Length);
-        foreach (ArmyStatus a in army) a.damage *= 20; // the boss hits every second: an army strong enough
+        foreach (ArmyStatus a in army) a.damage *= 20; // the creatures hit every second: an army strong enough
         Assert.True(GroundManager.instance.groundList[4].activeSelf);
         Assert.True(NPC_List.instance.GetComponentsInChildren<NPC>().Single(n => n.isBoss).inAdventureMode);
         WaitFor(() => AdventureModeManager.instance.inRounds, 1);
-        WaitFor(() => WinOrLose.instance.Win.activeSelf, 150); // two waves come 20 s apart, the first 40 s after the boss
+        // Two waves come 20 s apart, the first 40 s after the boss. With no enemy left the army stops
+        // its auto attack (ArmyAttack.AutoAttack) and NPC hits bring no return fire: the player orders
+        // the attack again while creatures are on the field.
+        WaitFor(() => { if (NPC_List.instance.transform.childCount > 0) Device.Click("Canvas/GameUI/Army/BothAttack"); return WinOrLose.instance.Win.activeSelf; }, 150);
         Assert.True(WinOrLose.instance.Win.activeSelf, "not won");
         Assert.True(army.Any(a => a == null || a.currentHp < a.maxHp)); // the creatures hit back
         Assert.Equal("100", Text("Canvas/GameUI/Win/EXPCount"));
         Assert.Equal(1, ChallengeQuary.instance.DailyQuary[2].curNum);
-        Device.Wait(4);
+        WaitFor(() => WinOrLose.instance.GoOn.activeSelf, 10); // Go On shows once the coin won is counted in
         Assert.True(Player.exp >= exp + 100);
         Assert.True(Player.coin > 1800);
 
