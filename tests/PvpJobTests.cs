@@ -130,9 +130,9 @@ public class PvpJobTests
         Assert.True(won > 0);
         Assert.Equal((won / 5f).ToString("F0"), GameJobTests.Text("Canvas/GameUI/Win/EXPCount"));
         Assert.False(Shown("Canvas/GameUI/Win/GoOn"));
-        Device.Wait(1.2f);
-        int counting = int.Parse(GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
-        Assert.True(counting < aa.coin, counting + " of " + aa.coin);
+        bool counting = false; // the coin won is added a second later and counted up on the bar
+        for (int i = 0; i < 60 && !counting; i++) { Device.Wait(0.05f); counting = int.Parse(GameJobTests.Text("Canvas/GameUI/Resources/Coin")) < aa.coin; }
+        Assert.True(counting);
         for (int i = 0; i < 20 && !Shown("Canvas/GameUI/Win/GoOn"); i++) Device.Wait(0.5f);
         Assert.Equal(aa.coin.ToString(), GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
 
