@@ -357,10 +357,10 @@ namespace Game
                 return npc;
             }
 
-            // A dragon: it flies, and its shots (UnitFire) start the clip that breathes the fire ball.
+            // A dragon: it flies (ArmyAttack moves it at a target by its UnitMove), and its shots (UnitFire) start the clip that breathes the fire ball.
             GameObject Dragon(string name)
             {
-                GameObject g = Creature(name, "TuHuo", typeof(ShiLong));
+                GameObject g = Creature(name, "TuHuo", typeof(ShiLong), typeof(ArmyMoveByTransform));
                 g.GetComponent<Rigidbody>().isKinematic = true;
                 ArmyStatus s = g.GetComponent<ArmyStatus>();
                 s.isCanFly = true;

@@ -75,6 +75,8 @@ public class CreaturesJobTests
         Device.Wait(2);
         Assert.True(Vector3.Distance(start, dragon.transform.position) > 0.3f);
         Assert.InRange(Mathf.Abs(dragon.MuBiaoDian.localPosition.x), 0.9f, 1.2f); // one corner of its patrol
+        Device.Click("Canvas/GameUI/Army/EnemyAttack"); // the dragon, on auto attack, flies at its target
+        Device.Wait(0.5f);
 
         UnitStatus tank = GameObject.Find("ParentOfAll/PlayerUnit/DoubleBarreledTank(Clone)").GetComponent<UnitStatus>();
         float exp = BaseJobTests.Player.exp + dragon.G_ZhuangTai.exp;
