@@ -49,6 +49,12 @@ public class AdventureJobTests
 
     static void WaitFor(System.Func<bool> done, int seconds) { for (int i = 0; i < seconds && !done(); i++) Device.Wait(1); }
 
+    /// <summary>Each second, orders the attack again while enemies stand (auto attack stops when none is in reach), until won.</summary>
+    static void FightUntilWon(int seconds)
+    {
+        WaitFor(() => { if (NPC_List.instance.transform.childCount > 0) Device.Click("Canvas/GameUI/Army/BothAttack"); return WinOrLose.instance.Win.activeSelf; }, seconds);
+    }
+
     [Fact]
     public void WildIslandIsWonAfterItsWavesAndBossAndPaysCoinExpAndQuest()
     {
@@ -75,7 +81,7 @@ public class AdventureJobTests
         // Two waves come 20 s apart, the first 40 s after the boss. With no enemy left the army stops
         // its auto attack (ArmyAttack.AutoAttack) and NPC hits bring no return fire: the player orders
         // the attack again while creatures are on the field.
-        WaitFor(() => { if (NPC_List.instance.transform.childCount > 0) Device.Click("Canvas/GameUI/Army/BothAttack"); return WinOrLose.instance.Win.activeSelf; }, 150);
+        FightUntilWon(150);
         Assert.True(WinOrLose.instance.Win.activeSelf, "not won");
         Assert.True(army.Any(a => a == null || a.currentHp < a.maxHp)); // the creatures hit back
         Assert.Equal("100", Text("Canvas/GameUI/Win/EXPCount"));
@@ -137,7 +143,7 @@ public class AdventureJobTests
         Assert.Matches("^00 : 5[0-9]$", Text("Canvas/XiaFangTiShi1/Text"));
         foreach (ArmyStatus a in army) a.damage *= 20; // an army strong enough
 
-        WaitFor(() => WinOrLose.instance.Win.activeSelf, 55);
+        FightUntilWon(55);
         Assert.True(WinOrLose.instance.Win.activeSelf, "not won");
         Assert.True(plant == null);
         Assert.True(int.Parse(Text("Canvas/GameUI/Win/CoinCount")) > 0); // the plant and guard paid out

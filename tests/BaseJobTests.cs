@@ -99,6 +99,7 @@ public class BaseJobTests
     public void LevelUpRepairAndSellThroughABuildingsPanel()
     {
         LoggedInQuiet();
+        CtrlChuSheng.instance.IsCreateNPC = false; // no creatures at the bunker: its HP is counted here
         Device.Click(UI + "Build");
         Device.Click(Menu + "Page1/DiBao");
         TapGround(0.3f, 0.3f);
