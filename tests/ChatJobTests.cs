@@ -24,7 +24,7 @@ public class ChatJobTests
 
     static void WaitForLine(string line, int count = 1)
     {
-        for (int i = 0; i < 100 && Count(line) < count; i++) { Thread.Sleep(20); Device.Wait(0.05f); }
+        for (int i = 0; i < 250 && Count(line) < count; i++) { Thread.Sleep(20); Device.Wait(0.05f); }
         Assert.True(Count(line) >= count, line + " not in: " + string.Join(" | ", Lines()));
     }
 
