@@ -306,8 +306,6 @@ namespace Game
             waypoint.tag = "MuBiao";
             waypoint.GetComponent<RandomDaoHangMuBiao>().DaoHangDian = waypoint;
 
-            GameObject held = new GameObject("~Creatures");
-            held.SetActive(false);
             NPC monster = Monster("GuaiWu", 0.1f, 0.1f);
             NPC plant = Monster("ZhiWu", 0, 0.3f);
             plant.gameObject.AddComponent<ZhiWuLookRotate>().head = Child(plant.gameObject, "Head").transform;
@@ -317,11 +315,10 @@ namespace Game
             for (int i = 0; i < dragons.Length; i++)
                 Spawner("S_" + dragons[i], Dragon(dragons[i]), new Vector3(0.2f * i, 0.4f, 0), 60 + 20 * i, 1).islong = true;
 
-            // A creature: tagged GuiWu, tapped to be attacked, its clip "isAttack" calling attackEvent. Kept
-            // apart from the prefab root, as Fill would give NPC's targets (G_MuBiao, lastEnemy, xunhang) placeholders.
+            // A creature: tagged GuiWu, tapped to be attacked, its clip "isAttack" calling attackEvent.
             GameObject Creature(string name, string attackEvent, params Type[] parts)
             {
-                GameObject g = Child(held, name, new[] { typeof(ArmyStatus), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(AnimController), typeof(OnMouseDownOnUnit) }.Concat(parts).ToArray());
+                GameObject g = Prefab(name, new[] { typeof(ArmyStatus), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(AnimController), typeof(OnMouseDownOnUnit) }.Concat(parts).ToArray());
                 g.tag = "GuiWu";
                 g.GetComponent<CapsuleCollider>().radius = 0.02f;
                 g.GetComponent<CapsuleCollider>().height = 0.06f;
