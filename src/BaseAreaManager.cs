@@ -133,6 +133,11 @@ public class BaseAreaManager : MonoBehaviour
         for (int i = 0; i < SwitchAreaBtn.GetChild(0).childCount; i++)
         {
             SwitchAreaBtn.GetChild(0).GetChild(i).GetComponent<Button>().interactable = i < UnlockAreaCount && i != BaseIndex;
+            SwitchAreaBtn.GetChild(0).GetChild(i).gameObject.SetActive(i < UnlockAreaCount);
+        }
+        if (EnemyInvation.instance.atHome && !EnemyInvation.instance.isInvaded)
+        {
+            SwitchAreaBtn.gameObject.SetActive(true);
         }
     }
 

@@ -11,7 +11,7 @@ public class EnemyInvation : MonoBehaviour
     public float curTime;
 
     public float InvadeEventTimeInterval;
-    private bool isInvaded;
+    public bool isInvaded;
 
     public bool atHome;
     private bool isEnemyArrived;

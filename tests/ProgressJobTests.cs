@@ -49,13 +49,13 @@ public class ProgressJobTests
         string name = GameJobTests.LoggedIn();
         Device.Wait(5);
         Device.Click(UI + "SwitchArea");
-        Assert.False(Usable(UI + "SwitchArea/Areas/Area1"));
+        Assert.Null(GameObject.Find(UI + "SwitchArea/Areas/Area1"));
 
         Player.AddExp(1000);
         Assert.Equal("Congratulations,military rank promoted!", GameJobTests.Text("Canvas/XiaFangTiShi1/Text"));
         Assert.Equal("SubTitle1", UIInformationPanel.instance.SubTitle.sprite.name);
         Assert.True(Usable(UI + "SwitchArea/Areas/Area1"));
-        Assert.False(Usable(UI + "SwitchArea/Areas/Area2"));
+        Assert.Null(GameObject.Find(UI + "SwitchArea/Areas/Area2"));
         Assert.False(Usable(UI + "SwitchArea/Areas/Area0"));
         Device.Click(UI + "Information");
         Device.Wait(0.2f);
@@ -109,6 +109,9 @@ public class ProgressJobTests
         Assert.Contains("JiDi(Clone)", UnitInfo.instance.PlayerUnit.Cast<Transform>().Select(t => t.name));
         Device.Wait(8);
         Assert.NotNull(GameObject.Find(UI + "MatchButton"));
+        Device.Click(UI + "SwitchArea"); // a locked area stays locked after a switch and back
+        Assert.True(Usable(UI + "SwitchArea/Areas/Area1"));
+        Assert.Null(GameObject.Find(UI + "SwitchArea/Areas/Area3"));
         AssertNoException();
     }
 

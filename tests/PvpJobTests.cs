@@ -116,6 +116,7 @@ public class PvpJobTests
         Assert.Empty(Side("Enemy"));
         Assert.True(Shown("Canvas/GameUI/MatchButton"));
         Assert.True(Shown("Canvas/GameUI/Exit"));
+        Assert.True(Shown("Canvas/GameUI/SwitchArea"));
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
 
@@ -239,6 +240,7 @@ public class PvpJobTests
         else Assert.StartsWith("Mission complete", said);
         Assert.True(Shown("Canvas/GameUI/MatchButton"));
         Assert.True(Shown("Canvas/GameUI/AdventureButton"));
+        Assert.True(Shown("Canvas/GameUI/SwitchArea"));
         Assert.NotEmpty(Side("PlayerUnit").OfType<ArmyStatus>());
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
