@@ -302,6 +302,7 @@ public class PlayerManager : MonoBehaviour
                 GameManager.Instance.playerWhoCannotControl.m_as.Play();
             }
             BaseAreaManager.instance.UnlockNewArea();
+            HighTechWeaponManager.instance.UnlockSkill();
             
             MaxExp = Mathf.Floor(MaxExp * 1.2f);
         }

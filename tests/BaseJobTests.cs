@@ -45,7 +45,7 @@ public class BaseJobTests
     public void PlaceABuildingByTapsOnTheGroundAndPayForIt()
     {
         LoggedInQuiet();
-        UICreateBuilding.Instance.unlockNextPage = true;
+        Player.AddExp(13000); // rank 7 opens the build menu's second page
         Assert.NotNull(GameObject.Find(UI + "MatchButton"));
         Device.Click(UI + "Build");
         Assert.Null(GameObject.Find(UI + "MatchButton"));

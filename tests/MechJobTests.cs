@@ -26,7 +26,7 @@ public class MechJobTests
         BaseJobTests.LoggedInQuiet();
         Player.coin = Player.dianLi = Player.yuanLiao = 50000;
         Player.renKou = 100;
-        UICreateBuilding.Instance.unlockNextPage = true;
+        Player.AddExp(13000);
         Device.Click(UI + "Build");
         Device.Click(UI + "BuildMenu/NextPage");
         Device.Click(UI + "BuildMenu/Page2/ParticleLab");
