@@ -66,9 +66,11 @@ namespace Game
             if (Under(g, c => !c.blocksRaycasts)) throw new ArgumentException(path + " does not catch clicks");
             foreach (UnityEngine.EventSystems.IPointerDownHandler h in g.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>())
                 h.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-            if (b != null) { if (!b.IsInteractable()) throw new ArgumentException(path + " is not interactable"); b.onClick.Invoke(); }
-            else if (t != null) { if (!t.IsInteractable()) throw new ArgumentException(path + " is not interactable"); t.isOn = !t.isOn; }
-            else throw new ArgumentException("no button at " + path);
+            if (b == null && t == null) throw new ArgumentException("no button at " + path);
+            if (!(b != null ? b.IsInteractable() : t.IsInteractable())) throw new ArgumentException(path + " is not interactable");
+            // As Unity's event system does, an exception in a handler is logged and the game goes on.
+            try { if (b != null) b.onClick.Invoke(); else t.isOn = !t.isOn; }
+            catch (Exception e) { Debug.LogException(e); }
             Engine.Step();
         }
 

@@ -416,6 +416,7 @@ namespace Game
 
             // The build menu: nine buildings on the first page, the lab on the second, which opens with rank 7.
             UICreateBuilding ucb = managers.transform.Find("UICreateBuilding").GetComponent<UICreateBuilding>();
+            LeftEmpty.Add(typeof(UICreateBuilding).GetField("currentBuilding")); // chosen on the menu; no choice, no placing
             GameObject box = Prefab("boxTrigger", typeof(BoxCollider), typeof(Rigidbody), typeof(CheckBox));
             box.GetComponent<BoxCollider>().isTrigger = true;
             box.GetComponent<Rigidbody>().isKinematic = true;
@@ -456,6 +457,7 @@ namespace Game
                 Transform army = managers.transform.Find(kinds[i].Name);
                 GameObject panel = army != null ? army.gameObject : Child(panels.gameObject, i < 10 ? "UI" + names[i] + "Panel" : kinds[i].Name, typeof(RectTransform), kinds[i]);
                 panels.UIPanels.Add(panel.AddComponent<CanvasGroup>());
+                panels.UIPanels[i].alpha = 0; panels.UIPanels[i].blocksRaycasts = false; // closed, as UISetPosition leaves them
                 UIBasePanel p = panel.GetComponent<UIBasePanel>();
                 p.dialog = dialog; p.JinBi = coin;
                 if (i == 10) continue;
