@@ -90,7 +90,7 @@ public class CombatJobTests
         foreach (ArmyStatus a in new[] { mine[0], mine[3] })
         {
             Vector3 p = a.transform.position;
-            Assert.True(new Vector2(p.x - point.x, p.z - point.z).magnitude < 0.02f, p.ToString());
+            Assert.True(new Vector2(p.x - point.x, p.z - point.z).magnitude < 0.05f, p.ToString()); // side by side: the two bodies push apart
             Assert.Equal(UnitStatusEnum.Idle, a.status);
         }
         Assert.Equal(soldier, mine[1].transform.position);
@@ -169,7 +169,7 @@ public class CombatJobTests
     }
 
     [Fact]
-    public void SplatWidensThePlayersSoldiersForAboutASecond()
+    public void SplatSpreadsAStackedGroupForAboutASecond()
     {
         GameJobTests.LoggedIn();
         ArmyStatus[] mine = Mine();
@@ -177,16 +177,18 @@ public class CombatJobTests
         Device.Tap(Seen(mine[3]));
         Device.Tap(Camera.main.WorldToScreenPoint(new Vector3(-0.3f, 0, 0)));
         Device.Wait(3); // stopped: its agent is off, so its FenSan collider widens instead
+        foreach (ArmyStatus a in mine.Take(3)) a.transform.position = mine[3].transform.position;
         Device.Click(Hud + "Splat");
         Device.Wait(0.5f);
         Assert.All(mine.Take(3), a => Assert.InRange(a.GetComponent<NavMeshAgent>().radius, 0.025f, 0.045f));
         SphereCollider fenSan = mine[3].transform.Find("FenSan").GetComponent<SphereCollider>();
         Assert.True(fenSan.gameObject.activeSelf);
-        Assert.InRange(fenSan.radius, 0.035f, 0.055f);
         Assert.Equal(0.01f, enemy.GetComponent<NavMeshAgent>().radius);
         Device.Wait(0.7f);
         Assert.All(mine.Take(3), a => Assert.Equal(0.01f, a.GetComponent<NavMeshAgent>().radius));
         Assert.False(fenSan.gameObject.activeSelf);
+        float nearest = mine.SelectMany(a => mine.Where(b => b != a), (a, b) => Vector3.Distance(a.transform.position, b.transform.position)).Min();
+        Assert.True(nearest > 0.08f, "the group stayed within " + nearest);
         NoExceptions();
     }
 

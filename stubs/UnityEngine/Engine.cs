@@ -56,6 +56,7 @@ namespace UnityEngine
             RunCoroutines(false);
             RunInvokes();
             ForEachBehaviour(b => b.m_Started, "LateUpdate");
+            if (Time.timeScale > 0) Guard(AI.NavMeshAgent.Separate);
             RunCoroutines(true);
             ForEachBehaviour(b => true, "OnRenderObject");
             foreach (var p in pendingDestroy.ToArray())

@@ -163,7 +163,10 @@ namespace UnityEngine
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
-    /// <summary>A body moves at its velocity unless kinematic; there is no gravity or push, the ground being flat.</summary>
+    /// <summary>
+    /// A body moves at its velocity unless kinematic, and is pushed out of another body's solid
+    /// collider on the ground; there is no gravity, the ground being flat.
+    /// </summary>
     public class Rigidbody : Component
     {
         public bool isKinematic, useGravity = true;
@@ -218,10 +221,14 @@ namespace UnityEngine
 
         static readonly HashSet<Pair> touching = new HashSet<Pair>();
 
-        /// <summary>Alternating projections between the two convex cores find their nearest points.</summary>
-        static bool Overlap(Collider a, Collider b)
+        /// <summary>
+        /// Alternating projections between the two convex cores find their nearest points; depth is
+        /// how far the two go into each other, from b toward a along apart.
+        /// </summary>
+        static bool Overlap(Collider a, Collider b, out float depth, out Vector3 apart)
         {
             Vector3 ca, cb; float ra, rb;
+            depth = 0; apart = Vector3.zero;
             a.Bound(out ca, out ra); b.Bound(out cb, out rb);
             if ((ca - cb).sqrMagnitude > (ra + rb) * (ra + rb)) return false;
             Vector3 pb = b.CoreClosest(ca), pa = a.CoreClosest(pb);
@@ -232,8 +239,17 @@ namespace UnityEngine
                 pa = na; pb = nb;
                 if (settled) break;
             }
-            float r = a.CoreRadius + b.CoreRadius + 1e-4f;
-            return (pa - pb).sqrMagnitude <= r * r;
+            apart = pa - pb;
+            depth = a.CoreRadius + b.CoreRadius - apart.magnitude;
+            return depth >= -1e-4f;
+        }
+
+        /// <summary>Half of the push on the ground that parts two things depth into each other, along apart (any way when it has no length).</summary>
+        internal static Vector3 Apart(Vector3 apart, float depth, int seed)
+        {
+            apart.y = 0;
+            if (apart.sqrMagnitude < 1e-12f) apart = Quaternion.Euler(0, 137.5f * seed, 0) * Vector3.forward;
+            return apart.normalized * depth / 2;
         }
 
         /// <summary>
@@ -251,7 +267,8 @@ namespace UnityEngine
         /// <summary>
         /// One physics step, after FixedUpdate: bodies move at their velocity, then OnTriggerEnter and
         /// OnCollisionEnter go to both sides of each pair that starts to touch, OnTriggerExit to both sides
-        /// of each trigger pair that stops. As in Unity, a collider disabled, deactivated or destroyed
+        /// of each trigger pair that stops, and the solid colliders of two bodies that overlap push the
+        /// bodies apart, a kinematic one staying put. As in Unity, a collider disabled, deactivated or destroyed
         /// while touching sends no exit.
         /// </summary>
         internal static void Step()
@@ -275,7 +292,14 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (!Reports(a, bodies[i], b, bodies[j]) || !Overlap(a, b)) continue;
+                    float depth; Vector3 apart;
+                    if (!Reports(a, bodies[i], b, bodies[j]) || !Overlap(a, b, out depth, out apart)) continue;
+                    if (!a.isTrigger && !b.isTrigger && bodies[i] != null && bodies[j] != null && depth > 0)
+                    {
+                        Vector3 half = Apart(apart, depth, j);
+                        if (!bodies[i].isKinematic) bodies[i].transform.position += bodies[j].isKinematic ? half * 2 : half;
+                        if (!bodies[j].isKinematic) bodies[j].transform.position -= bodies[i].isKinematic ? half * 2 : half;
+                    }
                     Pair p = new Pair(a, b), q = new Pair(b, a);
                     if (previous.Contains(q)) p = q;
                     touching.Add(p);
@@ -313,7 +337,7 @@ namespace UnityEngine.AI
     /// <summary>
     /// Walks its object straight toward the destination at speed on flat ground (no path-finding),
     /// keeping its height, and stops within stoppingDistance. It moves after the scripts' Update, as
-    /// Unity's agents do.
+    /// Unity's agents do, and agents keep apart by their radii.
     /// </summary>
     public class NavMeshAgent : Behaviour
     {
@@ -356,6 +380,22 @@ namespace UnityEngine.AI
             if (dist <= stoppingDistance + 1e-4f) { m_HasPath = false; return; }
             transform.position += d / dist * Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
             if (updateRotation) transform.rotation = Quaternion.LookRotation(d);
+        }
+
+        /// <summary>Each pair of enabled agents nearer than their two radii moves apart on the ground, after LateUpdate.</summary>
+        internal static void Separate()
+        {
+            NavMeshAgent[] all = Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<NavMeshAgent>()).Where(a => a.enabled).ToArray();
+            for (int i = 0; i < all.Length; i++)
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    Vector3 apart = all[i].transform.position - all[j].transform.position;
+                    float depth = all[i].radius + all[j].radius - new Vector3(apart.x, 0, apart.z).magnitude;
+                    if (depth <= 0) continue;
+                    Vector3 half = Physics.Apart(apart, depth, j);
+                    all[i].transform.position += half;
+                    all[j].transform.position -= half;
+                }
         }
     }
 
