@@ -53,10 +53,9 @@ namespace UnityEngine
             Guard(Mouse.Frame);
             StartNew();
             ForEachBehaviour(b => b.m_Started, "Update");
-            RunCoroutines(false);
+            RunCoroutines();
             RunInvokes();
             ForEachBehaviour(b => b.m_Started, "LateUpdate");
-            RunCoroutines(true);
             ForEachBehaviour(b => true, "OnRenderObject");
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.time) { pendingDestroy.Remove(p); DestroyNow(p.Key); }
@@ -328,12 +327,11 @@ namespace UnityEngine
                 if (c.Owner == (object)owner && which(c)) { c.Done = true; coroutines.Remove(c); }
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.Done || c.Owner.m_Destroyed) { coroutines.Remove(c); continue; }
-                if ((c.Waiting is WaitForEndOfFrame) != endOfFrame) continue;
                 if (c.Stamp == Time.frameCount) continue;
                 if (c.Waiting is WaitForSeconds && Time.time < c.WaitUntil - 1e-4f) continue;
                 if (c.Waiting is Coroutine && !((Coroutine)c.Waiting).Done) continue;
@@ -374,11 +372,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.Owner == (object)owner && i.Method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())
@@ -396,12 +389,6 @@ namespace UnityEngine
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
-            if (srcRoot == null)
-            {
-                Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var map = new Dictionary<object, object>(new RefEq());
             GameObject root = Shell(srcRoot, map);
             foreach (var pair in map.ToArray())

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
         public static int frameCount { get; private set; }
         internal static void Advance()
@@ -22,9 +21,8 @@ namespace UnityEngine
             frameCount++;
             deltaTime = fixedDeltaTime * timeScale;
             time += deltaTime;
-            unscaledTime += fixedDeltaTime;
         }
-        internal static void Reset() { time = 0; unscaledTime = 0; deltaTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1; }
     }
 
     public static class Debug
@@ -43,7 +41,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static bool isPlaying { get { return true; } }
         public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
@@ -96,14 +93,12 @@ namespace UnityEngine
         public static void Register(string name, Object asset) { Registry[name] = asset; }
         public static Object Load(string path) { Object o; return Registry.TryGetValue(path, out o) ? o : null; }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
     }
 
     public class WWWForm
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
         internal byte[] data
         {
             get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
@@ -196,7 +191,6 @@ namespace UnityEngine
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void Color(Color c) { }
     }
 }
 

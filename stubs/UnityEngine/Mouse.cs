@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Mouse
     {
-        /// <summary>In the frame the pointer goes down, before OnMouseDown: the host adds its finger here.</summary>
+        /// <summary>In the frame the pointer goes down: the host adds its finger here.</summary>
         public static event Action TouchBegan;
         /// <summary>In the frame the pointer goes up, after OnMouseUpAsButton and OnMouseUp: the host removes its finger here.</summary>
         public static event Action TouchEnded;
@@ -26,9 +26,9 @@ namespace UnityEngine
         public static void Release() { Input.SetMouseButton(0, false); }
 
         /// <summary>
-        /// Each frame, before the scripts' Update, as Unity's mouse events: OnMouseDown to the object
-        /// under a new press, OnMouseDrag to it while held, and on release OnMouseUpAsButton (when
-        /// still over it) then OnMouseUp.
+        /// Each frame, before the scripts' Update, as Unity's mouse events: OnMouseDrag to the object
+        /// under a new press while held, and on release OnMouseUpAsButton (when still over it) then
+        /// OnMouseUp.
         /// </summary>
         internal static void Frame()
         {
@@ -39,7 +39,6 @@ namespace UnityEngine
             {
                 if (TouchBegan != null) TouchBegan();
                 s_DownHit = hit;
-                if (hit != null) Send(hit, "OnMouseDown");
             }
             else if (held && s_DownHit != null) Send(s_DownHit, "OnMouseDrag");
             if (up)

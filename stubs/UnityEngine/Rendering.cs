@@ -38,11 +38,9 @@ namespace UnityEngine
     public class Texture2D : Texture { }
     public class RenderTexture : Texture { }
     public class Sprite : Object { }
-    public class Mesh : Object { }
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
         public bool isSupported { get { return false; } }
     }
 
@@ -53,10 +51,8 @@ namespace UnityEngine
         public Texture mainTexture;
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
         public void SetColor(string name, Color c) { props[name] = c; if (name == "_Color") color = c; }
         public void SetFloat(string name, float f) { props[name] = f; }
-        public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0; }
         public void SetTextureOffset(string name, Vector2 o) { props[name + "_ST"] = o; }
         public bool SetPass(int pass) { return true; }
     }
@@ -65,10 +61,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material((Shader)null);
-        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
     public class LineRenderer : Renderer
     {
         readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
@@ -84,7 +78,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
@@ -106,7 +99,6 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        public float speed = 1;
         public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
         public Dictionary<string, string> Events { get { return runtimeAnimatorController.Events; } }
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -114,11 +106,7 @@ namespace UnityEngine
         float clipStart;
         public void SetBool(string name, bool v) { bool old = GetBool(name); parameters[name] = v; if (v && !old) StartClip(name); }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-        public void SetFloat(string name, float v) { parameters[name] = v; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
         public void SetTrigger(string name) { StartClip(name); }
-        public void Play(string state) { StartClip(state); }
-        public void Play(string state, int layer) { StartClip(state); }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer)
         {
             return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentClip }, weight = 1 } };
@@ -133,8 +121,6 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationState { public float speed = 1, time, normalizedTime; public string name; }
-
     public class Animation : Behaviour
     {
         public AnimationClip clip;
@@ -143,33 +129,16 @@ namespace UnityEngine
         public bool Play() { Playing = clip != null ? clip.name : ""; return true; }
         public bool Play(string name) { Playing = name; return true; }
         public void Stop() { Playing = null; }
-        public void Stop(string name) { Playing = null; }
         public AnimationClip GetClip(string name) { return new AnimationClip { name = name }; }
-        public AnimationState this[string name] { get { return new AnimationState { name = name }; } }
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying = true, isPaused;
-        public bool isStopped { get { return !isPlaying; } }
-        public bool loop = true;
-        public float duration = 1f;
-        public MainModule main { get { return new MainModule(this); } }
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem p) { ps = p; }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
-            public float duration { get { return ps.duration; } }
-        }
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { Stop(); }
         public void Pause() { isPaused = true; }
         public void Clear() { }
-        public void Clear(bool withChildren) { }
-        public bool IsAlive() { return isPlaying; }
         public bool IsAlive(bool withChildren) { return isPlaying; }
     }
 
@@ -182,11 +151,5 @@ namespace UnityEngine
         public float volume = 1, pitch = 1;
         public bool isPlaying;
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float v) { }
     }
-
-    public class ScriptableObject : Object { }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         public List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
         public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) a(); }
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine.Events
     {
         public List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg); }
     }
@@ -44,8 +42,6 @@ namespace UnityEngine.EventSystems
     public class RaycastResult { public GameObject gameObject; }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour
     {
@@ -62,8 +58,6 @@ namespace UnityEngine.EventSystems
         }
         /// <summary>The stand-in lays out no UI, so no UI element is ever under the pointer.</summary>
         public void RaycastAll(PointerEventData data, List<RaycastResult> results) { }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }
 
@@ -142,7 +136,6 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public bool IsInteractable() { return interactable && isActiveAndEnabled; }
     }
 
@@ -169,9 +162,7 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Text textComponent;
         public Graphic placeholder;
         [SerializeField] string m_Text = "";
@@ -182,7 +173,6 @@ namespace UnityEngine.UI
             {
                 m_Text = value ?? "";
                 if (textComponent != null) textComponent.text = m_Text;
-                onValueChanged.Invoke(m_Text);
             }
         }
     }
@@ -212,6 +202,4 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
     }
-
-    public class GridLayoutGroup : UIBehaviour { }
 }
