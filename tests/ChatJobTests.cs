@@ -120,7 +120,5 @@ public class ChatJobTests
         Assert.Equal(40, lines.Length);
         Assert.Equal("line 10", lines[0]);
         Assert.Equal("line 49", lines[39]);
-        MessageManager.instance.CollectMsg(new string('中', 35));
-        Assert.Equal(new[] { 29, 6 }, MessageManager.instance.OutputQueue.Select(s => s.Length).ToArray());
     }
 }

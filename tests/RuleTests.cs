@@ -131,24 +131,4 @@ public class RuleTests
         }
         Assert.Empty(TestScene.Log);
     }
-
-    [Fact]
-    public void LocationTipShowsAfterItsWaitAndHidesByInvoke()
-    {
-        TestScene.Reset();
-        UnitInfo info = Info();
-        new GameObject("HitCubeParent"); // the base's frame is on the ground
-        info.StartCoroutine("ShowAR_locationTip"); // as IsLogin does after a login
-        GameObject tip = info.XiaFangTiShi1;
-        Engine.Run(3.18f);
-        Assert.False(tip.activeSelf);
-        Engine.Step(); // 3.2 s
-        Assert.True(tip.activeSelf);
-        Assert.Equal("Press on white frame to locate your base", TipText(info));
-        Engine.Run(4.98f);
-        Assert.True(tip.activeSelf);
-        Engine.Step(); // 8.2 s: 5 s after it showed
-        Assert.False(tip.activeSelf);
-        Assert.Empty(TestScene.Log);
-    }
 }

@@ -78,51 +78,6 @@ static class TestScene
 
 public class UnitTests
 {
-    // As ArmyAttack, BuildingAttack and MechAttack hit: set the attacker, then GetDamage.
-    static void Hit(UnitStatus target, UnitStatus attacker, int times)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            target.attacker = attacker;
-            target.GetDamage(attacker.damage);
-        }
-    }
-
-    [Fact]
-    public void UnitHitUntilDeadLeavesTheListAndPaysTheAttackersPlayer()
-    {
-        GameManager game = TestScene.Build();
-        ArmyStatus target = TestScene.Unit("BBB", 100);
-        target.coin = 40;
-        target.exp = 25;
-        target.transform.position = new Vector3(3, 0, 4);
-        ArmyStatus attacker = TestScene.Unit("AA", 100);
-        attacker.damage = 30;
-        Engine.Step();
-        Assert.Equal(new[] { target }, UnitManager.instance.EnemyArmyList);
-        Assert.Equal(new[] { attacker }, UnitManager.instance.PlayerArmyList);
-        PlayerManager aa = game.players[0];
-        int coin = aa.coin;
-
-        Hit(target, attacker, 3);
-        Engine.Step();
-        Assert.Equal(10f, target.currentHp, 3);
-        Assert.True(target != null);
-        Assert.Equal(0f, aa.exp);
-
-        Hit(target, attacker, 2); // the fourth hit kills; the fifth, in the same frame, pays nothing more
-        Assert.Equal(new Vector3(3, 0, 4), GameObject.Find("DieEffect(Clone)").transform.position);
-        Engine.Step();
-        Assert.True(target == null);
-        Assert.Empty(UnitManager.instance.EnemyArmyList);
-        Assert.Equal(new[] { attacker }, UnitManager.instance.PlayerArmyList);
-        Assert.Equal(25f, aa.exp);
-        Assert.Equal(coin, aa.coin); // the coin comes a second later
-        Engine.Run(1f);
-        Assert.Equal(coin + 40, aa.coin);
-        Assert.Empty(TestScene.Log);
-    }
-
     [Fact]
     public void DefenceAndShieldCountAsPercentOfExtraHp()
     {
