@@ -194,13 +194,13 @@ namespace Game
             Btn(login.gameObject, "Register", login.OnClickRegister);
             Btn(login.gameObject, "Login", login.OnClickLogin);
 
-            match.difficulty = login.matchGo = Hidden(fight, "Difficulty", typeof(RectTransform));
-            Btn(match.difficulty, "VeryEasy", match.OnMatchVeryEasyButtonClick);
-            Btn(match.difficulty, "Easy", match.OnMatchEasyButtonClick);
-            Btn(match.difficulty, "Normal", match.OnMatchNormalButtonClick);
-            Btn(match.difficulty, "Hard", match.OnMatchHardButtonClick);
-            Btn(match.difficulty, "VeryHard", match.OnMatchVeryHardButtonClick);
-            Btn(match.difficulty, "BattlesLog", match.OnBattlesLogClick);
+            login.matchGo = Hidden(fight, "Difficulty", typeof(RectTransform));
+            Btn(login.matchGo, "VeryEasy", match.OnMatchVeryEasyButtonClick);
+            Btn(login.matchGo, "Easy", match.OnMatchEasyButtonClick);
+            Btn(login.matchGo, "Normal", match.OnMatchNormalButtonClick);
+            Btn(login.matchGo, "Hard", match.OnMatchHardButtonClick);
+            Btn(login.matchGo, "VeryHard", match.OnMatchVeryHardButtonClick);
+            Btn(login.matchGo, "BattlesLog", match.OnBattlesLogClick);
             match.ChoosePlayers = Hidden(fight, "ChoosePlayers", typeof(RectTransform));
             match.matchList = Child(match.ChoosePlayers, "MatchList", typeof(RectTransform));
             Btn(match.ChoosePlayers, "Back", match.OnMatchButtonClick);
@@ -872,7 +872,6 @@ namespace Game
             htw.QuantumExplosiveBombDuration = 2;
             htw.QuantumExplosiveBombDamageRange = 0.15f;
             htw.QEB_costofNextLevel = new Cost { coin = 500, yuanLiao = 500, dianLi = 500, shuiJing = 5 };
-            htw.PS_costofNextLevel = new Cost { coin = 500, yuanLiao = 500, dianLi = 500, shuiJing = 5 };
 
             // The lab's panel.
             UISetPosition panels = gameUI.transform.Find("BuildingPanels").GetComponent<UISetPosition>();
@@ -1002,10 +1001,6 @@ namespace Game
             return g;
         }
 
-        /// <summary>
-        /// Income, EXP and rank, base areas, combat power, the info and rank panels, and the daily
-        /// quests' info panel.
-        /// </summary>
         /// <summary>
         /// PvP through the portal: the difficulty screen the match button opens, the opponent
         /// buttons and Confirm, random match, the portal's objects, the retreat button, the win,
