@@ -329,6 +329,7 @@ namespace Game
                 s.coin = 20;
                 s.exp = 10;
                 HitPoint hit = s.hitPoint = Child(g, "HitPoint", typeof(HitPoint)).GetComponent<HitPoint>();
+                hit.transform.localPosition = new Vector3(0, 0.02f, 0); // at the height units have theirs
                 hit.explosionPoolName = pools.explosionPoolName; hit.dianCiPoolName = pools.dianCiPoolName; hit.dieParticlePoolName = pools.dieParticlePoolName;
                 Child(hit.gameObject, "Top"); Child(hit.gameObject, "Centre");
                 return g;
@@ -340,6 +341,7 @@ namespace Game
                 GameObject g = Creature(name, "Attack", typeof(AudioSource), typeof(AudioController), typeof(NavMeshAgent), typeof(NPC));
                 g.GetComponent<Animator>().Events["isDeath"] = "AnimEndDestroy";
                 g.GetComponent<NavMeshAgent>().enabled = false;
+                g.GetComponent<NavMeshAgent>().radius = 0.01f;
                 AudioController audio = g.GetComponent<AudioController>();
                 audio.AudioPlay = g.GetComponent<AudioSource>();
                 audio.clip = Enumerable.Range(0, 5).Select(i => new AudioClip()).ToArray();
@@ -719,6 +721,7 @@ namespace Game
             // The projectiles the fire pools of the same names hand out.
             Projectile("Bullet", typeof(Bullet));
             Projectile("DaoDan", typeof(DaoDan));
+            Resources.Load<GameObject>("DaoDan").GetComponent<DaoDan>().smoothingSpeed = 10; // turns onto its target at this scene's scale
             Projectile("ZhaDan", typeof(BomberZhaDan));
             Army("SpaceArmy", typeof(BuBing), DetailedArmyTypeEnum.SpaceArmy, AttackTypeEnum.ZiDan);
             Army("MachineGunRobot", typeof(BuBing), DetailedArmyTypeEnum.MachineGunRobot, AttackTypeEnum.ZiDan, true);
@@ -733,6 +736,9 @@ namespace Game
             Army("SpaceFighter", typeof(KongJun), DetailedArmyTypeEnum.SpaceFighter, AttackTypeEnum.ZiDan, true);
             Weapon(Resources.Load<GameObject>("DiBao"), AttackTypeEnum.PaoDan, true, false);
             Weapon(Resources.Load<GameObject>("FangKongTa"), AttackTypeEnum.DaoDan, false, true);
+            UnitFire antiAir = Resources.Load<GameObject>("FangKongTa").GetComponentInChildren<UnitFire>(true);
+            antiAir.firePosition.localRotation = antiAir.offFirePosition.localRotation = Quaternion.Euler(-45, 0, 0); // launched upward, and faster than a dragon flies
+            antiAir.daoDanSpeed = 0.6f;
             // The army the portal brings to another base area, as the player's (InitMainArmy names no player).
             ChuanSongMen portal = roots.First(r => r.name == "Managers").GetComponentInChildren<ChuanSongMen>(true);
             string[] portalArmy = { "SpaceArmy", "MachineGunRobot", "WarRobot", "DoubleBarreledTank", "MagnetronTank", "WarTank", "MissileTank", "Bomber", "SpaceFighter", "LaserFighter" };
@@ -807,7 +813,7 @@ namespace Game
             mech.AddComponent<MechMove>();
             GameObject attack = Child(mech, "UnitAttack", typeof(CapsuleCollider), typeof(MechAttack), typeof(UnitFire));
             attack.GetComponent<CapsuleCollider>().isTrigger = true;
-            attack.GetComponent<CapsuleCollider>().radius = 0.3f;
+            ms.damageRange = attack.GetComponent<CapsuleCollider>().radius = 0.3f;
             attack.layer = 2;
             GameObject turret = Child(attack, "Turret", typeof(RotateToTarget));
             turret.GetComponent<RotateToTarget>().rotateSmooting = 5;

@@ -26,7 +26,7 @@ public class MechJobTests
         BaseJobTests.LoggedInQuiet();
         Player.coin = Player.dianLi = Player.yuanLiao = 50000;
         Player.renKou = 100;
-        Player.AddExp(13000);
+        UICreateBuilding.Instance.unlockNextPage = true;
         Device.Click(UI + "Build");
         Device.Click(UI + "BuildMenu/NextPage");
         Device.Click(UI + "BuildMenu/Page2/ParticleLab");
@@ -171,6 +171,17 @@ public class MechJobTests
     public void EachSkillButtonCastsItsSkillShowsItsNumbersAndCoolsDown()
     {
         MechStatus mech = Mech();
+        // Missiles: volleys that home onto the enemies in range, here a creature.
+        GameObject creature = (GameObject)Object.Instantiate(Resources.Load("GuaiWu"), mech.transform.position + new Vector3(0.1f, 0, 0.15f), Quaternion.identity);
+        Device.Wait(0.5f);
+        Device.Click(Skills + "Missile");
+        Assert.StartsWith("Missiles\nThree volleys", GameJobTests.Text(UI + "Info/Image/Text"));
+        Device.Wait(1.1f);
+        Assert.NotEmpty(Object.FindObjectsOfType<DaoDan>());
+        Assert.True(creature != null);
+        WaitFor(() => creature == null, 5);
+        Assert.True(creature == null, "the missiles missed");
+
         UnitStatus[] tanks = Enemies("WarTank", 2, mech.transform.position + new Vector3(-0.05f, 0, 0.15f));
         UnitStatus gunner = Enemies("SpaceArmy", 1, mech.transform.position + new Vector3(0.25f, 0, 0))[0];
         Device.Wait(8);
@@ -204,12 +215,6 @@ public class MechJobTests
         Device.Wait(2.5f);
         Assert.NotNull(mech.GetComponentInChildren<MagnetronWave>());
         Assert.All(tanks, t => Assert.True(t.currentHp < 1e6f));
-
-        // Missiles: volleys at the enemies in range.
-        Device.Click(Skills + "Missile");
-        Assert.StartsWith("Missiles\nThree volleys", GameJobTests.Text(UI + "Info/Image/Text"));
-        Device.Wait(1.1f);
-        Assert.NotEmpty(Object.FindObjectsOfType<DaoDan>());
 
         // Shock wave and magnetron ball: the wave spreads from the mech, the ball opens its net.
         Device.Wait(2);
