@@ -110,7 +110,7 @@ public class ChatJobTests
     }
 
     [Fact]
-    public void WideCharactersCountDoubleAndTheListKeepsFortyLines()
+    public void TheChatListKeepsItsLastFortyLines()
     {
         GameJobTests.LoggedIn();
         Device.Wait(5);
