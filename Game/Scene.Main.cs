@@ -459,7 +459,6 @@ namespace Game
                 Transform army = managers.transform.Find(kinds[i].Name);
                 GameObject panel = army != null ? army.gameObject : Child(panels.gameObject, i < 10 ? "UI" + names[i] + "Panel" : kinds[i].Name, typeof(RectTransform), kinds[i]);
                 panels.UIPanels.Add(panel.AddComponent<CanvasGroup>());
-                panels.UIPanels[i].alpha = 0; panels.UIPanels[i].blocksRaycasts = false; // closed, as UISetPosition leaves them
                 UIBasePanel p = panel.GetComponent<UIBasePanel>();
                 p.dialog = dialog; p.JinBi = coin;
                 if (i == 10) continue;
@@ -467,6 +466,7 @@ namespace Game
                 Btn(panel, "Repair", p.OnRepirBtn);
                 Btn(panel, "Sell", p.OnDestroyBtn);
             }
+            panels.CloseAll(); // closed, as UISetPosition.Start leaves them
             UIBingYingPanel bingYing = UIPanel<UIBingYingPanel>(panels);
             bingYing.shiJiButton = UnitButtons(bingYing, 3, out bingYing.erShiJiButton);
             UIZhuangJiaCheJianPanel tanks = UIPanel<UIZhuangJiaCheJianPanel>(panels);

@@ -183,6 +183,7 @@ public class CombatJobTests
         Assert.All(mine.Take(3), a => Assert.InRange(a.GetComponent<NavMeshAgent>().radius, 0.025f, 0.045f));
         SphereCollider fenSan = mine[3].transform.Find("FenSan").GetComponent<SphereCollider>();
         Assert.True(fenSan.gameObject.activeSelf);
+        Assert.InRange(fenSan.radius, 0.035f, 0.055f);
         Assert.Equal(0.01f, enemy.GetComponent<NavMeshAgent>().radius);
         Device.Wait(0.7f);
         Assert.All(mine.Take(3), a => Assert.Equal(0.01f, a.GetComponent<NavMeshAgent>().radius));

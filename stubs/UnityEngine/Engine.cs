@@ -67,7 +67,7 @@ namespace UnityEngine
         static void StartNew()
         {
             foreach (Behaviour b in behaviours.ToArray())
-                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; IEnumerator r = Message(b, "Start") as IEnumerator; if (r != null) StartCoroutine((MonoBehaviour)b, r, "Start"); }
+                if (!b.m_Started && b.isActiveAndEnabled && !b.m_Destroyed) { b.m_Started = true; IEnumerator r = Message(b, "Start") as IEnumerator; if (r != null) StartCoroutine((MonoBehaviour)b, r); }
         }
 
         static void Guard(Action a)
@@ -307,7 +307,7 @@ namespace UnityEngine
 
         // ---------------- coroutines and Invoke ----------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -315,7 +315,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { Owner = owner, MethodName = name, Root = routine };
+            Coroutine c = new Coroutine { Owner = owner };
             c.Stack.Push(routine);
             coroutines.Add(c);
             Advance(c);

@@ -125,11 +125,11 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, value, true), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, value, true));
         }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
@@ -237,8 +237,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
-        internal string MethodName;
-        internal IEnumerator Root;
         internal Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
         internal float WaitUntil;
