@@ -95,7 +95,7 @@ public class AsynClient : MonoBehaviour
         }
         catch(Exception e)
         {
-            MessageManager.instance.MsgQueue.Enqueue(e.Message);
+            lock (MessageManager.instance.MsgQueue) MessageManager.instance.MsgQueue.Enqueue(e.Message);
         }
     }
 
@@ -113,7 +113,7 @@ public class AsynClient : MonoBehaviour
             if (lenth > 0)
             {
                 receivestr = Encoding.UTF8.GetString(data, 0, lenth);
-                MessageManager.instance.MsgQueue.Enqueue(receivestr);
+                lock (MessageManager.instance.MsgQueue) MessageManager.instance.MsgQueue.Enqueue(receivestr);
                 // Re-arms the read; each callback schedules exactly one further receive.
                 AsynReceive();
             }
@@ -140,7 +140,7 @@ public class AsynClient : MonoBehaviour
         }
         catch
         {
-            MessageManager.instance.MsgQueue.Enqueue(ChangeLanguage.isOnClickBtn_Chinese ? "发送消息失败，请检查您的网络连接" : "Send failed,please check your connection");
+            lock (MessageManager.instance.MsgQueue) MessageManager.instance.MsgQueue.Enqueue(ChangeLanguage.isOnClickBtn_Chinese ? "发送消息失败，请检查您的网络连接" : "Send failed,please check your connection");
         }
     }
 

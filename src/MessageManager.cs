@@ -31,8 +31,10 @@ public class MessageManager : MonoBehaviour {
     /// over several frames.
     /// </summary>
     private void Update() {//我们以后每帧会做的方法，生成对象以后，整个程序运行周期内每帧都执行这个方法，可以用计时器啊，累加器啊什么的
-        if(MsgQueue.Count > 0) {
-            CollectMsg(MsgQueue.Dequeue());
+        lock (MsgQueue) {
+            if(MsgQueue.Count > 0) {
+                CollectMsg(MsgQueue.Dequeue());
+            }
         }
         if(OutputQueue.Count > 0) {
             ShowMsg(OutputQueue.Dequeue());
