@@ -43,10 +43,11 @@ public class ChatJobTests
     public void ChatJoinsSendsToEveryPlayerSplitsLongLinesAndDisconnects()
     {
         string name = GameJobTests.LoggedIn();
-        Device.Wait(5);
         using (var peer = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
         {
+            // The relay takes the peer on its own thread: frames run before the join is sent.
             peer.Connect("127.0.0.1", 7878);
+            Device.Wait(5);
             Device.Click(Room + "Connect");
             Assert.Equal("Connect", Icon());
             WaitForLine(name + " joined our game.");
