@@ -98,7 +98,7 @@ public class UnitInfo : MonoBehaviour
     public string UserName, SaveUserName, PlayerName;
     [HideInInspector]
     public string tempresources_playerBBB;
-    public bool IsOnSend = true;
+    public bool IsOnSend = false;
 
     public GameObject Login, Register, XiaFangTiShi, XiaFangTiShi1;
 
