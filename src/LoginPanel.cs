@@ -1,6 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
+using System;
+using System.Text;
+using System.Security.Cryptography;
 
 public class LoginPanel : MonoBehaviour
 {
@@ -39,7 +42,7 @@ public class LoginPanel : MonoBehaviour
         {
             remenberName_tog.isOn=true;
             username_filed.text=PlayerPrefs.GetString("LastUserName");
-            password_filed.text=PlayerPrefs.GetString("LastPassword");
+            password_filed.text=Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(PlayerPrefs.GetString("LastPassword")), null, DataProtectionScope.CurrentUser));
         }
     }
 

@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System;
+using System.Security.Cryptography;
 
 public class UnitInfo : MonoBehaviour
 {
@@ -268,7 +269,7 @@ public class UnitInfo : MonoBehaviour
             if (LoginPanel.instance.remenberName_tog.isOn == true)
             {
                 PlayerPrefs.SetString("LastUserName", LoginPanel.instance.username_filed.text);
-                PlayerPrefs.SetString("LastPassword", LoginPanel.instance.password_filed.text);
+                PlayerPrefs.SetString("LastPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(LoginPanel.instance.password_filed.text), null, DataProtectionScope.CurrentUser)));
                 PlayerPrefs.SetString("RememberUserName", true ? "true" : "false");
             }
             else

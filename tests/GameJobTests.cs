@@ -131,6 +131,7 @@ public class GameJobTests
         Device.Click("Canvas/Dialog/Yes");
         Device.Wait(1.5f);
         Assert.True(Engine.QuitRequested);
+        Assert.NotEqual("pw", PlayerPrefs.GetString("LastPassword"));
 
         string prefs = PlayerPrefs.FilePath;
         Assert.True(Game.Scene.Load("Main"));
