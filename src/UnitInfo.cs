@@ -1055,7 +1055,7 @@ public class UnitInfo : MonoBehaviour
     private void exit()
     {
         IsOnSend = false;
-        isOnline = "1";
+        isOnline = "2";
         SaveInfo(false);
         StartCoroutine("SendInfo");
         PlayersSave.instance.SetLevel();

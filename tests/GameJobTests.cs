@@ -131,6 +131,7 @@ public class GameJobTests
         Device.Click("Canvas/Dialog/Yes");
         Device.Wait(1.5f);
         Assert.True(Engine.QuitRequested);
+        Assert.StartsWith(name + ",2,", UnitInfo.instance.serverdata); // saved as offline
         Assert.NotEqual("pw", PlayerPrefs.GetString("LastPassword"));
 
         string prefs = PlayerPrefs.FilePath;
