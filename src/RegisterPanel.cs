@@ -20,9 +20,7 @@ public class RegisterPanel : MonoBehaviour
     }
     private void OnClickRegister()
     {
-        // && binds tighter than ||, so the password match only gates the second pattern; the first
-        // pattern alone passes without a matching password.
-        if (Regex.IsMatch(username_input.text, @"^[\w\u4E00-\u9FA5\uF900-\uFA2D]*$1") || Regex.IsMatch(username_input.text, @"^[A-Za-z0-9]+$") && password_input.text == password_input_again.text)
+        if ((Regex.IsMatch(username_input.text, @"^[\w\u4E00-\u9FA5\uF900-\uFA2D]+$") || Regex.IsMatch(username_input.text, @"^[A-Za-z0-9]+$")) && password_input.text == password_input_again.text)
         {
             // The coroutine is started by name, so it must stay named IsRegister on UnitInfo.
             UnitInfo.instance.StartCoroutine("IsRegister");

@@ -104,6 +104,17 @@ public class GameJobTests
         RegisterAccount(name, "other");
         Assert.Equal("username already exists or is illegal", Text("Canvas/XiaFangTiShi/Text"));
         Device.Click(Register + "Return");
+        // A name with an underscore and a Chinese character is valid, but only with the password repeated.
+        Device.Click(Login + "Register");
+        Device.Type(Register + "UserName", name + "_名");
+        Device.Type(Register + "Password", "pw");
+        Device.Type(Register + "PasswordAgain", "other");
+        Device.Click(Register + "Register");
+        Assert.Equal("Illegal username or two codes are different", Text("Canvas/XiaFangTiShi/Text"));
+        Device.Type(Register + "PasswordAgain", "pw");
+        Device.Click(Register + "Register");
+        Device.Wait(0.5f);
+        Assert.Equal("You are successful to register!", Text("Canvas/XiaFangTiShi/Text"));
 
         LogIn(name, "wrong");
         Assert.Equal("username or password is wrong", Text("Canvas/XiaFangTiShi/Text"));
