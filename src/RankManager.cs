@@ -35,8 +35,7 @@ public class RankManager : MonoBehaviour
         WWW postData = new WWW(EXPRankUrl, form);//也可以不带数据  
         yield return postData;
         byte[] B = postData.bytes;
-        // The reply is decoded as ASCII, so any non-ASCII bytes in names come out as '?'.
-        EXPRankData = System.Text.Encoding.ASCII.GetString(B);
+        EXPRankData = System.Text.Encoding.UTF8.GetString(B);
     }
 
     IEnumerator SetForceRank()
@@ -46,10 +45,11 @@ public class RankManager : MonoBehaviour
         WWW postData = new WWW(ForceRankUrl, form);//也可以不带数据  
         yield return postData;
         byte[] B = postData.bytes;
-        ForceRankData = System.Text.Encoding.ASCII.GetString(B);
+        ForceRankData = System.Text.Encoding.UTF8.GetString(B);
     }
     /// <summary>
-    /// Rows are hidden while the request runs and shown again once the reply has arrived.
+    /// Rows are hidden while the request runs and shown again once the reply has arrived; an empty
+    /// reply (a failed request) leaves them hidden.
     /// </summary>
     IEnumerator UpdateRank()
     {
@@ -62,6 +62,10 @@ public class RankManager : MonoBehaviour
             //等待显示
             PlayerEXPRankItem.transform.parent.gameObject.SetActive(false);
             yield return SetEXPRank();
+            if (EXPRankData == string.Empty)
+            {
+                yield break;
+            }
 
             for (int a = 0; a < RankTotalNum; a++)
             {
@@ -98,6 +102,10 @@ public class RankManager : MonoBehaviour
             //等待显示
              PlayerForceRankeItem.gameObject.SetActive(false);
             yield return SetForceRank();
+            if (ForceRankData == string.Empty)
+            {
+                yield break;
+            }
 
             for (int a = 0; a < RankTotalNum; a++)
             {
