@@ -25,9 +25,10 @@ public class HTTP : MonoBehaviour
         }
     }
 
-    void SendPost(string _url, WWWForm _wForm)
+    IEnumerator SendPost(string _url, WWWForm _wForm)
     {
         WWW getData = new WWW(_url,_wForm); 
+        yield return getData;
         if (getData.error != null)
         {
             Debug.Log(getData.error);

@@ -222,7 +222,7 @@ public class UnitInfo : MonoBehaviour
         yield return postData;
         B = postData.bytes;
         CanLogin = Encoding.ASCII.GetString(B);
-        if (CanLogin == "0")
+        if (CanLogin != "1")
         {
             XiaFangTiShi.SetActive(true);
             XiaFangTiShi.transform.GetChild(0).GetComponent<Text>().text = ChangeLanguage.isOnClickBtn_Chinese ? "用户名已经存在或输入非法字符" : "username already exists or is illegal";
@@ -442,6 +442,7 @@ public class UnitInfo : MonoBehaviour
         }
         else
         {
+            TempInfo = new string[] { CanLogin };
             tempResources = CanLogin.Split(',');
         }
 
@@ -813,7 +814,7 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
         B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        CanLogin = Encoding.UTF8.GetString(B);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length >= 10)
         {
@@ -844,7 +845,7 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
         B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        CanLogin = Encoding.UTF8.GetString(B);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length > 0)
         {
@@ -861,7 +862,7 @@ public class UnitInfo : MonoBehaviour
                 postData = new WWW(MatchPKUrl, form);
                 yield return postData;
                 B = postData.bytes;
-                CanLogin = Encoding.ASCII.GetString(B);
+                CanLogin = Encoding.UTF8.GetString(B);
                 tempStrings = CanLogin.Split(',');
                 if (tempStrings.Length > 0)
                 {
@@ -878,7 +879,7 @@ public class UnitInfo : MonoBehaviour
                         postData = new WWW(MatchPKUrl, form);
                         yield return postData;
                         B = postData.bytes;
-                        CanLogin = Encoding.ASCII.GetString(B);
+                        CanLogin = Encoding.UTF8.GetString(B);
                         tempStrings = CanLogin.Split(',');
                         if (tempStrings.Length > 0)
                         {
@@ -895,7 +896,7 @@ public class UnitInfo : MonoBehaviour
                                 postData = new WWW(MatchPKUrl, form);
                                 yield return postData;
                                 B = postData.bytes;
-                                CanLogin = Encoding.ASCII.GetString(B);
+                                CanLogin = Encoding.UTF8.GetString(B);
                                 tempStrings = CanLogin.Split(',');
                                 if (tempStrings.Length > 0)
                                 {
@@ -912,7 +913,7 @@ public class UnitInfo : MonoBehaviour
                                         postData = new WWW(MatchPKUrl, form);
                                         yield return postData;
                                         B = postData.bytes;
-                                        CanLogin = Encoding.ASCII.GetString(B);
+                                        CanLogin = Encoding.UTF8.GetString(B);
                                         tempStrings = CanLogin.Split(',');
                                         if (tempStrings.Length > 0)
                                         {
