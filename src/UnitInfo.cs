@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System;
+using System.Security.Cryptography;
 
 public class UnitInfo : MonoBehaviour
 {
@@ -98,7 +99,7 @@ public class UnitInfo : MonoBehaviour
     public string UserName, SaveUserName, PlayerName;
     [HideInInspector]
     public string tempresources_playerBBB;
-    public bool IsOnSend = true;
+    public bool IsOnSend = false;
 
     public GameObject Login, Register, XiaFangTiShi, XiaFangTiShi1;
 
@@ -221,7 +222,7 @@ public class UnitInfo : MonoBehaviour
         yield return postData;
         B = postData.bytes;
         CanLogin = Encoding.ASCII.GetString(B);
-        if (CanLogin == "0")
+        if (CanLogin != "1")
         {
             XiaFangTiShi.SetActive(true);
             XiaFangTiShi.transform.GetChild(0).GetComponent<Text>().text = ChangeLanguage.isOnClickBtn_Chinese ? "用户名已经存在或输入非法字符" : "username already exists or is illegal";
@@ -268,7 +269,7 @@ public class UnitInfo : MonoBehaviour
             if (LoginPanel.instance.remenberName_tog.isOn == true)
             {
                 PlayerPrefs.SetString("LastUserName", LoginPanel.instance.username_filed.text);
-                PlayerPrefs.SetString("LastPassword", LoginPanel.instance.password_filed.text);
+                PlayerPrefs.SetString("LastPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(LoginPanel.instance.password_filed.text), null, DataProtectionScope.CurrentUser)));
                 PlayerPrefs.SetString("RememberUserName", true ? "true" : "false");
             }
             else
@@ -441,6 +442,7 @@ public class UnitInfo : MonoBehaviour
         }
         else
         {
+            TempInfo = new string[] { CanLogin };
             tempResources = CanLogin.Split(',');
         }
 
@@ -812,7 +814,7 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
         B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        CanLogin = Encoding.UTF8.GetString(B);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length >= 10)
         {
@@ -843,7 +845,7 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
         B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        CanLogin = Encoding.UTF8.GetString(B);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length > 0)
         {
@@ -860,7 +862,7 @@ public class UnitInfo : MonoBehaviour
                 postData = new WWW(MatchPKUrl, form);
                 yield return postData;
                 B = postData.bytes;
-                CanLogin = Encoding.ASCII.GetString(B);
+                CanLogin = Encoding.UTF8.GetString(B);
                 tempStrings = CanLogin.Split(',');
                 if (tempStrings.Length > 0)
                 {
@@ -877,7 +879,7 @@ public class UnitInfo : MonoBehaviour
                         postData = new WWW(MatchPKUrl, form);
                         yield return postData;
                         B = postData.bytes;
-                        CanLogin = Encoding.ASCII.GetString(B);
+                        CanLogin = Encoding.UTF8.GetString(B);
                         tempStrings = CanLogin.Split(',');
                         if (tempStrings.Length > 0)
                         {
@@ -894,7 +896,7 @@ public class UnitInfo : MonoBehaviour
                                 postData = new WWW(MatchPKUrl, form);
                                 yield return postData;
                                 B = postData.bytes;
-                                CanLogin = Encoding.ASCII.GetString(B);
+                                CanLogin = Encoding.UTF8.GetString(B);
                                 tempStrings = CanLogin.Split(',');
                                 if (tempStrings.Length > 0)
                                 {
@@ -911,7 +913,7 @@ public class UnitInfo : MonoBehaviour
                                         postData = new WWW(MatchPKUrl, form);
                                         yield return postData;
                                         B = postData.bytes;
-                                        CanLogin = Encoding.ASCII.GetString(B);
+                                        CanLogin = Encoding.UTF8.GetString(B);
                                         tempStrings = CanLogin.Split(',');
                                         if (tempStrings.Length > 0)
                                         {
@@ -1054,7 +1056,7 @@ public class UnitInfo : MonoBehaviour
     private void exit()
     {
         IsOnSend = false;
-        isOnline = "1";
+        isOnline = "2";
         SaveInfo(false);
         StartCoroutine("SendInfo");
         PlayersSave.instance.SetLevel();
