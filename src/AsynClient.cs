@@ -77,9 +77,17 @@ public class AsynClient : MonoBehaviour
             // 异步连接模式
             clientSocket.BeginConnect(new IPEndPoint(IP_address, port), (asyncResult) =>
             {
-                // Runs on a thread-pool thread; anything thrown here escapes the surrounding
-                // catch.
-                clientSocket.EndConnect(asyncResult);
+                // Runs on a thread-pool thread, past the surrounding catch: a failed connect is
+                // shown here.
+                try
+                {
+                    clientSocket.EndConnect(asyncResult);
+                }
+                catch (Exception e)
+                {
+                    lock (MessageManager.instance.MsgQueue) MessageManager.instance.MsgQueue.Enqueue(e.Message);
+                    return;
+                }
                 if (!login)
                 {
                     // Uses the language flag from ChangeLanguage, so the announcement is sent in
@@ -107,7 +115,16 @@ public class AsynClient : MonoBehaviour
         byte[] data = new byte[1024];
         clientSocket.BeginReceive(data, 0, data.Length, 0, (asyncResult) =>
         {
-            int lenth = clientSocket.EndReceive(asyncResult);
+            int lenth;
+            try
+            {
+                lenth = clientSocket.EndReceive(asyncResult);
+            }
+            catch (ObjectDisposedException)
+            {
+                // A disconnect closed the socket while the read was pending: the read loop ends.
+                return;
+            }
             // A zero-byte read means the peer closed the connection, so the socket is closed and
             // the read loop ends.
             if (lenth > 0)
@@ -148,14 +165,16 @@ public class AsynClient : MonoBehaviour
     {
         // 把昵称转换为字节数组
         byte[] nameBytes = Encoding.UTF8.GetBytes(UnitInfo.instance.UserName);
-        Int16 nameLength = (Int16)nameBytes.Length;
+        // A name longer than its 18-byte slot is cut at the start of a character that would pass it.
+        Int16 nameLength = (Int16)Math.Min(nameBytes.Length, 18);
+        while (nameLength < nameBytes.Length && (nameBytes[nameLength] & 0xC0) == 0x80) nameLength--;
         byte[] typeBytes = BitConverter.GetBytes((Int16)bagtype);
         byte[] nameLengthBytes = BitConverter.GetBytes(nameLength);
         // 封包
         byte[] sendMsg = new byte[22 + content.Length];
         Array.Copy(typeBytes, 0, sendMsg, 0, typeBytes.Length);
         Array.Copy(nameLengthBytes, 0, sendMsg, 2, nameLengthBytes.Length);
-        Array.Copy(nameBytes, 0, sendMsg, 4, nameBytes.Length);
+        Array.Copy(nameBytes, 0, sendMsg, 4, nameLength);
         Array.Copy(content, 0, sendMsg, 22, content.Length);
 
         return sendMsg;

@@ -65,6 +65,11 @@ public class RuleTests
             Assert.All(bag.Skip(4 + nameBytes.Length).Take(18 - nameBytes.Length), b => Assert.Equal(0, b));
             Assert.Equal(body, bag.Skip(22));
         }
+        info.UserName = "ab一二三四五六"; // 20 bytes: cut before the character that passes the 18-byte slot
+        byte[] cut = client.AddBagHead(Encoding.UTF8.GetBytes("hi"), NetBagType.Message);
+        Assert.Equal(17, BitConverter.ToInt16(cut, 2));
+        Assert.Equal("ab一二三四五\0", Encoding.UTF8.GetString(cut, 4, 18));
+        Assert.Equal("hi", Encoding.UTF8.GetString(cut, 22, cut.Length - 22));
     }
 
     [Fact]
