@@ -45,8 +45,8 @@ public class ChatRoomClient : MonoBehaviour
             clientSocket.Connect(new IPEndPoint(IP_address, port));
             RecvMsg = new Thread((obj) =>
             {
-                // Stops once the socket reports it is disconnected; Receive blocks until data
-                // arrives or the socket closes.
+                // Stops once the socket reports it is disconnected or the server closes it (a
+                // zero-byte read); Receive blocks until data arrives or the socket closes.
                 while (clientSocket.Connected)
                 {
                     Socket socket = obj as Socket;
@@ -55,7 +55,11 @@ public class ChatRoomClient : MonoBehaviour
                     if (lenth > 0)
                     {
                         string receivestr = Encoding.UTF8.GetString(msg, 0, lenth);
-                        MsgQueue.Enqueue(receivestr);
+                        lock (MsgQueue) MsgQueue.Enqueue(receivestr);
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             });
@@ -63,23 +67,24 @@ public class ChatRoomClient : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            MsgQueue.Enqueue(e.Message);
+            lock (MsgQueue) MsgQueue.Enqueue(e.Message);
         }
 
     }
 
     private void SendMsg(string msg)
     {
-        msg = "[From " + clientSocket.LocalEndPoint.ToString() + "]: " + msg;
-        byte[] content = Encoding.UTF8.GetBytes(msg);
         try
         {
+            // Before a connection there is no socket or local end point: a failed send too.
+            msg = "[From " + clientSocket.LocalEndPoint.ToString() + "]: " + msg;
+            byte[] content = Encoding.UTF8.GetBytes(msg);
             clientSocket.Send(content);
         }
         catch (System.Exception e)
         {
 
-            MsgQueue.Enqueue("发送失败 " + e.Message);
+            lock (MsgQueue) MsgQueue.Enqueue("发送失败 " + e.Message);
         }
 
     }
@@ -97,9 +102,12 @@ public class ChatRoomClient : MonoBehaviour
     void Update()
     {
         // Drains at most one message per frame; a burst is shown over several frames.
-        if (MsgQueue.Count > 0)
+        lock (MsgQueue)
         {
-            ShowMsg(MsgQueue.Dequeue());
+            if (MsgQueue.Count > 0)
+            {
+                ShowMsg(MsgQueue.Dequeue());
+            }
         }
     }
 

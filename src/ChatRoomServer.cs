@@ -35,12 +35,12 @@ public class ChatRoomServer : MonoBehaviour
             serverSocket.Bind(new IPEndPoint(IP_address, port));
             // Backlog of 10 pending connections not yet accepted.
             serverSocket.Listen(10);
-            MsgQueue.Enqueue("服务器开启成功，地址为： " + IP + " 端口： " + port);
+            lock (MsgQueue) MsgQueue.Enqueue("服务器开启成功，地址为： " + IP + " 端口： " + port);
         }
         catch (System.Exception e)
         {
 
-            MsgQueue.Enqueue(e.Message);
+            lock (MsgQueue) MsgQueue.Enqueue(e.Message);
         }
 
         Connect = new Thread((object obj) =>
@@ -54,8 +54,8 @@ public class ChatRoomServer : MonoBehaviour
                 string address = clientsocket.RemoteEndPoint.ToString();
 
                 // Keyed by "ip:port"; Add throws if the same endpoint is added twice.
-                Dic_Client.Add(address, clientsocket);
-                MsgQueue.Enqueue("有新用户连接，地址为： " + address);
+                lock (Dic_Client) Dic_Client.Add(address, clientsocket);
+                lock (MsgQueue) MsgQueue.Enqueue("有新用户连接，地址为： " + address);
                 RecvMsg = new Thread(ReceiveFrom);
                 RecvMsg.Start(clientsocket);
             }
@@ -76,7 +76,7 @@ public class ChatRoomServer : MonoBehaviour
             if (lenth > 0)
             {
                 string receivestr = Encoding.UTF8.GetString(msg, 0, lenth);
-                MsgQueue.Enqueue(receivestr);
+                lock (MsgQueue) MsgQueue.Enqueue(receivestr);
                 BroadCastMsg(receivestr);
             }
             else
@@ -88,21 +88,25 @@ public class ChatRoomServer : MonoBehaviour
 
     private void BroadCastMsg(string msg)
     {
-        if (Dic_Client.Count > 0)
+        // The accept thread adds clients while a receive thread relays to them.
+        lock (Dic_Client)
         {
-            foreach (KeyValuePair<string, Socket> kv in Dic_Client)
+            if (Dic_Client.Count > 0)
             {
-                // Encoded again for every client, though the bytes are the same each time.
-                byte[] content = Encoding.UTF8.GetBytes(msg);
-                try
+                foreach (KeyValuePair<string, Socket> kv in Dic_Client)
                 {
-                    // One failing client is logged, and the loop carries on to the rest.
-                    kv.Value.Send(content);
-                }
-                catch (System.Exception e)
-                {
+                    // Encoded again for every client, though the bytes are the same each time.
+                    byte[] content = Encoding.UTF8.GetBytes(msg);
+                    try
+                    {
+                        // One failing client is logged, and the loop carries on to the rest.
+                        kv.Value.Send(content);
+                    }
+                    catch (System.Exception e)
+                    {
 
-                    MsgQueue.Enqueue("发送给 " + kv.Key + " 失败 " + e.Message);
+                        lock (MsgQueue) MsgQueue.Enqueue("发送给 " + kv.Key + " 失败 " + e.Message);
+                    }
                 }
             }
         }
@@ -110,10 +114,13 @@ public class ChatRoomServer : MonoBehaviour
 
     void Update()
     {
-        if (MsgQueue.Count > 0)
+        lock (MsgQueue)
         {
+            if (MsgQueue.Count > 0)
+            {
 
-            ShowMsg(MsgQueue.Dequeue());
+                ShowMsg(MsgQueue.Dequeue());
+            }
         }
     }
 

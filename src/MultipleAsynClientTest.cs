@@ -34,7 +34,7 @@ public class MultipleAsynClientTest : MonoBehaviour {
         System.Threading.ThreadPool.GetMaxThreads(out threadNum, out CompletionNum);
         // Shown in the chat list instead of the console, so MessageManager.instance must already
         // exist.
-        MessageManager.instance.MsgQueue.Enqueue("WorkThreads: " + threadNum + "  CompletionThreads:" + CompletionNum);
+        lock (MessageManager.instance.MsgQueue) MessageManager.instance.MsgQueue.Enqueue("WorkThreads: " + threadNum + "  CompletionThreads:" + CompletionNum);
     }
 
     private void OnDestroy() {//销毁对象时执行

@@ -22,8 +22,8 @@ public class MultipleClientTest : MonoBehaviour {
             Clients.Add(obj.AddComponent<ChatRoomClient>());
         }
         // All clients are created first and connected in a second pass, so a failed connect never
-        // stops creation of the rest.
-        for (int i = 0; i < ClientsCount; i++) {
+        // stops creation of the rest; the pass takes the clients just added to the list.
+        for (int i = Clients.Count - ClientsCount; i < Clients.Count; i++) {
             try {
                 Clients[i].Connect();
             } catch (Exception e) {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -86,6 +87,12 @@ public class ChatJobTests
         Device.Type(Room + "Message", "anyone?");
         Device.Click(Room + "Send");
         WaitForLine("Send failed,please check your connection");
+        var closed = new TcpListener(System.Net.IPAddress.Loopback, 0); // nothing listens there once stopped
+        closed.Start();
+        AsynClient.instance.port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        Device.Click(Room + "Connect");
+        WaitForLine("Connection refused");
         Device.Click(Room + "Close");
         Assert.Equal("Disconnect", Icon());
         Assert.Equal(new Vector2(850, -150), anim.GetComponent<RectTransform>().anchoredPosition);
@@ -105,6 +112,32 @@ public class ChatJobTests
         Device.Wait(0.1f);
         Assert.Contains(Lines(), l => l.StartsWith("WorkThreads: "));
         UnityEngine.Object.Destroy(GameObject.Find(Room + "MultipleAsynClientTest"));
+        Device.Wait(0.1f);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void TutorialClientStopsReadingWhenTheServerClosesAndLoadToolConnectsEachNewClient()
+    {
+        Server.Start();
+        TestScene.Reset();
+        Assert.True(Game.Scene.Load("ChatClient"));
+        ChatRoomClient client = GameObject.Find("Canvas/ChatRoomClient").GetComponent<ChatRoomClient>();
+        var server = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        server.Start();
+        client.port = ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
+        Device.Click("Canvas/ChatRoomClient/Connect");
+        server.AcceptSocket().Close();
+        server.Stop();
+        var reader = (Thread)typeof(ChatRoomClient).GetField("RecvMsg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+        Assert.True(reader.Join(3000), "the receive thread goes on reading a closed connection");
+
+        for (int i = 0; i < 2; i++)
+        {
+            Device.Type("Canvas/MultipleClientTest/Count", "1");
+            Device.Click("Canvas/MultipleClientTest/Create");
+        }
+        UnityEngine.Object.Destroy(GameObject.Find("Canvas/MultipleClientTest")); // disconnects every client it made
         Device.Wait(0.1f);
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
