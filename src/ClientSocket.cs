@@ -54,11 +54,15 @@ public class ClientSocket : MonoBehaviour
         // At most one message is handled per window, and a received one goes before a send. Either
         // one closes the window until timer passes 0.05 s, which at 60 fps is about one message
         // every four frames.
-        if (receiveMessageList.Count != 0 && canExchangeMessage)
+        // The receive thread adds to receiveMessageList: both sides lock it.
+        lock (receiveMessageList)
         {
-            canExchangeMessage = false;
-            ProcessMessage(receiveMessageList[0]);
-            receiveMessageList.Remove(receiveMessageList[0]);
+            if (receiveMessageList.Count != 0 && canExchangeMessage)
+            {
+                canExchangeMessage = false;
+                ProcessMessage(receiveMessageList[0]);
+                receiveMessageList.Remove(receiveMessageList[0]);
+            }
         }
 
         if (sendMessageList.Count != 0 && canExchangeMessage)
@@ -92,6 +96,10 @@ public class ClientSocket : MonoBehaviour
 
     public void ConnectToServer()
     {
+        if (clientSocket != null)
+        {
+            clientSocket.Close();
+        }
         clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         clientSocket.Connect(ipAddress, port);
         t = new Thread(ReceiveMessage);
@@ -116,7 +124,16 @@ public class ClientSocket : MonoBehaviour
             {
                 break;
             }
-            int length = clientSocket.Receive(data);
+            int length;
+            try
+            {
+                length = clientSocket.Receive(data);
+            }
+            catch (SocketException)
+            {
+                // A connection reset or broken ends the same way as one the server closed.
+                length = 0;
+            }
             if (length == 0)
             {
                 // The server closed the connection: closed here too, so Update reconnects.
@@ -124,7 +141,7 @@ public class ClientSocket : MonoBehaviour
                 break;
             }
             message = Encoding.UTF8.GetString(data, 0, length);
-            receiveMessageList.Add(message);
+            lock (receiveMessageList) receiveMessageList.Add(message);
         }
     }
 
@@ -177,13 +194,14 @@ public class ClientSocket : MonoBehaviour
     }
 
     /// <summary>
-    /// Shuts down both directions before closing. Runs only if a socket was ever created.
+    /// Shuts down both directions of a connected socket before closing. Runs only if a socket was
+    /// ever created.
     /// </summary>
     private void OnDestroy()
     {
         if (clientSocket != null)
         {
-            clientSocket.Shutdown(SocketShutdown.Both);
+            if (clientSocket.Connected) clientSocket.Shutdown(SocketShutdown.Both);
             clientSocket.Close();
         }
     }

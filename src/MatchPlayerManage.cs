@@ -117,9 +117,9 @@ public class MatchPlayerManage : MonoBehaviour
                 return;
             }
             UnitInfo.instance.SaveLevelinUnit();       
-            // PlayerNames is a comma-terminated list such as "a,b,". Each new opponent is appended
-            // and then stored by SetString.
-            if (!PlayersSave.instance.PlayerNames.Contains(UnitInfo.instance.PlayerName))
+            // PlayerNames is a comma-terminated list such as "a,b,". Each new opponent, a name not
+            // yet in it between commas, is appended and then stored by SetString.
+            if (!("," + PlayersSave.instance.PlayerNames).Contains("," + UnitInfo.instance.PlayerName + ","))
             {
             PlayersSave.instance.PlayerNames+=UnitInfo.instance.PlayerName +",";
             PlayersSave.instance.SetString();            

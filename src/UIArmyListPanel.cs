@@ -33,19 +33,22 @@ public class UIArmyListPanel : MonoBehaviour
     {
         // "7" leads the message, followed by "|" and the player name.
         string str = "7" + "|" + playerName;
+        ArmyCount.Clear();
         for (int i = 0; i < inputFieldList.Count; i++)
         {
             string num = inputFieldList[i].text;
-            // An empty field counts as zero; any other non-numeric text makes int.Parse throw.
+            // An empty field, or other text that is not a number, counts as zero.
             if (num == string.Empty)
             {
                 num = "0";
             }
-            // ArmyCount is never cleared, so repeated sends keep appending.
-            ArmyCount.Add(int.Parse(num));
+            int count;
+            int.TryParse(num, out count);
+            // ArmyCount holds this send's counts only.
+            ArmyCount.Add(count);
         }
-        // The queued text is the header plus message; the parsed counts are not part of it.
-        ClientSocket.sendMessageList.Add(str + message);
+        // The queued text is the header, message and the counts in field order, e.g. "7|name@3,0".
+        ClientSocket.sendMessageList.Add(str + message + string.Join(",", ArmyCount));
     }
 
     public void OnCloseButtonDown()
