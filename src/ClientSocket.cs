@@ -131,8 +131,9 @@ public class ClientSocket : MonoBehaviour
             }
             catch (SocketException)
             {
-                // A connection reset or broken ends the same way as one the server closed.
-                length = 0;
+                // A reset or broken connection ends the loop too: the socket no longer reports
+                // connected, so Update reconnects and closes it then.
+                break;
             }
             if (length == 0)
             {
