@@ -9,11 +9,11 @@ public class AutoAddResourcesManager : MonoBehaviour
     public static AutoAddResourcesManager instance;
 
     public int JiDiCount;
-    int DianChangLv;
+    int DianChangLv = -1;
     int DianChangCount;
     float GenerateElectricityRate;
     float GenerateElectricityTimer;
-    int HuaGongChangLv;
+    int HuaGongChangLv = -1;
     int HuaGongChangCount;
     float GenerateResourcesRate;
     float GenerateResourcesTimer;
@@ -81,7 +81,7 @@ public class AutoAddResourcesManager : MonoBehaviour
     void CalculateAddRate()
     {
         // Rates are only recomputed when the level changes. Level 1 gives 10 s; level 11 gives 10
-        // / 1.03^10, about 7.44 s. Level 0 still counts as a change from the field's default,
+        // / 1.03^10, about 7.44 s. The fields start at -1, so level 0 still counts as a change,
         // giving 10.3 s.
         if (DianChangLv != GameManager.Instance.playerWhoCanControl.dianChangLevel)
         {

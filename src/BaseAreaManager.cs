@@ -29,6 +29,8 @@ public class BaseAreaManager : MonoBehaviour
     {
         instance = this;
         UnlockAreaCount = 1;
+        // The saved records are ','-separated and read back with '.' decimals, whatever the device's locale.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
     }
 

@@ -30,11 +30,12 @@ public class UIInformationPanel : MonoBehaviour
     public void ChangeTitleImg()
     {
         int title = GameManager.Instance.playerWhoCanControl.title;
-        // Title 50 or above shows the top rank image with no sub-title.
+        // Title 50 or above shows the top rank image and name with no sub-title.
         if (title >= 50)
         {
             Title.sprite = TitleImg[10];
             SubTitle.sprite = null;
+            TitleName.text = ChangeLanguage.isOnClickBtn_Chinese ? CH_TitleNames[10] : EH_TitleNames[10];
             return;
         }
         // Images change only while the title is within the sprite arrays' range.

@@ -30,6 +30,7 @@ public class ProgressJobTests
     public void CommandCentreCoinsAndPlantsFillTheResourceBar()
     {
         GameJobTests.LoggedIn();
+        Player.HuaGongChangLevel = 0; // as a save at level 0 loads it: still one payment each 10.3 s
         Place("DianChang");
         Place("HuaGongChang");
         Device.Wait(10.2f);
@@ -72,12 +73,15 @@ public class ProgressJobTests
         Device.Click(UI + "SwitchArea");
         Assert.True(Usable(UI + "SwitchArea/Areas/Area4"));
         Assert.Equal("2LT-5", UIInformationPanel.instance.TitleName.text);
+        Player.AddExp(1e8f); // the top rank, 50: its name without a sub-level
+        Assert.Equal("GA", UIInformationPanel.instance.TitleName.text);
         AssertNoException();
     }
 
     [Fact]
     public void AnAreaSwitchClearsTheFieldTakesTheArmyThroughThePortalAndComesBack()
     {
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a device that writes decimal commas
         GameJobTests.LoggedIn();
         Device.Wait(5);
         Player.AddExp(1000);
