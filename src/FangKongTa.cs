@@ -52,11 +52,12 @@ public class FangKongTa : UnitCreateAndLevelUp
 
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // All FangKongTa copies are counted so one payment covers levelling each of them.
+        // The player's own FangKongTa copies are counted so one payment covers levelling each of them.
         FangKongTa[] jidis = GameObject.FindObjectsOfType<FangKongTa>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {

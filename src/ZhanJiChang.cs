@@ -38,11 +38,12 @@ public class ZhanJiChang : UnitCreateAndLevelUp
         Cost cost = GetCostByTheLevel(player.zhanJiChangLevel);//计算其成本
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // All ZhanJiChang copies are counted so one payment levels each copy.
+        // The player's own ZhanJiChang copies are counted so one payment levels each copy.
         ZhanJiChang[] jidis = GameObject.FindObjectsOfType<ZhanJiChang>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {

@@ -171,4 +171,31 @@ public class BaseJobTests
         Assert.Empty(Buildings(BuildingTypeEnum.DianChang));
         Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
     }
+
+    [Fact]
+    public void AnUpgradeIsChargedForThePlayersOwnCopiesOnly()
+    {
+        LoggedInQuiet();
+        Player.jiDiLevel = 2;
+        string[] names = { "FangKongTa", "ZhanJiChang" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            Device.Click(UI + "Build");
+            Device.Click(Menu + "Page1/" + names[i]);
+            TapGround(0.3f, 0.3f - 0.5f * i);
+            Device.Click(UI + "Build");
+            // The opponent's copy in the scene is not the player's to pay for.
+            GameObject theirs = (GameObject)Object.Instantiate(Resources.Load(names[i]), new Vector3(-0.45f, 0.008f, 0.3f - 0.5f * i), Quaternion.identity);
+            theirs.transform.SetParent(WinOrLose.instance.enemy);
+            theirs.GetComponent<UnitStatus>().SetPlayerName("BBB");
+        }
+        Device.Wait(0.5f);
+        int coin = Player.coin;
+        Device.TapOn("ParentOfAll/PlayerUnit/FangKongTa(Clone)");
+        Device.Click(UI + "BuildingPanels/UIFangKongTaPanel/LevelUp");
+        Device.TapOn("ParentOfAll/PlayerUnit/ZhanJiChang(Clone)");
+        Device.Click("Managers/UIZhanJiChangPanel/LevelUp");
+        Assert.Equal(new[] { 2, 2 }, new[] { Player.fangKongTaLevel, Player.zhanJiChangLevel });
+        Assert.Equal(coin - FangKongTa.GetCostByTheLevel(1).coin - ZhanJiChang.GetCostByTheLevel(1).coin, Player.coin);
+    }
 }
