@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour
         {
             players[0].AddExp(exp);
 
-            StartCoroutine(GameManager.Instance.playerWhoCanControl.AddCoin(coin));
+            StartCoroutine(players[0].AddCoin(coin));
 
         }
         else//这里增加敌方的学分和食物是为了杀死自己方的经验
