@@ -81,7 +81,7 @@ public class MessageManager : MonoBehaviour {
     public void Close() //关闭UI界面方法
     {
         if (Opened) {
-            btn.gameObject.SetActive(false);
+            btn.gameObject.SetActive(true);
             m_anim.clip = m_anim.GetClip("ChatRoomAnimClose");
             m_anim.Play();
             Opened = false;

@@ -78,6 +78,7 @@ public class ChatJobTests
         Animation anim = GameObject.Find("Canvas/GameUI/ChatRoom").GetComponent<Animation>();
         Device.Click(Room + "Swap");
         Assert.Equal("ChatRoomAnimClose", anim.Playing);
+        Assert.Equal("Connect", Icon()); // the connection button is back once the panel is closed
         Device.Click(Room + "Swap");
         Assert.Equal("ChatRoomAnim", anim.Playing);
 
