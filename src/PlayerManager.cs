@@ -112,9 +112,9 @@ public class PlayerManager : MonoBehaviour
             renKouNow = 0;
         }
 
-        // curCoin works as a state: above 0 means counting up to coin, -1 means the count just
+        // jumpCoin above 0 means counting curCoin up to coin; curCoin -1 means the count just
         // ended and the end sound is due, 0 means idle.
-        if (curCoin > 0)
+        if (jumpCoin > 0)
         {
 
             curtick += Time.deltaTime;

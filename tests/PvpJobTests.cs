@@ -136,6 +136,10 @@ public class PvpJobTests
         Assert.True(counting);
         for (int i = 0; i < 20 && !Shown("Canvas/GameUI/Win/GoOn"); i++) Device.Wait(0.5f);
         Assert.Equal(aa.coin.ToString(), GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
+        aa.coin = 0; // the same gain for a player who holds no coin is counted up too
+        aa.AddCoin_Anim(won);
+        for (int i = 0; i < 20 && GameJobTests.Text("Canvas/GameUI/Resources/Coin") != won.ToString(); i++) Device.Wait(0.5f);
+        Assert.Equal(won.ToString(), GameJobTests.Text("Canvas/GameUI/Resources/Coin"));
 
         Device.Click("Canvas/GameUI/Win/Details");
         Assert.Equal("3", GameJobTests.Text("Canvas/GameUI/WinDetail/SpaceArmy"));
