@@ -34,13 +34,14 @@ public class BingYing : UnitCreateAndLevelUp
             UnitInfo.instance.InvokeHideXiaFangTiShi(3F, "请先升级基地", "Plase level up Commond Center first");
             return false;
         }
-        // Step price times the summed count of every Barracks instance, whichever player owns it.
+        // Step price times the summed count of the player's Barracks instances.
         Cost costToUpgrade = GetCostByTheLevel(player.bingYingLevel );
         int count = 0;
         BingYing[] bingyingArray = FindObjectsOfType<BingYing>();
         for (int i = 0; i < bingyingArray.Length; i++)
         {
-            count += bingyingArray[i].GetComponent<UnitStatus>().count;
+            if (bingyingArray[i].player == player)
+                count += bingyingArray[i].GetComponent<UnitStatus>().count;
         }
 
         if (count > 1f)

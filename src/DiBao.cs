@@ -46,12 +46,13 @@ public class DiBao : UnitCreateAndLevelUp
 
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // Total count of all DiBao copies multiplies the cost, because every copy is levelled
+        // Total count of the player's DiBao copies multiplies the cost, because every copy is levelled
         // together.
         DiBao[] jidis = GameObject.FindObjectsOfType<DiBao>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {

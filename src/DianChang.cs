@@ -67,12 +67,13 @@ public class DianChang : UnitCreateAndLevelUp
         Cost cost = GetCostByTheLevel(player.dianChangLevel);//计算其成本
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // Cost scales with the total count of all copies, since one purchase levels every copy.
+        // Cost scales with the total count of the player's copies, since one purchase levels every copy.
         // Example: 3 copies at a per-level cost of 20 coin costs 60.
         DianChang[] jidis = GameObject.FindObjectsOfType<DianChang>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {

@@ -58,11 +58,12 @@ public class HuaGongChang : UnitCreateAndLevelUp
         Cost cost = GetCostByTheLevel(player.HuaGongChangLevel);//计算其成本
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // Summed count across every HuaGongChang scales the cost, since each copy is levelled.
+        // Summed count across the player's HuaGongChang scales the cost, since each copy is levelled.
         HuaGongChang[] jidis = GameObject.FindObjectsOfType<HuaGongChang>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {

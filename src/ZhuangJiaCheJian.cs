@@ -39,11 +39,12 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
         Cost cost = GetCostByTheLevel(player.zhuangJiaCheJianLevel);//计算其成本
         //判断个数，数量大于1要乘进去
         int count = 0;
-        // Total count across every ZhuangJiaCheJian multiplies the cost.
+        // Total count across the player's ZhuangJiaCheJian multiplies the cost.
         ZhuangJiaCheJian[] jidis = GameObject.FindObjectsOfType<ZhuangJiaCheJian>();
         for (int i = 0; i < jidis.Length; i++)
         {
-            count += jidis[i].GetComponent<UnitStatus>().count;
+            if (jidis[i].player == player)
+                count += jidis[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
