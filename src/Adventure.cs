@@ -131,6 +131,7 @@ public class Adventure : MonoBehaviour
     public void StopCreate()
     {
         StopAllCoroutines();
+        CancelInvoke();
         AdventureModeManager.instance.inRounds = false;
     }
 

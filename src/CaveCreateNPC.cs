@@ -63,9 +63,9 @@ public class CaveCreateNPC : MonoBehaviour
                 // does not drift.
                 Timer -= CreateInterval;
                 curCount++;
-                // Creation stops after this tick, but a creature is still spawned here, so
-                // TotalCount + 1 are made in all.
-                if (curCount > TotalCount)
+                // Creation stops after this tick, whose creature is the last, so TotalCount are
+                // made in all.
+                if (curCount >= TotalCount)
                 {
                     IsCreating = false;
                 }

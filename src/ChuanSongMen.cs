@@ -628,6 +628,7 @@ public class ChuanSongMen : MonoBehaviour
         //敌方播放传送门
         //传送门位置
         GameObject temp = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation).gameObject;
+        Destroy(temp, 3f);
         //播放1秒后刷兵
         yield return new WaitForSeconds(1f);
 
@@ -876,6 +877,7 @@ public class ChuanSongMen : MonoBehaviour
     {
         //传送门位置
         GameObject temp = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation).gameObject;
+        Destroy(temp, 3f);
         //播放1秒后刷兵
         yield return new WaitForSeconds(1.0f);
 

@@ -130,7 +130,7 @@ public class GroundManager : MonoBehaviour
             t += Time.deltaTime * 2f;
             for (int i = 0; i < MapCount; i++)
             {
-                Maps[i].transform.localPosition = Vector3.Slerp(Maps[i].startPos, Maps[i].targetPos, t);
+                Maps[i].transform.localPosition = Vector3.Lerp(Maps[i].startPos, Maps[i].targetPos, t);
             }
             yield return null;
         }

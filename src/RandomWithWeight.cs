@@ -39,6 +39,7 @@ public class RandomWithWeight
             odds[i] = weight[i] / WeightSum;
             // Cumulative sum. For example, weights 5,5,2 give thresholds of about 0.417, 0.833 and
             // 1.0.
+            seperator[i] = 0;
             for (int j = 0; j <= i; j++)
             {
                 seperator[i] += odds[j];

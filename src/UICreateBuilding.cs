@@ -123,8 +123,9 @@ public class UICreateBuilding : MonoBehaviour
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             // The hit result is kept in the field hit, which CreateBuilding later uses as the
-            // placement point.
-            Physics.Raycast(ray, out hit);
+            // placement point; without a hit nothing is placed.
+            if (!Physics.Raycast(ray, out hit))
+                return;
             BoxCollider Clone_BoxCollider = Instantiate(boxTrigger, hit.point, Quaternion.identity).GetComponent<BoxCollider>();
             float size = currentBuilding.GetComponent<BuildingStatus>().buildingSize + 0.025f;
             Clone_BoxCollider.size = new Vector3(size, size, size);

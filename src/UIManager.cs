@@ -32,6 +32,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	public void OnAlllArmySelectButtonDown(Button button)
 	{
+        bool b = isRadio;
 		if(button.GetComponentInChildren<Text>().text == "ALL")
 		{
             // isRadio is cleared while OnClick runs on each unit and restored afterwards, so every
@@ -40,9 +41,8 @@ public class UIManager : MonoBehaviour
 			button.GetComponentInChildren<Text>().text = "X";
 			
 			ArmyStatus[] armys = FindObjectsOfType<ArmyStatus>();
-            // The mech is clicked without checking whether it is already selected, so a selected
-            // mech gets toggled off.
-            if (HighTechWeaponManager.instance.Mech != null)
+            // The mech is clicked only when not yet selected, since OnClick toggles.
+            if (HighTechWeaponManager.instance.Mech != null && !HighTechWeaponManager.instance.Mech.isSelected())
             {
                 HighTechWeaponManager.instance.Mech.GetComponent<OnMouseDownOnUnit>().OnClick();
             }
@@ -54,7 +54,7 @@ public class UIManager : MonoBehaviour
                     armys[i].GetComponent<OnMouseDownOnUnit>().OnClick();
                 }
             }
-            isRadio = true;
+            isRadio = b;
         }
 		else
 		{
@@ -70,7 +70,7 @@ public class UIManager : MonoBehaviour
 					armys[i].GetComponent<OnMouseDownOnUnit>().OnClick();
                 }
 			}
-            isRadio = true;
+            isRadio = b;
         }
 	}
 	

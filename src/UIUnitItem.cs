@@ -47,13 +47,10 @@ public class UIUnitItem : MonoBehaviour {
     {
         BaseIndex = index;
         // Only unlocked bases are touched, and BaseBtns must hold at least UnlockAreaCount
-        // buttons.
+        // buttons; the chosen base's button is the one not usable.
         for(int i=0;i<BaseAreaManager.instance.UnlockAreaCount;i++)
         {
-            if (i != index)
-            {
-                BaseBtns[i].interactable = true ;
-            }
+            BaseBtns[i].interactable = i != index;
         }
         ShowUnits();
     }
