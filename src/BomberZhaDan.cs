@@ -64,6 +64,8 @@ public class BomberZhaDan : MonoBehaviour
 
     public void Hide()
     {
+        // The timed Bomb and Hide of this flight are cancelled, so they cannot reach a reused bomb.
+        CancelInvoke();
         // Goes back under its pool parent at the origin so it can be reused.
         transform.localPosition = Vector3.zero;
         transform.parent = parent;

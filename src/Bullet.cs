@@ -61,6 +61,7 @@ public class Bullet : MonoBehaviour
 
     public void Hide()
     {
+        CancelInvoke();
         gameObject.SetActive(false);
         transform.localPosition = Vector3.zero;
         transform.parent = parent;

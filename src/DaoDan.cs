@@ -130,10 +130,13 @@ public class DaoDan : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the homing state so the next launch starts with its straight delay again.
+    /// Clears the homing state and the pending Hide so the next launch starts with its straight
+    /// delay and its full time again.
     /// </summary>
     public void Hide()
     {
+        CancelInvoke();
+        myTimer = 0;
         isEnable = false;
         transform.localPosition = Vector3.zero;
         transform.parent = parent;

@@ -125,6 +125,8 @@ public class ParticleShield : HighTechWeapon
 
     void HideParticle()
     {
+        // The timed calls of this use are cancelled, so they cannot reach the shield when reused.
+        CancelInvoke();
         transform.SetParent(poolparent);
         gameObject.SetActive(false);
     }

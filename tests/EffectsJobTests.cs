@@ -47,4 +47,35 @@ public class EffectsJobTests
         Assert.Equal(new[] { 0, 0, 0 }, new[] { Active(duYe), Active(ExplosionPool.Instance), Active(DaoDanPool.Instance) });
         Assert.Equal(Vector3.zero, DaoDanPool.Instance.transform.GetChild(0).localPosition);
     }
+
+    [Fact]
+    public void ABombOrMissileBackInItsPoolEarlyIsNotReachedByItsLastFlightsTimers()
+    {
+        GameJobTests.LoggedIn();
+        UnitStatus attacker = GameObject.Find("ParentOfAll/PlayerUnit/SpaceArmy(Clone)").GetComponent<UnitStatus>();
+        UnitStatus target = CombatJobTests.Enemies("WarTank", 1, new Vector3(0.5f, 0.008f, 0.5f))[0];
+        Transform over = new GameObject("Over").transform;
+        over.position = target.transform.position + new Vector3(0, 0.03f, 0);
+        PoolManager.Instance.GetPoolByName("ZhaDan").GetComponent<ParticlePool>().SetZhaDao(over, target, 0.3f, attacker);
+        Device.Wait(0.5f); // on the ground: one hit
+        float hp = target.currentHp;
+        Assert.True(hp < target.maxHp);
+        Device.Wait(3);
+        Assert.Equal(hp, target.currentHp);
+
+        // A missile into the ground, then every missile of the pool upward: the last one out is the first again.
+        ParticlePool missiles = PoolManager.Instance.GetPoolByName("DaoDan").GetComponent<ParticlePool>();
+        int count = missiles.transform.childCount;
+        Transform down = new GameObject("Down").transform, up = new GameObject("Up").transform;
+        down.position = up.position = new Vector3(0.5f, 0.05f, -0.5f);
+        down.rotation = Quaternion.Euler(90, 0, 0);
+        up.rotation = Quaternion.Euler(-90, 0, 0);
+        missiles.SetDaoDan(down, null, 0.5f, attacker);
+        Device.Wait(1);
+        Assert.Equal(count, missiles.transform.childCount);
+        for (int i = 0; i < count; i++) missiles.SetDaoDan(up, null, 0.05f, attacker);
+        Device.Wait(2.5f); // past the first flight's end, within the last one's
+        Assert.Equal(0, missiles.transform.childCount);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
 }
