@@ -186,6 +186,11 @@ public class ArmyAttack : UnitAttack
                 return;
             if (us.playerName != status.playerName)
             {
+                if (units.Contains(us))
+                {
+                    units.Remove(us);
+                }
+
                 // Under auto attack, losing the target drops back to Idle so a new one can be
                 // picked; under manual orders SetTarget makes the unit chase it out of range.
                 if (us == prepareToAttackTarget||us == attackedTarget)
@@ -198,11 +203,6 @@ public class ArmyAttack : UnitAttack
                     {
                         SetTarget(us);
                     }
-                }
-
-                if (units.Contains(us))
-                {
-                    units.Remove(us);
                 }
             }
         }
@@ -230,9 +230,9 @@ public class ArmyAttack : UnitAttack
                 return;
         }
 
-        // Re-issuing the current target while already Attacking is ignored, so the running
-        // OnAttacking coroutine is not restarted.
-        if (attackedTarget == target && status.status == UnitStatusEnum.Attacking)
+        // Re-issuing the current target while already Attacking it in range is ignored, so the
+        // running OnAttacking coroutine is not restarted.
+        if (attackedTarget == target && status.status == UnitStatusEnum.Attacking && units.Contains(target))
             return;
 
         prepareToAttackTarget = target;

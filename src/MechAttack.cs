@@ -191,6 +191,11 @@ public class MechAttack : UnitAttack
             }
             if (otherStatus.playerName != status.playerName)
             {
+                if (units.Contains(otherStatus))
+                {
+                    units.Remove(otherStatus);
+                }
+
                 // When the target leaves range, auto-attack drops it; a manual target is chased
                 // again through SetTarget.
                 if (otherStatus == prepareToAttackTarget || otherStatus == attackedTarget)
@@ -203,11 +208,6 @@ public class MechAttack : UnitAttack
                     {
                         SetTarget(otherStatus);
                     }
-                }
-
-                if (units.Contains(otherStatus))
-                {
-                    units.Remove(otherStatus);
                 }
             }
         }
@@ -326,8 +326,8 @@ public class MechAttack : UnitAttack
                 return;
             }
         }
-        // Setting again the target already under attack must not restart the attack.
-        if (attackedTarget == target && status.status == UnitStatusEnum.Attacking)
+        // Setting again the target already under attack in range must not restart the attack.
+        if (attackedTarget == target && status.status == UnitStatusEnum.Attacking && units.Contains(target))
         {
             return;
         }

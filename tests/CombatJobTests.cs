@@ -130,6 +130,7 @@ public class CombatJobTests
         GameJobTests.LoggedIn();
         ArmyStatus[] mine = Mine();
         ArmyStatus enemy = Enemies("WarTank", 1, new Vector3(0.5f, 0.008f, -0.3f))[0];
+        enemy.maxHp = enemy.currentHp = 1e6f;
         Device.Wait(8);
         Device.Tap(Seen(mine[3]));
         Device.Tap(Seen(enemy));
@@ -141,6 +142,13 @@ public class CombatJobTests
         Assert.Equal(enemy, attack.attackedTarget);
         Assert.True(enemy.currentHp < enemy.maxHp);
         Assert.False(mine[0].isOnAutoAttack);
+
+        // The target drives out of reach: the unit follows it.
+        Vector3 from = mine[3].transform.position;
+        float reach = attack.GetComponent<CapsuleCollider>().radius;
+        enemy.GetComponent<UnitMove>().Move(enemy.transform.position + (enemy.transform.position - from).normalized * (reach + 0.1f));
+        for (int i = 0; i < 40 && enemy.status == UnitStatusEnum.Move; i++) Device.Wait(0.25f);
+        Assert.True(Vector3.Distance(from, mine[3].transform.position) > 0.05f, "the unit stayed where it stood");
 
         Device.Click(Hud + "WeAttack");
         Assert.True(mine.All(a => a.isOnAutoAttack));

@@ -164,6 +164,19 @@ public class MechJobTests
         Assert.True(last == null, "the laser missed");
         Device.Click(Skills + "SwitchWeapon");
         Assert.Equal(MechWeaponType.MachineGun, mech.LoadedWeaponType);
+
+        // A target given by hand drives out of reach: the mech follows it.
+        mech.isOnAutoAttack = false;
+        UnitStatus runner = Enemies("WarTank", 1, mech.transform.position + new Vector3(0, 0, 0.15f))[0];
+        runner.maxHp = runner.currentHp = 1e6f;
+        MechAttack attack = mech.GetComponentInChildren<MechAttack>();
+        Device.Wait(0.5f);
+        attack.SetTarget(runner);
+        WaitFor(() => attack.attackedTarget == runner, 5);
+        Vector3 from = mech.transform.position;
+        runner.GetComponent<UnitMove>().Move(runner.transform.position + new Vector3(0, 0, mech.damageRange + 0.1f));
+        WaitFor(() => runner.status != UnitStatusEnum.Move, 10);
+        Assert.True(Vector3.Distance(from, mech.transform.position) > 0.05f, "the mech stayed where it stood");
         NoExceptions();
     }
 
