@@ -149,7 +149,18 @@ public class NPC : MonoBehaviour
         FindDaoHangMuBiao();
 
         if (G_MuBiao == null)
+        {
             letAttack = false;
+            // A killed target hands over to the first unit still in range, as adventure mode does.
+            UnitsInRange = RemoveNullObjectFromUnits(UnitsInRange);
+            if (UnitsInRange.Count > 0)
+            {
+                lastEnemy = G_MuBiao = UnitsInRange[0].gameObject;
+                StopAllCoroutines();
+                StartCoroutine(RotateToTarget());
+                letAttack = true;
+            }
+        }
 
         if (!letAttack)
         {
@@ -439,7 +450,8 @@ public class NPC : MonoBehaviour
         _Agent.enabled = true;
         FindArmyMuBiaoInNormalMode();
 
-        if (Targets == null || Targets.Length == 0)
+        // With no army units the mech, if FindArmyMuBiaoInNormalMode chose it, is still sought.
+        if (xunhang == null && (Targets == null || Targets.Length == 0))
         {
             npcAnimController.SetIdle();
             return;

@@ -60,6 +60,34 @@ public class CreaturesJobTests
     }
 
     [Fact]
+    public void AMonsterThatKillsOneUnitAttacksTheNextInItsReach()
+    {
+        WithBunker(-0.5f, 0.5f); // away from the monster's way
+        KeLong spawner = Lair("S_GuaiWu").GetComponent<KeLong>();
+        spawner.num = 1;
+        ArmyStatus[] pair = CombatJobTests.Enemies("SpaceArmy", 2, new Vector3(0.7f, 0.008f, 0.45f));
+        RandomDaoHangMuBiao wander = Lair("DaoHangMuBiao").GetComponent<RandomDaoHangMuBiao>();
+        wander.oldPos = wander.newPos = pair[0].transform.position; // the waypoint rests at the two
+        wander.f = float.MaxValue;
+        for (int i = 0; i < 60 && spawner.curNum == 0; i++) Device.Wait(0.1f);
+        NPC monster = NPC_List.instance.GetComponentsInChildren<NPC>().Single(n => n.name == "GuaiWu(Clone)");
+        for (int i = 0; i < 100 && monster.lastEnemy == null; i++) Device.Wait(0.1f);
+        UnitStatus first = monster.lastEnemy.GetComponent<UnitStatus>();
+        UnitStatus second = pair.Single(p => p != first);
+        second.GetComponent<UnitMove>().Move(monster.transform.position); // the other walks into its reach too
+        for (int i = 0; i < 50 && monster.UnitsInRange.Count < 2; i++) Device.Wait(0.1f);
+        Assert.Equal(2, monster.UnitsInRange.Count);
+        first.currentHp = 1; // the next bite kills it
+        for (int i = 0; i < 30 && first != null; i++) Device.Wait(0.5f);
+        Assert.True(first == null);
+        float hp = second.currentHp;
+        Device.Wait(3);
+        Assert.Equal(second.gameObject, monster.lastEnemy);
+        Assert.True(second.currentHp < hp);
+        Assert.DoesNotContain(TestScene.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
     public void ADragonPatrolsBreathesFireAndWhenKilledItsSpawnerMakesAnother()
     {
         WithBunker(0.38f, 0.38f);
