@@ -10,8 +10,8 @@ public class RepairControl : MonoBehaviour
     Quaternion StartRotation;
     float Rota_Speed = 150;
 
-    // Use this for initialization
-    void Start () {
+    // Awake runs before the first OnEnable, so the authored pose is stored before it is restored.
+    void Awake () {
         StartRotation = transform.rotation;
     }
     /// <summary>

@@ -129,6 +129,9 @@ public class BaseJobTests
         Device.Click(UI + "BuildingPanels/UIDiBaoPanel/Repair");
         Device.Wait(2.2f);
         Assert.Equal(950, dibao.currentHp);
+        Transform icon = dibao.transform.Find("Repair");
+        Assert.True(icon.gameObject.activeSelf);
+        Assert.Equal(1, Quaternion.Dot(icon.rotation, icon.rotation), 3); // a turn, not the unset zero quaternion
         Assert.Equal(new[] { "1939", "10", "6/40", "1899", "1899" }, Bar());
         Device.Wait(4.4f);
         Assert.Equal(1000, dibao.currentHp);
