@@ -129,10 +129,10 @@ public class ArmyMoveByNavMesh : UnitMove
         GetComponentInChildren<ArmyAttack>().StopAttack();
 
         target = null;
-        this.targetPosition = targetPosition;
-        // Only the parameter is flattened; the stored targetPosition keeps its original height,
-        // and the arrival check compares against that stored value.
+        // The point is flattened to the unit's height before it is stored, so the arrival check
+        // measures only the distance along the ground.
         targetPosition.y = transform.position.y;
+        this.targetPosition = targetPosition;
         if (agent == null)
         {
             return;

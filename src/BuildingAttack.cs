@@ -61,6 +61,7 @@ public class BuildingAttack : UnitAttack
                                 if (units[i].isCanFly)
                                 {
                                     SetTarget(units[i]);
+                                    break;
                                 }
                                 else
                                 {
@@ -167,14 +168,13 @@ public class BuildingAttack : UnitAttack
             }
         }
     }
-    /// <summary>
-    /// GuiWu units are not removed on exit here, so they stay in the list.
-    /// </summary>
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Army") || other.CompareTag("Mech"))
+        if (other.CompareTag("Army") || other.CompareTag("Mech") || other.tag == "GuiWu")
         {
             UnitStatus us = other.GetComponent<UnitStatus>();
+            if (us == null)
+                return;
             if (us.playerName != status.playerName)
             {
 

@@ -37,9 +37,9 @@ public class JiGuangFire : MonoBehaviour
     {
         if (status.status == UnitStatusEnum.Attacking)
         {
-            // isFireOver is true only between shots, so a new charge and rotation coroutine start
-            // once per shot rather than every frame.
-            if (isFireOver)
+            // A new charge and rotation coroutine start only when neither a charge nor a shot is
+            // under way, so once per shot rather than every frame.
+            if (isFireOver && !isXuLi)
             {
                 StartCoroutine(RotateQiang());
                 JiGuangXuLi.SetActive(true);
@@ -111,6 +111,9 @@ public class JiGuangFire : MonoBehaviour
     }
     public void ReInit()
     {
+        StopAllCoroutines();
+        isXuLi = false;
+        myTimer = 2;
         JiGuangXuLi.SetActive(false);
         JiGuangKaiHuo.SetActive(false);
         JiGuangBeiJi.SetActive(false);
