@@ -39,6 +39,7 @@ public class AudioController : MonoBehaviour
             if (Time.time - lastTime > f)
             {
                 AudioPlay.clip = clip[0];
+                AudioPlay.volume = volums[0];
                 lastTime = Time.time;
             }
         }

@@ -17,8 +17,7 @@ public class DaoHang : MonoBehaviour
             return;
         }
 
-        // If the animator or the marker is missing, no agent is added, and Update then fails on
-        // the null fields.
+        // If the animator or the marker is missing, no agent is added, and Update does nothing.
         G_DaoHangMuBiao = GameObject.Find("DaoHangMuBiao");
         if (G_DaoHangMuBiao == null)
         {
@@ -29,6 +28,8 @@ public class DaoHang : MonoBehaviour
 
     void Update()
     {
+        if (G_DaoHangMuBiao == null)
+            return;
         // Inside 0.3 units the character is treated as arrived: the run stops and the agent is
         // removed.
         if (Vector3.Distance(transform.position, G_DaoHangMuBiao.transform.position) > 0.3f)

@@ -26,11 +26,11 @@ public class HideParticle : MonoBehaviour
 
     public void Hide()
     {
-        // Its position is reset before it is moved back, so the next use starts from the parent's
+        // Its position is reset after it is moved back, so the next use starts from the parent's
         // origin.
-        transform.localPosition = Vector3.zero;
         gameObject.SetActive(false);
         transform.parent = parent;
+        transform.localPosition = Vector3.zero;
     }
 
 }

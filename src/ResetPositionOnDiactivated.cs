@@ -8,6 +8,11 @@ public class ResetPositionOnDiactivated : MonoBehaviour
     {
         EffectSettings.EffectDeactivated += EffectSettings_EffectDeactivated;
     }
+
+    void OnDestroy()
+    {
+        EffectSettings.EffectDeactivated -= EffectSettings_EffectDeactivated;
+    }
     /// <summary>
     /// Puts this object back at its parent's origin when the effect deactivates.
     /// </summary>

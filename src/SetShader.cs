@@ -108,7 +108,7 @@ public class SetShader : MonoBehaviour
                     yinYing.GetComponent<Renderer>().material.color = new Color(0.3f, 0.3f, 0.3f, 1);
                 }
                 if (hasTwoYinYing)
-                    yinYing.transform.GetChild(0).GetComponent<Renderer>().material.color = new Color(0.3f, 0.3f, 0.3f, myTimer);
+                    yinYing.transform.GetChild(0).GetComponent<Renderer>().material.color = new Color(0.3f, 0.3f, 0.3f, 1);
             }
         }
         if (isChangeColor)
@@ -119,6 +119,9 @@ public class SetShader : MonoBehaviour
             if (isRedColor) {
                 t += stepColorChange * Time.deltaTime;
                 currentColor = Color.Lerp(initEmissionColor, setEmissionColor, t);
+                // Set before the final colour, so a changeColorTime under 1 still ends on
+                // setEmissionColor rather than on a part blend.
+                GetComponent<Renderer>().material.SetColor("_EmissionColor", currentColor);
                 if (t >= changeColorTime)
                 {
                     GetComponent<Renderer>().material.SetColor("_EmissionColor", setEmissionColor);
@@ -126,9 +129,6 @@ public class SetShader : MonoBehaviour
                     
                     isChangeColor = false;
                 }
-                // Runs after the final set, but once t >= 1 the clamped Lerp already equals
-                // setEmissionColor.
-                GetComponent<Renderer>().material.SetColor("_EmissionColor", currentColor);
 
             }
             else

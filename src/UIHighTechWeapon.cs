@@ -158,8 +158,11 @@ public class HighTechWeaponManager : MonoBehaviour
             panel.GetChild(i).GetComponent<Button>().interactable = false;
             if (i != index && CDnow[i] < SharedCD)
             {
+                // A skill still cooling down keeps its running countdown, now from SharedCD.
+                float left = CDnow[i];
                 CDnow[i] = SharedCD;
-                StartCoroutine(RunSharedCD(i));
+                if (left <= 0)
+                    StartCoroutine(RunSharedCD(i));
             }
         }
 
