@@ -130,8 +130,8 @@ public class CombatJobTests
         GameJobTests.LoggedIn();
         ArmyStatus[] mine = Mine();
         ArmyStatus enemy = Enemies("WarTank", 1, new Vector3(0.5f, 0.008f, -0.3f))[0];
-        enemy.maxHp = enemy.currentHp = 1e6f;
         Device.Wait(8);
+        enemy.maxHp = enemy.currentHp = 1e6f;
         Device.Tap(Seen(mine[3]));
         Device.Tap(Seen(enemy));
         Assert.False(enemy.isSelected());

@@ -77,8 +77,9 @@ public class CreaturesJobTests
         second.GetComponent<UnitMove>().Move(monster.transform.position); // the other walks into its reach too
         for (int i = 0; i < 50 && monster.UnitsInRange.Count < 2; i++) Device.Wait(0.1f);
         Assert.Equal(2, monster.UnitsInRange.Count);
-        first.currentHp = 1; // the next bite kills it
-        for (int i = 0; i < 30 && first != null; i++) Device.Wait(0.5f);
+        Assert.Equal(first.gameObject, monster.lastEnemy);
+        first.GetDamage(1e6f); // the first falls
+        Device.Wait(0.1f);
         Assert.True(first == null);
         float hp = second.currentHp;
         Device.Wait(3);

@@ -168,9 +168,9 @@ public class MechJobTests
         // A target given by hand drives out of reach: the mech follows it.
         mech.isOnAutoAttack = false;
         UnitStatus runner = Enemies("WarTank", 1, mech.transform.position + new Vector3(0, 0, 0.15f))[0];
-        runner.maxHp = runner.currentHp = 1e6f;
         MechAttack attack = mech.GetComponentInChildren<MechAttack>();
         Device.Wait(0.5f);
+        runner.maxHp = runner.currentHp = 1e6f;
         attack.SetTarget(runner);
         WaitFor(() => attack.attackedTarget == runner, 5);
         Vector3 from = mech.transform.position;
