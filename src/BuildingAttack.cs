@@ -168,9 +168,12 @@ public class BuildingAttack : UnitAttack
             }
         }
     }
+    /// <summary>
+    /// GuiWu units are not removed on exit here, so they stay in the list.
+    /// </summary>
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Army") || other.CompareTag("Mech") || other.tag == "GuiWu")
+        if (other.CompareTag("Army") || other.CompareTag("Mech"))
         {
             UnitStatus us = other.GetComponent<UnitStatus>();
             if (us == null)
