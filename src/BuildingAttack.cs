@@ -61,6 +61,7 @@ public class BuildingAttack : UnitAttack
                                 if (units[i].isCanFly)
                                 {
                                     SetTarget(units[i]);
+                                    break;
                                 }
                                 else
                                 {
@@ -175,6 +176,8 @@ public class BuildingAttack : UnitAttack
         if (other.CompareTag("Army") || other.CompareTag("Mech"))
         {
             UnitStatus us = other.GetComponent<UnitStatus>();
+            if (us == null)
+                return;
             if (us.playerName != status.playerName)
             {
 
