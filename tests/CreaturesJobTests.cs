@@ -109,11 +109,13 @@ public class CreaturesJobTests
 
         UnitStatus tank = GameObject.Find("ParentOfAll/PlayerUnit/DoubleBarreledTank(Clone)").GetComponent<UnitStatus>();
         float exp = BaseJobTests.Player.exp + dragon.G_ZhuangTai.exp;
+        spawner.G_ShengChengJianGe = 1000; // no batch before the count below, wherever the spawner's clock stands
         dragon.GetComponentInChildren<UnitAttack>().BeAttacked(10000, tank); // the tank's shell
         Device.Wait(0.1f);
         Assert.True(dragon == null);
         Assert.Equal(exp, BaseJobTests.Player.exp);
         Assert.Equal(0, spawner.curNum);
+        spawner.G_ShengChengJianGe = 1;
         Device.Wait(1.5f);
         Assert.Equal(1, spawner.curNum);
         Assert.NotNull(NPC_List.instance.GetComponentInChildren<ShiLong>());
