@@ -24,39 +24,39 @@ public class ParticlePool : MonoBehaviour
     }
     public void SetDianJiParticle(Vector3 target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            transform.GetChild(num).transform.position = target;
-            transform.GetChild(num).gameObject.SetActive(true);
+            transform.GetChild(effectIndex).transform.position = target;
+            transform.GetChild(effectIndex).gameObject.SetActive(true);
             // Moved under the scene root so the effect stays where it was placed and does not
             // follow the pool.
-            transform.GetChild(num).parent = transform.root;
+            transform.GetChild(effectIndex).parent = transform.root;
         }
     }
 
     public void SetParticle(Transform target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            ParticleInit(num, target);
+            ParticleInit(effectIndex, target);
         }
         else
         {
@@ -68,32 +68,32 @@ public class ParticlePool : MonoBehaviour
     }
     public void SetFollowParticle(Transform target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            Transform temp = transform.GetChild(num);
+            Transform effect = transform.GetChild(effectIndex);
             // Parented to the target and set to zero local position so the effect follows it.
-            temp.SetParent(target);
-            temp.localPosition = Vector3.zero;
-            temp.gameObject.SetActive(true);
+            effect.SetParent(target);
+            effect.localPosition = Vector3.zero;
+            effect.gameObject.SetActive(true);
         }
         else
         {
             GameObject newExplosion = Instantiate(fireSmokePrefab, transform);
             newExplosion.transform.parent = transform;
             newExplosion.SetActive(false);
-            Transform temp = transform.GetChild(0);
-            temp.SetParent(target);
-            temp.localPosition = Vector3.zero;
-            temp.gameObject.SetActive(true);
+            Transform effect = transform.GetChild(0);
+            effect.SetParent(target);
+            effect.localPosition = Vector3.zero;
+            effect.gameObject.SetActive(true);
         }
     }
 
@@ -102,128 +102,128 @@ public class ParticlePool : MonoBehaviour
     /// </summary>
     public HighTechWeapon SetHTW(Transform target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            Transform temp = transform.GetChild(num);
-            temp.position = target.position;
+            Transform effect = transform.GetChild(effectIndex);
+            effect.position = target.position;
             // Placed two levels up from the pool so it is in the world, not under the pool.
-            temp.SetParent(transform.parent.parent);
-            temp.gameObject.SetActive(true);
-            return temp.GetComponent<HighTechWeapon>();
+            effect.SetParent(transform.parent.parent);
+            effect.gameObject.SetActive(true);
+            return effect.GetComponent<HighTechWeapon>();
         }
         return null;
     }
 
     public T SetShield<T>(float size, Transform target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            Transform temp = transform.GetChild(num);
-            temp.SetParent(target);
+            Transform effect = transform.GetChild(effectIndex);
+            effect.SetParent(target);
             // size is a uniform scale, for example 3 gives localScale (3, 3, 3).
-            temp.localScale = Vector3.one * size;
-            temp.localPosition = Vector3.zero;
-            temp.gameObject.SetActive(true);
-            return temp.GetComponent<T>();
+            effect.localScale = Vector3.one * size;
+            effect.localPosition = Vector3.zero;
+            effect.gameObject.SetActive(true);
+            return effect.GetComponent<T>();
         }
         // default(T) is null for a component type when the pool has nothing free.
         return default(T);
     }
     public T SetBomb<T>(Vector3 target)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            Transform temp = transform.GetChild(num);
-            temp.position = target;
-            temp.SetParent(transform.parent.parent);
-            temp.gameObject.SetActive(true);
-            return temp.GetComponent<T>();
+            Transform effect = transform.GetChild(effectIndex);
+            effect.position = target;
+            effect.SetParent(transform.parent.parent);
+            effect.gameObject.SetActive(true);
+            return effect.GetComponent<T>();
         }
         return default(T);
     }
     public void SetBullet(Transform target, UnitStatus targetUnit, float bulletSpeed)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            transform.GetChild(num).GetComponent<Bullet>().SetTargetUnit(targetUnit);
-            transform.GetChild(num).GetComponent<Rigidbody>().velocity = target.forward * bulletSpeed;
-            ParticleInit(num, target);
+            transform.GetChild(effectIndex).GetComponent<Bullet>().SetTargetUnit(targetUnit);
+            transform.GetChild(effectIndex).GetComponent<Rigidbody>().velocity = target.forward * bulletSpeed;
+            ParticleInit(effectIndex, target);
         }
     }
     public void SetDaoDan(Transform target, UnitStatus targetUnit, float daoDanSpeed,UnitStatus attacker)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
 
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
             // Missile damage is the attacker's damage times its count, for example 10 × 4 = 40.
-            transform.GetChild(num).GetComponent<DaoDan>().SetTargetUnit(targetUnit, daoDanSpeed, attacker, attacker.damage*attacker.count);
-            transform.GetChild(num).GetComponent<Rigidbody>().velocity = target.forward * daoDanSpeed;
-            ParticleInit(num, target);
+            transform.GetChild(effectIndex).GetComponent<DaoDan>().SetTargetUnit(targetUnit, daoDanSpeed, attacker, attacker.damage*attacker.count);
+            transform.GetChild(effectIndex).GetComponent<Rigidbody>().velocity = target.forward * daoDanSpeed;
+            ParticleInit(effectIndex, target);
         }
     }
     public void SetZhaDao(Transform target, UnitStatus targetUnit, float zhaDanSpeed, UnitStatus attacker)
     {
-        int num = -1;
+        int effectIndex = -1;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (!transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num = i;
+                effectIndex = i;
                 break;
 
             }
         }
-        if (num != -1)
+        if (effectIndex != -1)
         {
-            transform.GetChild(num).GetComponent<BomberZhaDan>().SetTargetUnit(targetUnit,attacker,attacker.damage * attacker.count);
+            transform.GetChild(effectIndex).GetComponent<BomberZhaDan>().SetTargetUnit(targetUnit,attacker,attacker.damage * attacker.count);
             // Bombs are dropped straight down, not along the launcher's forward direction.
-            transform.GetChild(num).GetComponent<Rigidbody>().velocity = -Vector3.up * zhaDanSpeed;
-            ParticleInit(num, target);
+            transform.GetChild(effectIndex).GetComponent<Rigidbody>().velocity = -Vector3.up * zhaDanSpeed;
+            ParticleInit(effectIndex, target);
         }
     }
 
