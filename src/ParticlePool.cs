@@ -17,9 +17,9 @@ public class ParticlePool : MonoBehaviour
         Instance = this;
         for (int i = 0; i < initCount; i++)
         {
-            GameObject newExplosion = Instantiate(fireSmokePrefab, transform);
-            newExplosion.transform.parent = transform;
-            newExplosion.SetActive(false);
+            GameObject newEffect = Instantiate(fireSmokePrefab, transform);
+            newEffect.transform.parent = transform;
+            newEffect.SetActive(false);
         }
     }
     public void SetDianJiParticle(Vector3 target)
@@ -60,9 +60,9 @@ public class ParticlePool : MonoBehaviour
         }
         else
         {
-            GameObject newExplosion = Instantiate(fireSmokePrefab, transform);
-            newExplosion.transform.parent = transform;
-            newExplosion.SetActive(false);
+            GameObject newEffect = Instantiate(fireSmokePrefab, transform);
+            newEffect.transform.parent = transform;
+            newEffect.SetActive(false);
             ParticleInit(0, target);
         }
     }
@@ -87,9 +87,9 @@ public class ParticlePool : MonoBehaviour
         }
         else
         {
-            GameObject newExplosion = Instantiate(fireSmokePrefab, transform);
-            newExplosion.transform.parent = transform;
-            newExplosion.SetActive(false);
+            GameObject newEffect = Instantiate(fireSmokePrefab, transform);
+            newEffect.transform.parent = transform;
+            newEffect.SetActive(false);
             Transform effect = transform.GetChild(0);
             effect.SetParent(target);
             effect.localPosition = Vector3.zero;
