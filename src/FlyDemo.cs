@@ -17,7 +17,7 @@ public class FlyDemo : MonoBehaviour {
         time += Time.deltaTime;
         // A larger Speed gives a slower swing. Speed must not be zero. Local z swings between
         // -Height and Height.
-        var y = Mathf.Cos(time / Speed);
-        t.localPosition = new Vector3(0,0, y * Height);
+        var z = Mathf.Cos(time / Speed);
+        t.localPosition = new Vector3(0,0, z * Height);
 	}
 }
