@@ -76,20 +76,20 @@ public class MagnetronBall : HighTechWeapon
     public override void Init(MechStatus _mech)
     {
         mech = _mech;
-        HTWeaponData arsenal;
+        HTWeaponData weaponData;
         // Only player "AA" reads the player's weapon table; every other owner uses the AI table,
         // whose values scale with level.
         if (_mech.playerName == "AA")
         {
-            arsenal = HighTechWeaponManager.instance.HTWeapon_Data[(int)base.weaponType];
+            weaponData = HighTechWeaponManager.instance.HTWeapon_Data[(int)base.weaponType];
         }
         else
         {
-            arsenal = MechAI.instance.HTWeapon_Data[(int)base.weaponType];
+            weaponData = MechAI.instance.HTWeapon_Data[(int)base.weaponType];
         }
-        Damage = arsenal.damage;
-        duration = arsenal.duration;
-        radius = arsenal.AOErange;
+        Damage = weaponData.damage;
+        duration = weaponData.duration;
+        radius = weaponData.AOErange;
 
         //Collider
         sCol.enabled = true;

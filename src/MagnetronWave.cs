@@ -45,18 +45,18 @@ public class MagnetronWave : HighTechWeapon
     public override void Init(MechStatus _mech)
     {
         mech = _mech;
-        HTWeaponData arsenal;
+        HTWeaponData weaponData;
         if (_mech.playerName == "AA")
         {
-            arsenal = HighTechWeaponManager.instance.HTWeapon_Data[(int)base.weaponType];
+            weaponData = HighTechWeaponManager.instance.HTWeapon_Data[(int)base.weaponType];
         }
         else
         {
-            arsenal = MechAI.instance.HTWeapon_Data[(int)base.weaponType];
+            weaponData = MechAI.instance.HTWeapon_Data[(int)base.weaponType];
         }
-        Damage = arsenal.damage;
-        duration = arsenal.duration;
-        radius = arsenal.AOErange;
+        Damage = weaponData.damage;
+        duration = weaponData.duration;
+        radius = weaponData.AOErange;
 
 
         InvokeRepeating("SetAOEDamage", 0.1f, 0.2f);
