@@ -474,60 +474,60 @@ public class MechAttack : UnitAttack
     public void AutoAttack()
     {
         //添加场景内对方建造物和单位
-        List<UnitStatus> a = new List<UnitStatus>();
+        List<UnitStatus> allUnits = new List<UnitStatus>();
         // The opposing side is chosen by the mech's parent; a mech under neither side root
         // considers both sides but no NPCs.
         if (status.transform.parent == WinOrLose.instance.PlayerUnit)
         {
-            a.AddRange(WinOrLose.instance.enemy.GetComponentsInChildren<UnitStatus>());
-            a.AddRange(NPC_List.instance.transform.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(WinOrLose.instance.enemy.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(NPC_List.instance.transform.GetComponentsInChildren<UnitStatus>());
         }
         else if (status.transform.parent == WinOrLose.instance.enemy)
         {
-            a.AddRange(WinOrLose.instance.PlayerUnit.GetComponentsInChildren<UnitStatus>());
-            a.AddRange(NPC_List.instance.transform.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(WinOrLose.instance.PlayerUnit.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(NPC_List.instance.transform.GetComponentsInChildren<UnitStatus>());
         }
         else
         {
-            a.AddRange(WinOrLose.instance.PlayerUnit.GetComponentsInChildren<UnitStatus>());
-            a.AddRange(WinOrLose.instance.enemy.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(WinOrLose.instance.PlayerUnit.GetComponentsInChildren<UnitStatus>());
+            allUnits.AddRange(WinOrLose.instance.enemy.GetComponentsInChildren<UnitStatus>());
         }
-        int count = a.Count;
+        int count = allUnits.Count;
 
-        List<UnitStatus> uss = new List<UnitStatus>();
+        List<UnitStatus> enemies = new List<UnitStatus>();
         //获取和自己所属势力不一样，并且自己可以攻击的单位
         for (int i = 0; i < count; i++)
         {
-            if (a[i].playerName != status.playerName)
+            if (allUnits[i].playerName != status.playerName)
             {
-                if ((a[i].isCanFly && status.isCanAttackUnitInTheSky) ||
-                    (!a[i].isCanFly && status.isCanAttackUnitOnTheGround))
+                if ((allUnits[i].isCanFly && status.isCanAttackUnitInTheSky) ||
+                    (!allUnits[i].isCanFly && status.isCanAttackUnitOnTheGround))
                 {
-                    uss.Add(a[i]);
+                    enemies.Add(allUnits[i]);
                 }
             }
         }
-        if (uss.Count == 0)
+        if (enemies.Count == 0)
         {
             status.isOnAutoAttack = false;
             return;
         }
-        uss = RemoveNullObjectFromUnits(uss);
-        List<UnitStatus> ss = OrderUnitsByIsTheUnitCanAttack(uss);
-        if (ss.Count > 0)
+        enemies = RemoveNullObjectFromUnits(enemies);
+        List<UnitStatus> orderedEnemies = OrderUnitsByIsTheUnitCanAttack(enemies);
+        if (orderedEnemies.Count > 0)
         {
-            int sign = 0;
+            int targetIndex = 0;
 
             // Outside adventure mode, a ShiLong out of reach is skipped; if every candidate is
             // skipped, no target is set.
             if (!AdventureModeManager.instance.inAdventureMode)
             {
-                for (; sign < ss.Count; sign++)
+                for (; targetIndex < orderedEnemies.Count; targetIndex++)
                 {
                     //屎龙不在攻击范围内时不主动攻击
-                    if (ss[sign].GetComponent<ShiLong>() != null)
+                    if (orderedEnemies[targetIndex].GetComponent<ShiLong>() != null)
                     {
-                        if (Vector3.Distance(new Vector3(transform.position.x, ss[sign].transform.position.y, transform.position.z), ss[sign].transform.position) > GetComponent<CapsuleCollider>().radius)
+                        if (Vector3.Distance(new Vector3(transform.position.x, orderedEnemies[targetIndex].transform.position.y, transform.position.z), orderedEnemies[targetIndex].transform.position) > GetComponent<CapsuleCollider>().radius)
                         {
                             continue;
                         }
@@ -535,9 +535,9 @@ public class MechAttack : UnitAttack
                     break;
                 }
             }
-            if (sign < ss.Count)
+            if (targetIndex < orderedEnemies.Count)
             {
-                SetTarget(ss[sign]);
+                SetTarget(orderedEnemies[targetIndex]);
             }
 
 
