@@ -221,10 +221,10 @@ public class MechStatus : UnitStatus
         {
             // The drones are spread along the mech's right axis, centred by integer division; with
             // 5 drones the offsets are 2,1,0,-1,-2 times 0.02.
-            GameObject temp = Instantiate(RepairMechPrefab, RepairMechCreatePos.position + transform.right * 0.02f * (RepairMechCount / 2 - i) ,RepairMechPrefab.transform.rotation);
-            temp.transform.SetParent(transform.parent);
-            temp.GetComponent<UnitStatus>().playerName = playerName;
-            temp.transform.localPosition = new Vector3(temp.transform.localPosition.x, 0.1f, temp.transform.localPosition.z);
+            GameObject repairMech = Instantiate(RepairMechPrefab, RepairMechCreatePos.position + transform.right * 0.02f * (RepairMechCount / 2 - i) ,RepairMechPrefab.transform.rotation);
+            repairMech.transform.SetParent(transform.parent);
+            repairMech.GetComponent<UnitStatus>().playerName = playerName;
+            repairMech.transform.localPosition = new Vector3(repairMech.transform.localPosition.x, 0.1f, repairMech.transform.localPosition.z);
             HighTechWeaponManager.instance.RepairMechCount++;
             yield return new WaitForSeconds(0.3f);
         }
