@@ -67,12 +67,12 @@ public class RepairMech : UnitAttack
     {
         if (other.CompareTag("Army"))
         {
-            ArmyStatus temp = other.GetComponent<ArmyStatus>();
+            ArmyStatus army = other.GetComponent<ArmyStatus>();
             // Only own-side troops count as being in range; arriving at the chosen patient starts
             // the heal.
-            if (temp.playerName == status.playerName)
+            if (army.playerName == status.playerName)
             {
-                units.Add(temp);
+                units.Add(army);
             }
             if (PrepareToHealTarget == other.GetComponent<ArmyStatus>())
             {
@@ -85,10 +85,10 @@ public class RepairMech : UnitAttack
     {
         if (other.CompareTag("Army"))
         {
-            ArmyStatus temp = other.GetComponent<ArmyStatus>();
-            if (temp.playerName == status.playerName)
+            ArmyStatus army = other.GetComponent<ArmyStatus>();
+            if (army.playerName == status.playerName)
             {
-                units.Remove(temp);
+                units.Remove(army);
             }
             if (PrepareToHealTarget == other.GetComponent<ArmyStatus>())
             {
@@ -246,13 +246,13 @@ public class RepairMech : UnitAttack
         if (PrepareToHealTarget != null)
         {
             
-            Vector3 target = PrepareToHealTarget.transform.position - status.transform.position;
-            target = new Vector3(target.x, 0, target.z);
-            if (target.magnitude > 0.01f)
+            Vector3 toTarget = PrepareToHealTarget.transform.position - status.transform.position;
+            toTarget = new Vector3(toTarget.x, 0, toTarget.z);
+            if (toTarget.magnitude > 0.01f)
             {
                 animController.SetRun(true);
                 rigid.isKinematic = true;
-                status.transform.Translate(target.normalized * speed * Time.deltaTime, Space.World);
+                status.transform.Translate(toTarget.normalized * speed * Time.deltaTime, Space.World);
             }
             else
             {
