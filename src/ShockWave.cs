@@ -82,39 +82,39 @@ public class ShockWave : HighTechWeapon
         {
             if (_colliders[i].CompareTag("Army") || _colliders[i].CompareTag("Building") || _colliders[i].CompareTag("Mech"))
             {
-                UnitStatus temp = _colliders[i].GetComponent<UnitStatus>();
+                UnitStatus unit = _colliders[i].GetComponent<UnitStatus>();
                 // Only enemy units that are not flying take damage; flying units never take
                 // damage.
-                if (temp != null && temp.playerName != mech.playerName && temp.isCanFly == false)
+                if (unit != null && unit.playerName != mech.playerName && unit.isCanFly == false)
                 {
                     // A target's first hit does five times Damage and later ticks do plain Damage,
                     // so each target gets the big hit only once per cast.
-                    if (AttackedTargets.Contains(temp))
+                    if (AttackedTargets.Contains(unit))
                     {
-                        temp.GetDamage(Damage);
+                        unit.GetDamage(Damage);
                     }
                     else
                     {
-                        AttackedTargets.Add(temp);
-                        temp.GetDamage(Damage * 5);
+                        AttackedTargets.Add(unit);
+                        unit.GetDamage(Damage * 5);
                     }
                 }
             }
             else if (_colliders[i].CompareTag("GuiWu"))
             {
-                var temp_NPC = _colliders[i].GetComponent<UnitStatus>();
-                if (temp_NPC != null && temp_NPC.isCanFly == false)
+                var npcStatus = _colliders[i].GetComponent<UnitStatus>();
+                if (npcStatus != null && npcStatus.isCanFly == false)
                 {
-                    if (AttackedTargets.Contains(temp_NPC))
+                    if (AttackedTargets.Contains(npcStatus))
                     {
                         // Monsters lose HP directly on NPC.curHP rather than through GetDamage,
                         // and this needs an NPC component next to UnitStatus.
-                        temp_NPC.GetComponent<NPC>().curHP -= Damage;
+                        npcStatus.GetComponent<NPC>().curHP -= Damage;
                     }
                     else
                     {
-                        AttackedTargets.Add(temp_NPC);
-                        temp_NPC.GetComponent<NPC>().curHP -= Damage * 5;
+                        AttackedTargets.Add(npcStatus);
+                        npcStatus.GetComponent<NPC>().curHP -= Damage * 5;
                     }
                 }
             }
