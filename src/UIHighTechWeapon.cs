@@ -328,12 +328,12 @@ public class HighTechWeaponManager : MonoBehaviour
         }
         if (Mech == null)
         {
-            MechStatus[] AA = FindObjectsOfType<MechStatus>();
-            for (int i = 0; i < AA.Length; i++)
+            MechStatus[] mechs = FindObjectsOfType<MechStatus>();
+            for (int i = 0; i < mechs.Length; i++)
             {
-                if (AA[i].playerName == "AA")
+                if (mechs[i].playerName == "AA")
                 {
-                    Mech = AA[i];
+                    Mech = mechs[i];
                     break;
                 }
             }
@@ -368,12 +368,12 @@ public class HighTechWeaponManager : MonoBehaviour
     {
         if (Mech == null)
         {
-            MechStatus[] AA = FindObjectsOfType<MechStatus>();
-            for (int i = 0; i < AA.Length; i++)
+            MechStatus[] mechs = FindObjectsOfType<MechStatus>();
+            for (int i = 0; i < mechs.Length; i++)
             {
-                if (AA[i].playerName == "AA")
+                if (mechs[i].playerName == "AA")
                 {
-                    Mech = AA[i];
+                    Mech = mechs[i];
                     break;
                 }
             }
