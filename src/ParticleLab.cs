@@ -123,7 +123,7 @@ public class ParticleLab : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        int x = 50;
+        int coinPerTenLevels = 50;
 
         //科技所需初始值为500
         if (level == 0)
@@ -134,7 +134,7 @@ public class ParticleLab : UnitCreateAndLevelUp
         {
             // Levels 1 to 9 cost 200 coin and levels 10 to 19 cost 250; dianLi and yuanLiao are
             // twice that.
-            cost.coin = level / 10 * x + 200;
+            cost.coin = level / 10 * coinPerTenLevels + 200;
         }
 
         cost.dianLi = cost.coin * 2;
