@@ -134,9 +134,8 @@ public class MechCreateAndLevelUp : UnitCreateAndLevelUp
     public override Cost CalculateTotalCostByLevel()
     {
         int level = GetMechLevel();
-        Cost result = new Cost();
 
-        result = CalculateTotalCost(level, status.detailMechType);
+        Cost result = CalculateTotalCost(level, status.detailMechType);
 
 
         return result;
