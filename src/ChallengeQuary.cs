@@ -48,57 +48,57 @@ public class Quary
     /// </summary>
     public static Quary RandomCreateQuary()
     {
-        Quary temp = new Quary();
+        Quary quary = new Quary();
 
         //RandomRange is (min can be access,max can't be access);
         int typeindex;
         do
         {
             // Range with ints excludes the max, so this picks 0 to 6.
-            typeindex = UnityEngine.Random.Range(0, 7);
+            typeindex = UnityEngine.Random.Range(0, ChallengeQuary.QuaryCount);
         } while (ChallengeQuary.InQuary[typeindex]);//no Same Value
         ChallengeQuary.InQuary[typeindex] = true;
 
-        temp.type = (QuaryType)typeindex;
+        quary.type = (QuaryType)typeindex;
         if (typeindex == 0)//杀敌
         {
             //enemy
-            temp.num = UnityEngine.Random.Range(30, 101);
+            quary.num = UnityEngine.Random.Range(30, 101);
             // Reward scales with target; e.g. a kill target of 50 pays 1000.
-            temp.awards = temp.num * 20;
+            quary.awards = quary.num * 20;
         }
         else if (typeindex == 1)//打工
         {
-            temp.num = UnityEngine.Random.Range(40, 121);
-            temp.awards = temp.num * 10;
+            quary.num = UnityEngine.Random.Range(40, 121);
+            quary.awards = quary.num * 10;
         }
         else if (typeindex == 2)//小关卡
         {
-            temp.num = UnityEngine.Random.Range(1, 5);
-            temp.awards = temp.num * 1000;
+            quary.num = UnityEngine.Random.Range(1, 5);
+            quary.awards = quary.num * 1000;
         }
         else if (typeindex == 3)//中等关卡
         {
-            temp.num = UnityEngine.Random.Range(1, 5);
-            temp.awards = temp.num * 1000;
+            quary.num = UnityEngine.Random.Range(1, 5);
+            quary.awards = quary.num * 1000;
         }
         else if (typeindex == 4)//大关卡
         {
-            temp.num = UnityEngine.Random.Range(1, 3);
-            temp.awards = temp.num * 1500;
+            quary.num = UnityEngine.Random.Range(1, 3);
+            quary.awards = quary.num * 1500;
         }
         else if (typeindex == 5)//合成零件
         {
-            temp.num = UnityEngine.Random.Range(30, 101);
-            temp.awards = temp.num * 10;
+            quary.num = UnityEngine.Random.Range(30, 101);
+            quary.awards = quary.num * 10;
         }
         else if (typeindex == 6)//升级
         {
-            temp.num = UnityEngine.Random.Range(10, 31);
-            temp.awards = temp.num * 20;
+            quary.num = UnityEngine.Random.Range(10, 31);
+            quary.awards = quary.num * 20;
         }
 
-        return temp;
+        return quary;
     }
     public bool CheckFinished()
     {
@@ -127,7 +127,7 @@ public class ChallengeQuary : MonoBehaviour
         instance = this;
         InQuary = new bool[QuaryCount];
         DailyQuary = new Quary[QuaryCount];
-        m_as = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
 
     void Start()
@@ -233,13 +233,13 @@ public class ChallengeQuary : MonoBehaviour
 
     Quary[] RandomCreateQuarys(int Qnum)
     {
-        Quary[] arTemp = new Quary[QuaryCount];
+        Quary[] quaries = new Quary[QuaryCount];
         for (int i = 0; i < (Qnum); i++)
         {
             Quary q = Quary.RandomCreateQuary();
-            arTemp[(int)q.type] = q;
+            quaries[(int)q.type] = q;
         }
-        return arTemp;
+        return quaries;
     }
 
     void startQuaries()
@@ -272,7 +272,7 @@ public class ChallengeQuary : MonoBehaviour
                 ChuanSongMen.Instance.JinBi_Data = (int.Parse(ChuanSongMen.Instance.JinBi_Data) + DailyQuary[typeindex].awards).ToString();
             }
             UnitInfo.instance.InvokeHideXiaFangTiShi(5, "任务完成，获得 " + DailyQuary[typeindex].awards + " 金币和经验值", "Mission complete,awards " + DailyQuary[typeindex].awards + " gold/exp");
-            m_as.Play();
+            audioSource.Play();
             DailyQuary[typeindex] = new Quary();
             InQuary[typeindex] = false;
         }
@@ -289,19 +289,19 @@ public class ChallengeQuary : MonoBehaviour
         if (ChangeLanguage.isOnClickBtn_Chinese)
         {
             m_info= "每日任务 :\n\n";
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < QuaryCount; i++)
             {
                 if (InQuary[i])
                 {
                     // Chinese names are the enum values offset by 7 from each type.
-                    m_info+= (QuaryType)(7 + ((int)(DailyQuary[i].type))) + " " + DailyQuary[i].curNum + " / " + DailyQuary[i].num+"\n";
+                    m_info+= (QuaryType)(QuaryCount + ((int)(DailyQuary[i].type))) + " " + DailyQuary[i].curNum + " / " + DailyQuary[i].num+"\n";
                 }
             }
         }
         else
         {
             m_info = "DailyQuaries :\n\n";
-            for (int k = 0; k < 7; k++)
+            for (int k = 0; k < QuaryCount; k++)
             {
                 if (InQuary[k])
                 {
@@ -321,11 +321,10 @@ public class ChallengeQuary : MonoBehaviour
         WWW postData = new WWW(QuaryUrl, form);
         yield return postData;
 
-        byte[] B = postData.bytes;
-        string QuaryData = Encoding.ASCII.GetString(B);
+        string QuaryData = Encoding.ASCII.GetString(postData.bytes);
         getQuaries(QuaryData);
     }
 
     public string QuaryUrl;
-	private AudioSource m_as;
+	private AudioSource audioSource;
 }
