@@ -32,7 +32,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	public void OnAlllArmySelectButtonDown(Button button)
 	{
-        bool b = isRadio;
+        bool wasRadio = isRadio;
 		if(button.GetComponentInChildren<Text>().text == "ALL")
 		{
             // isRadio is cleared while OnClick runs on each unit and restored afterwards, so every
@@ -54,7 +54,7 @@ public class UIManager : MonoBehaviour
                     armys[i].GetComponent<OnMouseDownOnUnit>().OnClick();
                 }
             }
-            isRadio = b;
+            isRadio = wasRadio;
         }
 		else
 		{
@@ -70,7 +70,7 @@ public class UIManager : MonoBehaviour
 					armys[i].GetComponent<OnMouseDownOnUnit>().OnClick();
                 }
 			}
-            isRadio = b;
+            isRadio = wasRadio;
         }
 	}
 	
@@ -80,14 +80,14 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	public void OnAllArmyClickButtonDown()
 	{
-        bool b = false;
+        bool wasRadio = false;
 
-        // isRadio is turned off only if it was on, and b records that so it is restored exactly as
+        // isRadio is turned off only if it was on, and wasRadio records that so it is restored exactly as
         // found.
         if (isRadio == true)
         {
             isRadio = false;
-            b = true;
+            wasRadio = true;
         }
 
         // 选择士兵
@@ -98,7 +98,7 @@ public class UIManager : MonoBehaviour
             }
 		}
 
-        if (b == true)
+        if (wasRadio == true)
         {
             isRadio = true;
         }
@@ -106,16 +106,15 @@ public class UIManager : MonoBehaviour
 	
 	public void OnAllArmyCancelButtonDown()
 	{
-        bool b = false;
+        bool wasRadio = false;
 
         if (isRadio == true)
         {
             isRadio = false;
-            b = true;
+            wasRadio = true;
         }
 
         ArmyStatus[] armys = FindObjectsOfType<ArmyStatus>();
-        int count = armys.Length;
         // Only selected units are clicked, because OnClick toggles and would otherwise select the
         // rest.
         for (int i = 0; i < armys.Length; i ++) {
@@ -124,7 +123,7 @@ public class UIManager : MonoBehaviour
 			}
 		}
 
-        if (b == true)
+        if (wasRadio == true)
         {
             isRadio = true;
         }
@@ -148,7 +147,6 @@ public class UIManager : MonoBehaviour
     {
         ArmyStatus[] armys = FindObjectsOfType<ArmyStatus>();
 
-        int count = armys.Length;
         for (int i = 0; i < armys.Length; i++)
         {
             if (armys[i].playerName != GameManager.Instance.NameOfPlayerWhoCanControl)
