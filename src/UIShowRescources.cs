@@ -128,34 +128,34 @@ public class UIShowRescources : MonoBehaviour
     /// </summary>
     public IEnumerator AnimGetCoin()
     {
-        float i = 1f;
-        while (i < 1.2f)
+        float scale = 1f;
+        while (scale < 1.2f)
         {
-            i += Time.deltaTime;
-            Coin.transform.localScale = Vector3.one * i;
+            scale += Time.deltaTime;
+            Coin.transform.localScale = Vector3.one * scale;
             yield return null;
         }
-        while (i > 1f)
+        while (scale > 1f)
         {
-            i -= Time.deltaTime;
-            Coin.transform.localScale = Vector3.one * i;
+            scale -= Time.deltaTime;
+            Coin.transform.localScale = Vector3.one * scale;
             yield return null;
         }
     }
 
     public IEnumerator AnimGetShuiJing()
     {
-        float i = 1f;
-        while (i < 1.2f)
+        float scale = 1f;
+        while (scale < 1.2f)
         {
-            i += Time.deltaTime;
-            ShuiJing.transform.localScale = Vector3.one * i;
+            scale += Time.deltaTime;
+            ShuiJing.transform.localScale = Vector3.one * scale;
             yield return null;
         }
-        while (i > 1f)
+        while (scale > 1f)
         {
-            i -= Time.deltaTime;
-            ShuiJing.transform.localScale = Vector3.one * i;
+            scale -= Time.deltaTime;
+            ShuiJing.transform.localScale = Vector3.one * scale;
             yield return null;
         }
     }
