@@ -22,7 +22,7 @@ public class UIInformationPanel : MonoBehaviour
     /// Eleven ranks, each with five sub-levels, so titles 0 to 54 index these arrays.
     /// </summary>
     private string[] CH_TitleNames = new string[11] { "少尉", "中尉", "上尉", "少校", "中校", "上校", "准将", "少将", "中将", "上将", "元帅" };
-    private string[] EH_TitleNames = new string[11] { "2LT", "1LT", "Cpt", "Maj", "Ltc", "Col", "BG", "MG", "LTG", "Gen", "GA" };
+    private string[] EN_TitleNames = new string[11] { "2LT", "1LT", "Cpt", "Maj", "Ltc", "Col", "BG", "MG", "LTG", "Gen", "GA" };
     void Awake()
     {
         instance = this;
@@ -35,7 +35,7 @@ public class UIInformationPanel : MonoBehaviour
         {
             Title.sprite = TitleImg[10];
             SubTitle.sprite = null;
-            TitleName.text = ChangeLanguage.isOnClickBtn_Chinese ? CH_TitleNames[10] : EH_TitleNames[10];
+            TitleName.text = ChangeLanguage.isOnClickBtn_Chinese ? CH_TitleNames[10] : EN_TitleNames[10];
             return;
         }
         // Images change only while the title is within the sprite arrays' range.
@@ -51,7 +51,7 @@ public class UIInformationPanel : MonoBehaviour
         }
         else
         {
-            TitleName.text = EH_TitleNames[title / 5] + "-" + (title % 5 + 1);
+            TitleName.text = EN_TitleNames[title / 5] + "-" + (title % 5 + 1);
         }
 
     }
