@@ -12,7 +12,7 @@ public class DealFont : MonoBehaviour
     public List<Text> _Texts;
     public GameObject[] GOs;
     public Text text;
-    UICustomTextGradient ChangeColor;
+    UICustomTextGradient gradient;
     Color color_start;
     // Use this for initialization
     void Awake()
@@ -25,9 +25,9 @@ public class DealFont : MonoBehaviour
         _Button = GetComponent<Button>();
         _Button.onClick.AddListener(OnClick);
         text = GetComponentInChildren<Text>();
-        ChangeColor = text.GetComponent<UICustomTextGradient>();
+        gradient = text.GetComponent<UICustomTextGradient>();
         // The starting bottom colour is saved so other tabs can be put back to it.
-        color_start = (Color)text.GetComponent<UICustomTextGradient>().bottomColor;
+        color_start = text.GetComponent<UICustomTextGradient>().bottomColor;
         GOs = GameObject.FindGameObjectsWithTag("Text");
         for (int i = 0; i < GOs.Length; i++)
         {
@@ -41,10 +41,10 @@ public class DealFont : MonoBehaviour
         for (int i = 0; i < _Texts.Count; i++)
         {
             _Texts[i].fontSize = 60;
-            _Texts[i].GetComponent<UICustomTextGradient>().bottomColor = color_start; ;
+            _Texts[i].GetComponent<UICustomTextGradient>().bottomColor = color_start;
         }
         text.fontSize = 66;
-        ChangeColor.bottomColor = new Color(1, 0, 0, 1);
+        gradient.bottomColor = new Color(1, 0, 0, 1);
     }
     void DelayOff()
     {
