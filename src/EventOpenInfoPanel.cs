@@ -8,8 +8,8 @@ public class EventOpenInfoPanel : MonoBehaviour
 {
     public GameObject infopanel;
     public GameObject awardpanel;
-    public UnityEngine.UI.Button Confirm;
-    public UnityEngine.UI.Button Return;
+    public Button Confirm;
+    public Button Return;
     public void OpenInfopanel()
     {
         infopanel.SetActive(true);

@@ -67,9 +67,7 @@ public class UICustomTextGradient : BaseMeshEffect
             var vertexData = vertexList[index];
             // t is 0 at the bottom and 1 at the top, for example y = 5 in the range 0–20 gives
             // 0.25.
-            var color32 = CenterColor(bottomColor, topColor, (vertexData.position.y - bottomY) / uiElementHeight);
-
-            vertexData.color = color32;
+            vertexData.color = CenterColor(bottomColor, topColor, (vertexData.position.y - bottomY) / uiElementHeight);
             vh.SetUIVertex(vertexData, index);
         }
     }
