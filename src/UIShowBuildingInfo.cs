@@ -38,16 +38,13 @@ public class UIShowBuildingInfo : MonoBehaviour
                  || hitInfo.collider.gameObject.name == "MissileTank(Clone)")
                 {
                     InfoControl.instance.info_type = InfoType.UnitDetail;
-                    GameObject gameObject2 = hitInfo.collider.gameObject;
                     // The clicked object must carry ArmyStatus itself, because GetComponent does
                     // not search parents or children. Without it, the reads below throw a
                     // NullReferenceException.
-                    armyStatus = gameObject2.transform.GetComponent<ArmyStatus>();
-                    string name2 = hitInfo.collider.gameObject.name;
+                    armyStatus = hitInfo.collider.GetComponent<ArmyStatus>();
                     // Everything before the first '(' is taken as the prefab name. For example,
                     // "WarTank(Clone)" becomes "WarTank", which is the key the switch below uses.
-                    string[] name1 = name2.Split('(');
-                    string name = name1[0];
+                    string name = hitInfo.collider.gameObject.name.Split('(')[0];
                     // The switch replaces the prefab name with the display name for the current
                     // language. A prefab with no case here would show its raw prefab name.
                     switch (name)
@@ -232,13 +229,10 @@ public class UIShowBuildingInfo : MonoBehaviour
                   || hitInfo.collider.gameObject.name == "ZhuangJiaCheJian(Clone)" || hitInfo.collider.gameObject.name == "ZhanJiChang(Clone)" || hitInfo.collider.gameObject.name == "BingGongChang(Clone)" || hitInfo.collider.gameObject.name == "ParticleLab(Clone)")
                 {
                     InfoControl.instance.info_type = InfoType.UnitDetail;
-                    GameObject gameObject2 = hitInfo.collider.gameObject;
                     // The same rule applies here: BuildingStatus must sit on the collider's own
                     // GameObject.
-                    buildingStatus = gameObject2.transform.GetComponent<BuildingStatus>();
-                    string name2 = hitInfo.collider.gameObject.name;
-                    string[] name1 = name2.Split('(');
-                    string name = name1[0];
+                    buildingStatus = hitInfo.collider.GetComponent<BuildingStatus>();
+                    string name = hitInfo.collider.gameObject.name.Split('(')[0];
                     // This extra detail line is printed only by the non-attacking branch further
                     // down. For a building that can attack, the text built in the switch is
                     // discarded.
@@ -288,31 +282,31 @@ public class UIShowBuildingInfo : MonoBehaviour
                             // interval, then multiplied by the building count. For example, 10
                             // every 2 s with a count of 3 gives 15.0 /s. A timeInterval of 0 gives
                             // Infinity or NaN instead of throwing.
-                            float f1 = ((MonoBehaviour)buildingStatus).GetComponent<DianChang>().addDianLi / ((MonoBehaviour)buildingStatus).GetComponent<DianChang>().timeInterval * buildingStatus.count;
+                            float dianLiRate = buildingStatus.GetComponent<DianChang>().addDianLi / buildingStatus.GetComponent<DianChang>().timeInterval * buildingStatus.count;
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Power Plant";
-                                text_supportpopulation = "Generate electricity rate : " + f1.ToString("F1") + " /s";
+                                text_supportpopulation = "Generate electricity rate : " + dianLiRate.ToString("F1") + " /s";
                             }
                             else
                             {
                                 name = "电厂";
-                                text_supportpopulation = "发电速率 : " + f1.ToString("F1") + " 每秒";
+                                text_supportpopulation = "发电速率 : " + dianLiRate.ToString("F1") + " 每秒";
                             }
                             break;
                         case "HuaGongChang":
                             // This rate uses the same formula as the power plant, applied to
                             // resource output.
-                            float f2 = ((MonoBehaviour)buildingStatus).GetComponent<HuaGongChang>().addYuanLiao / ((MonoBehaviour)buildingStatus).GetComponent<HuaGongChang>().timeInterval * buildingStatus.count;
+                            float yuanLiaoRate = buildingStatus.GetComponent<HuaGongChang>().addYuanLiao / buildingStatus.GetComponent<HuaGongChang>().timeInterval * buildingStatus.count;
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Refinery";
-                                text_supportpopulation = "Produce resources rate : " + f2.ToString("F1") + " /s";
+                                text_supportpopulation = "Produce resources rate : " + yuanLiaoRate.ToString("F1") + " /s";
                             }
                             else
                             {
                                 name = "化工厂";
-                                text_supportpopulation = "生产原料速率 : " + f2.ToString("F1") + " 每秒";
+                                text_supportpopulation = "生产原料速率 : " + yuanLiaoRate.ToString("F1") + " 每秒";
                             }
                             break;
                         case "FangKongTa":
@@ -388,23 +382,23 @@ public class UIShowBuildingInfo : MonoBehaviour
                             {
                                 name = "Science Facility";
                                 text_supportpopulation = "Unarmored unit deffence : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
-                                + "\nCost to upgrade :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().BuBingDeffence.coin + " Gold "
-                                 + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " Resources\nArmored unit deffence : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
-                                  + "\nCost to upgrade :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " Gold "
-                                   + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().ZhuangJiaCheDeffence.yuanLiao + " Resources\nAirforce unit deffence : " + GameManager.Instance.playerWhoCanControl.kongJunDefence.ToString()
-                                   + "\nCost to upgrade :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().KongJunDeffence.coin + " Gold "
-                                    + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().KongJunDeffence.yuanLiao + " Resources";
+                                + "\nCost to upgrade :\n" + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.coin + " Gold "
+                                 + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " Resources\nArmored unit deffence : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
+                                  + "\nCost to upgrade :\n" + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " Gold "
+                                   + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.yuanLiao + " Resources\nAirforce unit deffence : " + GameManager.Instance.playerWhoCanControl.kongJunDefence.ToString()
+                                   + "\nCost to upgrade :\n" + buildingStatus.GetComponent<BingGongChang>().KongJunDeffence.coin + " Gold "
+                                    + buildingStatus.GetComponent<BingGongChang>().KongJunDeffence.yuanLiao + " Resources";
                             }
                             else
                             {
                                 name = "科学研究中心";
                                 text_supportpopulation = "非装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
-                                + "\n升级花费 :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().BuBingDeffence.coin + " 金币 "
-                                 + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " 原料\n装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
-                                  + "\n升级花费 :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " 金币 "
-                                   + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().ZhuangJiaCheDeffence.yuanLiao + " 原料\n空军防御 : " + GameManager.Instance.playerWhoCanControl.kongJunDefence.ToString()
-                                   + "\n升级花费 :\n" + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().KongJunDeffence.coin + " 金币 "
-                                    + ((MonoBehaviour)buildingStatus).GetComponent<BingGongChang>().KongJunDeffence.yuanLiao + " 原料";
+                                + "\n升级花费 :\n" + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.coin + " 金币 "
+                                 + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " 原料\n装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
+                                  + "\n升级花费 :\n" + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " 金币 "
+                                   + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.yuanLiao + " 原料\n空军防御 : " + GameManager.Instance.playerWhoCanControl.kongJunDefence.ToString()
+                                   + "\n升级花费 :\n" + buildingStatus.GetComponent<BingGongChang>().KongJunDeffence.coin + " 金币 "
+                                    + buildingStatus.GetComponent<BingGongChang>().KongJunDeffence.yuanLiao + " 原料";
                             }
                             break;
 
@@ -520,12 +514,9 @@ public class UIShowBuildingInfo : MonoBehaviour
                 else if (hitInfo.collider.gameObject.name == "MechWarrior(Clone)")
                 {
                     InfoControl.instance.info_type = InfoType.UnitDetail;
-                    GameObject gameObject2 = hitInfo.collider.gameObject;
                     // MechStatus has to be on the clicked object itself.
-                    mechStatus = gameObject2.transform.GetComponent<MechStatus>();
-                    string name2 = hitInfo.collider.gameObject.name;
-                    string[] name1 = name2.Split('(');
-                    string name = name1[0];
+                    mechStatus = hitInfo.collider.GetComponent<MechStatus>();
+                    string name = hitInfo.collider.gameObject.name.Split('(')[0];
                     switch (name)
                     {
                         case "MechWarrior":
