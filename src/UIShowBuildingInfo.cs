@@ -236,7 +236,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                     // This extra detail line is printed only by the non-attacking branch further
                     // down. For a building that can attack, the text built in the switch is
                     // discarded.
-                    string text_supportpopulation = string.Empty;
+                    string detailText = string.Empty;
                     switch (name)
                     {
                         case "JiDi":
@@ -245,12 +245,12 @@ public class UIShowBuildingInfo : MonoBehaviour
                                 name = "Commond Center";
                                 // This shows population support from the controlling player's
                                 // current total, not a value stored on the clicked building.
-                                text_supportpopulation = "Support Population : " + GameManager.Instance.playerWhoCanControl.renKou.ToString();
+                                detailText = "Support Population : " + GameManager.Instance.playerWhoCanControl.renKou.ToString();
                             }
                             else
                             {
                                 name = "指挥中心";
-                                text_supportpopulation = "支撑人口 : " + GameManager.Instance.playerWhoCanControl.renKou.ToString();
+                                detailText = "支撑人口 : " + GameManager.Instance.playerWhoCanControl.renKou.ToString();
                             }
                             break;
                         case "BingYing":
@@ -262,7 +262,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Barracks";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.SpaceArmyLevel + " Sparrow : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.SpaceArmyLevel + " Sparrow : \n"
                                  + cost.coin + " Gold " + cost.dianLi + " Power " + cost.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.jiJiaJiQiangLevel + " B3-600 : \n"
                                  + cost2.coin + " Gold " + cost2.dianLi + " Power " + cost2.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.jiJiaPaoGuanLevel + " P3-600 : \n"
                                  + cost3.coin + " Gold " + cost3.dianLi + " Power " + cost3.yuanLiao + " Resources";
@@ -270,7 +270,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             else
                             {
                                 name = "兵营";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.SpaceArmyLevel + " 小麻雀 : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.SpaceArmyLevel + " 小麻雀 : \n"
                                  + cost.coin + " 金币 " + cost.dianLi + " 电力 " + cost.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.jiJiaJiQiangLevel + " B3-600 : \n"
                                  + cost2.coin + " 金币 " + cost2.dianLi + " 电力 " + cost2.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.jiJiaPaoGuanLevel + " P3-600 : \n"
                                  + cost3.coin + " 金币 " + cost3.dianLi + " 电力 " + cost3.yuanLiao + " 原料";
@@ -286,12 +286,12 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Power Plant";
-                                text_supportpopulation = "Generate electricity rate : " + dianLiRate.ToString("F1") + " /s";
+                                detailText = "Generate electricity rate : " + dianLiRate.ToString("F1") + " /s";
                             }
                             else
                             {
                                 name = "电厂";
-                                text_supportpopulation = "发电速率 : " + dianLiRate.ToString("F1") + " 每秒";
+                                detailText = "发电速率 : " + dianLiRate.ToString("F1") + " 每秒";
                             }
                             break;
                         case "HuaGongChang":
@@ -301,12 +301,12 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Refinery";
-                                text_supportpopulation = "Produce resources rate : " + yuanLiaoRate.ToString("F1") + " /s";
+                                detailText = "Produce resources rate : " + yuanLiaoRate.ToString("F1") + " /s";
                             }
                             else
                             {
                                 name = "化工厂";
-                                text_supportpopulation = "生产原料速率 : " + yuanLiaoRate.ToString("F1") + " 每秒";
+                                detailText = "生产原料速率 : " + yuanLiaoRate.ToString("F1") + " 每秒";
                             }
                             break;
                         case "FangKongTa":
@@ -337,7 +337,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Panzer Factory";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel + " Vanguard : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel + " Vanguard : \n"
                                  + cost4.coin + " Gold " + cost4.dianLi + " Power " + cost4.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.MagnetronTankLevel + " Magnetron : \n"
                                  + cost5.coin + " Gold " + cost5.dianLi + " Power " + cost5.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.WarTankLevel + " Bigdaddy : \n"
                                  + cost6.coin + " Gold " + cost6.dianLi + " Power " + cost6.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.daoDaoCheLevel + " Scorpion : \n"
@@ -346,7 +346,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             else
                             {
                                 name = "战车工厂";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel + " 先锋 : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel + " 先锋 : \n"
                                  + cost4.coin + " 金币 " + cost4.dianLi + " 电力 " + cost4.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.MagnetronTankLevel + " 电磁坦克 : \n"
                                  + cost5.coin + " 金币 " + cost5.dianLi + " 电力 " + cost5.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.WarTankLevel + " 巨炮坦克 : \n"
                                  + cost6.coin + " 金币 " + cost6.dianLi + " 电力 " + cost6.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.daoDaoCheLevel + " 红旗 : \n"
@@ -363,7 +363,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Starport";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.BomberLevel + " Hammer : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.BomberLevel + " Hammer : \n"
                                  + cost8.coin + " Gold " + cost8.dianLi + " Power " + cost8.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.zhanDouJiZiDan + " Destroyer : \n"
                                  + cost9.coin + " Gold " + cost9.dianLi + " Power " + cost9.yuanLiao + " Resources\nLV" + GameManager.Instance.playerWhoCanControl.zhanDouJiJiGuang + " Ripper : \n"
                                  + cost10.coin + " Gold " + cost10.dianLi + " Power " + cost10.yuanLiao + " Resources";
@@ -371,7 +371,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             else
                             {
                                 name = "太空机场";
-                                text_supportpopulation = "LV" + GameManager.Instance.playerWhoCanControl.BomberLevel + " 战锤 : \n"
+                                detailText = "LV" + GameManager.Instance.playerWhoCanControl.BomberLevel + " 战锤 : \n"
                                  + cost8.coin + " 金币 " + cost8.dianLi + " 电力 " + cost8.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.zhanDouJiZiDan + " 毁灭者 : \n"
                                  + cost9.coin + " 金币 " + cost9.dianLi + " 电力 " + cost9.yuanLiao + " 原料\nLV" + GameManager.Instance.playerWhoCanControl.zhanDouJiJiGuang + " 撕裂者 : \n"
                                  + cost10.coin + " 金币 " + cost10.dianLi + " 电力 " + cost10.yuanLiao + " 原料";
@@ -381,7 +381,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             if (!ChangeLanguage.isOnClickBtn_Chinese)
                             {
                                 name = "Science Facility";
-                                text_supportpopulation = "Unarmored unit deffence : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
+                                detailText = "Unarmored unit deffence : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
                                 + "\nCost to upgrade :\n" + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.coin + " Gold "
                                  + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " Resources\nArmored unit deffence : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
                                   + "\nCost to upgrade :\n" + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " Gold "
@@ -392,7 +392,7 @@ public class UIShowBuildingInfo : MonoBehaviour
                             else
                             {
                                 name = "科学研究中心";
-                                text_supportpopulation = "非装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
+                                detailText = "非装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.buBingDefence.ToString()
                                 + "\n升级花费 :\n" + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.coin + " 金币 "
                                  + buildingStatus.GetComponent<BingGongChang>().BuBingDeffence.yuanLiao + " 原料\n装甲部队防御 : " + GameManager.Instance.playerWhoCanControl.zhuangJiaCheDefence.ToString()
                                   + "\n升级花费 :\n" + buildingStatus.GetComponent<BingGongChang>().ZhuangJiaCheDeffence.coin + " 金币 "
@@ -409,13 +409,13 @@ public class UIShowBuildingInfo : MonoBehaviour
                                 name = "Mech Labortary";
                                 // The upgrade cost for MechDeffence is a fixed string and is not
                                 // computed anywhere.
-                                text_supportpopulation = "\nLV" + GameManager.Instance.playerWhoCanControl.MechWarriorLevel + " MechWarrior : \n" + cost11.coin + " Gold "
+                                detailText = "\nLV" + GameManager.Instance.playerWhoCanControl.MechWarriorLevel + " MechWarrior : \n" + cost11.coin + " Gold "
                                  + cost11.dianLi + " Power\n" + cost11.yuanLiao + " Resources " + cost11.shuiJing + " Diamonds\nMechDeffence : " + GameManager.Instance.playerWhoCanControl.MechDeffence.ToString() + "\nCost to upgrade :\n500 Gold 500 Resources 1 Diamonds";
                             }
                             else
                             {
                                 name = "机甲研究中心";
-                                text_supportpopulation = "\nLV" + GameManager.Instance.playerWhoCanControl.MechWarriorLevel + " 机甲战士 : \n" + cost11.coin + " 金币 "
+                                detailText = "\nLV" + GameManager.Instance.playerWhoCanControl.MechWarriorLevel + " 机甲战士 : \n" + cost11.coin + " 金币 "
                                  + cost11.dianLi + " 电力\n" + cost11.yuanLiao + " 原料 " + cost11.shuiJing + " 钻石\n机甲防御 : " + GameManager.Instance.playerWhoCanControl.MechDeffence.ToString() + "\n升级花费 :\n500 金币 500 原料 1 钻石";
                             }
                             break;
@@ -501,12 +501,12 @@ public class UIShowBuildingInfo : MonoBehaviour
                             // In this branch HP is printed unformatted, unlike the "F1" used
                             // elsewhere.
                             Img_BuildingInfo_text.text = name + "\nLevel：" + level.ToString() + "\nHP：" + CurrentHP.ToString() + " / " + MaxHP.ToString() +
-                                                      "\n" + text_supportpopulation;
+                                                      "\n" + detailText;
                         }
                         else
                         {
                             Img_BuildingInfo_text.text = name + "\n等级：" + level.ToString() + "\n血量：" + CurrentHP.ToString() + " / " + MaxHP.ToString() +
-                                                   "\n" + text_supportpopulation;
+                                                   "\n" + detailText;
                         }
                     }
                 }
