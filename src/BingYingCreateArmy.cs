@@ -18,7 +18,7 @@ public class BingYingCreateArmy : BuildingCreateArmy
     {
         player = status.Player;
         ArmyList = player.buBingArmyList;
-        iValue = new int[ArmyList.Count];
+        spawnSlot = new int[ArmyList.Count];
     }
 
     /// <summary>
@@ -72,15 +72,15 @@ public class BingYingCreateArmy : BuildingCreateArmy
                     ChallengeQuary.instance.updateQuary(6, 1);
                 }
 
-                // Spreads spawns along x around the centre slot; with maxCount 3, iValue 0,1,2
+                // Spreads spawns along x around the centre slot; with maxCount 3, spawnSlot 0,1,2
                 // gives offsets -0.05, 0, +0.05.
-                if (iValue[choose] < maxCount / 2)
+                if (spawnSlot[choose] < maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - iValue[choose]), 0, 0);
+                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - spawnSlot[choose]), 0, 0);
                 }
-                if (iValue[choose] > maxCount / 2)
+                if (spawnSlot[choose] > maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(0.05f * (iValue[choose] - maxCount / 2), 0, 0);
+                    unit.transform.position += new Vector3(0.05f * (spawnSlot[choose] - maxCount / 2), 0, 0);
                 }
 
                 player.buBingIndex[choose]++;
@@ -106,10 +106,10 @@ public class BingYingCreateArmy : BuildingCreateArmy
                     player.buBingIndex[choose] -= 1;
                 }
 
-                iValue[choose]++;
-                if (iValue[choose] == maxCount)
+                spawnSlot[choose]++;
+                if (spawnSlot[choose] == maxCount)
                 {
-                    iValue[choose] = 0;
+                    spawnSlot[choose] = 0;
                 }
             }
             else

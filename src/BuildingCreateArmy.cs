@@ -14,7 +14,7 @@ public class BuildingCreateArmy : MonoBehaviour
     private float myTimer;
     private float waitTime;
 
-    protected int[] iValue;
+    protected int[] spawnSlot;
 
     /// <summary>
     /// Two-phase queue: the first frame with a pending entry computes its wait time, and later
@@ -55,51 +55,51 @@ public class BuildingCreateArmy : MonoBehaviour
     /// </summary>
     private float CalculateWaitTime(int index)
     {
-        float spaceArmyWaitTime = 0;
+        float armyWaitTime = 0;
         switch (ArmyList[index].GetComponent<ArmyStatus>().detailedArmyType)
         {
             case DetailedArmyTypeEnum.None:
                 break;
             case DetailedArmyTypeEnum.SpaceArmy:
-                spaceArmyWaitTime = 1;
+                armyWaitTime = 1;
                 break;
             case DetailedArmyTypeEnum.MachineGunRobot:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.WarRobot:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.WarTank:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.DoubleBarreledTank:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.MagnetronTank:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.MissileTank:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.YunShuJi:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.LaserFighter:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.Bomber:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.SpaceFighter:
-                spaceArmyWaitTime = 3;
+                armyWaitTime = 3;
                 break;
             case DetailedArmyTypeEnum.HangMu:
-                spaceArmyWaitTime = 60;
+                armyWaitTime = 60;
                 break;
             default:
                 break;
         }
 
-        return spaceArmyWaitTime;
+        return armyWaitTime;
     }
 }

@@ -17,7 +17,7 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
     {
         player = status.Player;
         ArmyList = player.kongJunArmyList;
-        iValue = new int[ArmyList.Count];
+        spawnSlot = new int[ArmyList.Count];
     }
 
     protected override void CreateArmy(int num)
@@ -65,13 +65,13 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
                 }
 
                 // With maxCount 3, successive spawns sit at x offsets -0.05, 0, +0.05.
-                if (iValue[choose] < maxCount / 2)
+                if (spawnSlot[choose] < maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - iValue[choose]), 0, 0);
+                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - spawnSlot[choose]), 0, 0);
                 }
-                if (iValue[choose] > maxCount / 2)
+                if (spawnSlot[choose] > maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(0.05f * (iValue[choose] - maxCount / 2), 0, 0);
+                    unit.transform.position += new Vector3(0.05f * (spawnSlot[choose] - maxCount / 2), 0, 0);
                 }
 
                 player.kongJunIndex[choose]++;
@@ -97,10 +97,10 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
                     player.kongJunIndex[choose] -= 1;
                 }
 
-                iValue[choose]++;
-                if (iValue[choose] == maxCount)
+                spawnSlot[choose]++;
+                if (spawnSlot[choose] == maxCount)
                 {
-                    iValue[choose] = 0;
+                    spawnSlot[choose] = 0;
                 }
             }
             else

@@ -17,7 +17,7 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
     {
         player = status.Player;
         ArmyList = player.zhuangJiaCheArmyList;
-        iValue = new int[ArmyList.Count];
+        spawnSlot = new int[ArmyList.Count];
     }
 
     protected override void CreateArmy(int num)
@@ -67,13 +67,13 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
                 }
 
                 // With maxCount 3, spawns cycle through x offsets -0.05, 0, +0.05.
-                if (iValue[choose] < maxCount/2)
+                if (spawnSlot[choose] < maxCount/2)
                 {
-                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - iValue[choose]), 0, 0);
+                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - spawnSlot[choose]), 0, 0);
                 }
-                if (iValue[choose] > maxCount/2)
+                if (spawnSlot[choose] > maxCount/2)
                 {
-                    unit.transform.position += new Vector3(0.05f * (iValue[choose] - maxCount / 2), 0, 0);
+                    unit.transform.position += new Vector3(0.05f * (spawnSlot[choose] - maxCount / 2), 0, 0);
                 }
 
                 player.zhuangJiaCheIndex[choose]++;
@@ -98,10 +98,10 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
                     player.zhuangJiaCheIndex[choose] -= 1;
                 }
 
-                iValue[choose]++;
-                if (iValue[choose] == maxCount)
+                spawnSlot[choose]++;
+                if (spawnSlot[choose] == maxCount)
                 {
-                    iValue[choose] = 0;
+                    spawnSlot[choose] = 0;
                 }
             }
             else
