@@ -48,11 +48,11 @@ public class DiBao : UnitCreateAndLevelUp
         int count = 0;
         // Total count of the player's DiBao copies multiplies the cost, because every copy is levelled
         // together.
-        DiBao[] jidis = GameObject.FindObjectsOfType<DiBao>();
-        for (int i = 0; i < jidis.Length; i++)
+        DiBao[] diBaos = GameObject.FindObjectsOfType<DiBao>();
+        for (int i = 0; i < diBaos.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (diBaos[i].player == player)
+                count += diBaos[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -64,8 +64,8 @@ public class DiBao : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.diBaoLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < diBaos.Length; i++)
+                diBaos[i].SetLevel();
 
             return true;
         }

@@ -69,11 +69,11 @@ public class DianChang : UnitCreateAndLevelUp
         int count = 0;
         // Cost scales with the total count of the player's copies, since one purchase levels every copy.
         // Example: 3 copies at a per-level cost of 20 coin costs 60.
-        DianChang[] jidis = GameObject.FindObjectsOfType<DianChang>();
-        for (int i = 0; i < jidis.Length; i++)
+        DianChang[] dianChangs = GameObject.FindObjectsOfType<DianChang>();
+        for (int i = 0; i < dianChangs.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (dianChangs[i].player == player)
+                count += dianChangs[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -85,8 +85,8 @@ public class DianChang : UnitCreateAndLevelUp
             // The shared level is raised before SetLevel so every copy picks up the new value.
             player.dianChangLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < dianChangs.Length; i++)
+                dianChangs[i].SetLevel();
 
             return true;
         }

@@ -53,11 +53,11 @@ public class FangKongTa : UnitCreateAndLevelUp
         //判断个数，数量大于1要乘进去
         int count = 0;
         // The player's own FangKongTa copies are counted so one payment covers levelling each of them.
-        FangKongTa[] jidis = GameObject.FindObjectsOfType<FangKongTa>();
-        for (int i = 0; i < jidis.Length; i++)
+        FangKongTa[] fangKongTas = GameObject.FindObjectsOfType<FangKongTa>();
+        for (int i = 0; i < fangKongTas.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (fangKongTas[i].player == player)
+                count += fangKongTas[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -69,8 +69,8 @@ public class FangKongTa : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.fangKongTaLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < fangKongTas.Length; i++)
+                fangKongTas[i].SetLevel();
 
             return true;
         }

@@ -59,11 +59,11 @@ public class HuaGongChang : UnitCreateAndLevelUp
         //判断个数，数量大于1要乘进去
         int count = 0;
         // Summed count across the player's HuaGongChang scales the cost, since each copy is levelled.
-        HuaGongChang[] jidis = GameObject.FindObjectsOfType<HuaGongChang>();
-        for (int i = 0; i < jidis.Length; i++)
+        HuaGongChang[] huaGongChangs = GameObject.FindObjectsOfType<HuaGongChang>();
+        for (int i = 0; i < huaGongChangs.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (huaGongChangs[i].player == player)
+                count += huaGongChangs[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -74,8 +74,8 @@ public class HuaGongChang : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.HuaGongChangLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < huaGongChangs.Length; i++)
+                huaGongChangs[i].SetLevel();
 
             return true;
         }

@@ -39,11 +39,11 @@ public class ZhanJiChang : UnitCreateAndLevelUp
         //判断个数，数量大于1要乘进去
         int count = 0;
         // The player's own ZhanJiChang copies are counted so one payment levels each copy.
-        ZhanJiChang[] jidis = GameObject.FindObjectsOfType<ZhanJiChang>();
-        for (int i = 0; i < jidis.Length; i++)
+        ZhanJiChang[] zhanJiChangs = GameObject.FindObjectsOfType<ZhanJiChang>();
+        for (int i = 0; i < zhanJiChangs.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (zhanJiChangs[i].player == player)
+                count += zhanJiChangs[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -54,8 +54,8 @@ public class ZhanJiChang : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.zhanJiChangLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < zhanJiChangs.Length; i++)
+                zhanJiChangs[i].SetLevel();
             return true;
         }
         UIShowRecharge.instance.Img_Recharge.gameObject.SetActive(true);

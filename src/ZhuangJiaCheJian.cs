@@ -40,11 +40,11 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
         //判断个数，数量大于1要乘进去
         int count = 0;
         // Total count across the player's ZhuangJiaCheJian multiplies the cost.
-        ZhuangJiaCheJian[] jidis = GameObject.FindObjectsOfType<ZhuangJiaCheJian>();
-        for (int i = 0; i < jidis.Length; i++)
+        ZhuangJiaCheJian[] zhuangJiaCheJians = GameObject.FindObjectsOfType<ZhuangJiaCheJian>();
+        for (int i = 0; i < zhuangJiaCheJians.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (zhuangJiaCheJians[i].player == player)
+                count += zhuangJiaCheJians[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -56,8 +56,8 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.zhuangJiaCheJianLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < zhuangJiaCheJians.Length; i++)
+                zhuangJiaCheJians[i].SetLevel();
 
             return true;
         }
