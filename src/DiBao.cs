@@ -118,8 +118,8 @@ public class DiBao : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        //算资源（初始值40，按等级/10*var+10）
-        int var = 2;
+        //算资源（初始值40，按等级/10*plusInterval+10）
+        int plusInterval = 2;
         if (level == 0)
         {
             cost.coin = 40;
@@ -128,7 +128,7 @@ public class DiBao : UnitCreateAndLevelUp
         {
             // Levels 1 to 9 cost 10 coin and levels 10 to 19 cost 12; dianLi and yuanLiao are
             // always twice the coin.
-            cost.coin = level / 10 * var + 10;
+            cost.coin = level / 10 * plusInterval + 10;
         }
 
         cost.dianLi = cost.coin * 2;
@@ -149,14 +149,14 @@ public class DiBao : UnitCreateAndLevelUp
         //升级增加伤害
         status.damage = initDamage + (status.level - 1) * 2;
         //提升升级速度 相当于提升伤害范围 按防空塔提升
-        float v = initDamgeRange;
+        float damageRange = initDamgeRange;
         // Range grows with the anti-air tower level, not this building's level. Example:
         // fangKongTaLevel 11 gives 0.3 plus 10 times 0.003, about 0.33.
         for (int i = 1; i < player.fangKongTaLevel; i++)
         {
-            v += 0.003f;
+            damageRange += 0.003f;
         }
-        status.SetDamageRange(v);
+        status.SetDamageRange(damageRange);
     }
 
 }

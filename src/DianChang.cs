@@ -137,7 +137,7 @@ public class DianChang : UnitCreateAndLevelUp
     public static Cost GetCostByTheLevel(int level)
     {
         Cost cost = new Cost();
-        int x = 5;
+        int plusInterval = 5;
 
         if (level == 0)
         {
@@ -147,7 +147,7 @@ public class DianChang : UnitCreateAndLevelUp
         {
             // Integer division makes the price step every 10 levels: levels 1 to 9 cost 20, levels
             // 10 to 19 cost 25.
-            cost.coin = level / 10 * x + 20;
+            cost.coin = level / 10 * plusInterval + 20;
         }
 
         return cost;

@@ -121,8 +121,8 @@ public class FangKongTa : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        //算资源（初始值40，按等级/10*var+10）
-        int var = 2;
+        //算资源（初始值40，按等级/10*plusInterval+10）
+        int plusInterval = 2;
         if (level == 0)
         {
             cost.coin = 40;
@@ -130,7 +130,7 @@ public class FangKongTa : UnitCreateAndLevelUp
         else
         {
             // Same step rule as DiBao: 10 coin for levels 1 to 9, 12 for 10 to 19.
-            cost.coin = level / 10 * var + 10;
+            cost.coin = level / 10 * plusInterval + 10;
         }
 
         cost.dianLi = cost.coin * 2;
@@ -151,12 +151,12 @@ public class FangKongTa : UnitCreateAndLevelUp
             status.isCanAttackUnitOnTheGround = true;
         }
         //提升升级速度 相当于提升伤害范围
-        float v = initDamgeRange;
+        float damageRange = initDamgeRange;
         // Example: level 5 gives range 0.3 plus 4 times 0.005, which is 0.32.
         for (int i = 1; i < player.fangKongTaLevel; i++)
         {
-            v += 0.005f;
+            damageRange += 0.005f;
         }
-        status.SetDamageRange(v);
+        status.SetDamageRange(damageRange);
     }
 }

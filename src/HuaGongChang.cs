@@ -124,7 +124,7 @@ public class HuaGongChang : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        int x = 5;
+        int plusInterval = 5;
 
         // Always replaced by one of the branches below.
         cost.coin = 20;
@@ -135,7 +135,7 @@ public class HuaGongChang : UnitCreateAndLevelUp
         else
         {
             // Levels 1 to 9 cost 10 coin, levels 10 to 19 cost 15.
-            cost.coin = level / 10 * x + 10;
+            cost.coin = level / 10 * plusInterval + 10;
         }
 
         return cost;

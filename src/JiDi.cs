@@ -134,7 +134,7 @@ public class JiDi : UnitCreateAndLevelUp
     public static Cost GetCostByTheLevel(int level)
     {
         Cost cost = new Cost();
-        int x = 5;
+        int plusInterval = 5;
         if (level == 0)
         {
             cost.coin = 300;
@@ -142,7 +142,7 @@ public class JiDi : UnitCreateAndLevelUp
         else
         {
             // Levels 1 to 9 cost 10 coin and levels 10 to 19 cost 15; level 0 costs 300.
-            cost.coin = level / 10 * x + 10;
+            cost.coin = level / 10 * plusInterval + 10;
         }
         return cost;
     }

@@ -105,7 +105,7 @@ public class ZhanJiChang : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        int x = 5;
+        int plusInterval = 5;
 
         //战机场初始升级150， 每升一级按入门级*5的公式计算
         if (level == 0)
@@ -116,7 +116,7 @@ public class ZhanJiChang : UnitCreateAndLevelUp
         {
             // Levels 1 to 9 cost 40 coin and levels 10 to 19 cost 45; dianLi and yuanLiao are
             // twice that.
-            cost.coin = level / 10 * x + 40;
+            cost.coin = level / 10 * plusInterval + 40;
         }
         cost.dianLi = cost.coin * 2;
         cost.yuanLiao = cost.coin * 2;

@@ -108,7 +108,7 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        int x = 5;
+        int plusInterval = 5;
 
         //科研所升级初始值100
         if (level == 0)
@@ -119,7 +119,7 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
         {
             // Levels 1 to 9 cost 20 coin and levels 10 to 19 cost 25; dianLi and yuanLiao are
             // twice that.
-            cost.coin = level / 10 * x + 20;
+            cost.coin = level / 10 * plusInterval + 20;
         }
         cost.dianLi = cost.coin * 2;
         cost.yuanLiao = cost.coin * 2;
