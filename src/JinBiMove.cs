@@ -8,7 +8,7 @@ public class JinBiMove : MonoBehaviour {
 	public Transform jinbiPos;
 	public Vector3 targetPos;
 	public int Award_Coin = 0;
-	float i = 0;
+	float progress = 0;
 	bool arrived = false;
 	Vector3 startpos;
 	// Use this for initialization
@@ -32,12 +32,12 @@ public class JinBiMove : MonoBehaviour {
 			Destroy(this.gameObject,1f);
 			}
 		 
-			i += Time.deltaTime*speed;
-		// i goes from 0 to 1 at speed per second. The sine adds one wave of height speed1 along
-		// up: +speed1 at i=0.25, -speed1 at 0.75, zero at both ends.
-		transform.position = startpos + Vector3.Lerp(Vector3.zero,jinbiPos.transform.position - startpos ,i) + transform.up*speed1*Mathf.Sin(Mathf.Lerp(-2*Mathf.PI,0,i));
+			progress += Time.deltaTime*speed;
+		// progress goes from 0 to 1 at speed per second. The sine adds one wave of height speed1 along
+		// up: +speed1 at progress=0.25, -speed1 at 0.75, zero at both ends.
+		transform.position = startpos + Vector3.Lerp(Vector3.zero,jinbiPos.transform.position - startpos ,progress) + transform.up*speed1*Mathf.Sin(Mathf.Lerp(-2*Mathf.PI,0,progress));
 		
-		// Lerp clamps i at 1, so the coin lands on the target; arrived prevents crediting twice.
+		// Lerp clamps progress at 1, so the coin lands on the target; arrived prevents crediting twice.
 		if(Vector3.Distance(transform.position,jinbiPos.transform.position)<0.02f)
 		{ GameManager.Instance.playerWhoCanControl.AddCoin_withoutdelay(Award_Coin);
 			GetComponent<AudioSource>().Play();
