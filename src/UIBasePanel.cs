@@ -45,11 +45,10 @@ public class UIBasePanel : MonoBehaviour
     /// </summary>
     public void OnRepirBtn()
     {
-        float currenthp = currentUnit.currentHp;
-        float maxhp = currentUnit.maxHp;        // 维修开始
+        // 维修开始
 
         // Repair starts only when the building is damaged.
-        if (currenthp < maxhp)
+        if (currentUnit.currentHp < currentUnit.maxHp)
         {
             currentUnit.gameObject.GetComponent<BuildingRepir>().Repir();
         }
@@ -70,11 +69,11 @@ public class UIBasePanel : MonoBehaviour
     {
         // Hidden first so target is cleared before the object it tracks is destroyed.
         OnHidePanel();
-        GameObject g = GameObject.Instantiate(JinBi,currentUnit.transform.position,JinBi.transform.rotation);
+        GameObject coin = GameObject.Instantiate(JinBi,currentUnit.transform.position,JinBi.transform.rotation);
         // The refund is worked out again in the same way so the coin award matches the figure
         // shown in the dialog.
         int _destroyCoin = currentUnit.gameObject.GetComponent<UnitCreateAndLevelUp>().CalculateTotalCostByLevel().coin * currentUnit.count / 2;     
-        g.GetComponent<JinBiMove>().Award_Coin = _destroyCoin;        
+        coin.GetComponent<JinBiMove>().Award_Coin = _destroyCoin;        
         GameObject.Destroy(currentUnit.gameObject);
     }
     /// <summary>
@@ -84,9 +83,9 @@ public class UIBasePanel : MonoBehaviour
     {
         if (target != null)
         {
-            Vector3 tempPosition = Camera.main.WorldToScreenPoint(target.position);
+            Vector3 screenPosition = Camera.main.WorldToScreenPoint(target.position);
 
-            transform.position = new Vector3(tempPosition.x, tempPosition.y);
+            transform.position = new Vector3(screenPosition.x, screenPosition.y);
         }
     }
 }
