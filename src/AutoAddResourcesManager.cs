@@ -71,10 +71,10 @@ public class AutoAddResourcesManager : MonoBehaviour
         HuaGongChangCount = 0;
         for (int i = 0; i < BaseAreaManager.instance.UnlockAreaCount; i++)
         {
-            int[] tmp = BaseAreaManager.instance.GetAreaData(i);
-            JiDiCount += tmp[0];
-            DianChangCount += tmp[1];
-            HuaGongChangCount += tmp[2];
+            int[] areaData = BaseAreaManager.instance.GetAreaData(i);
+            JiDiCount += areaData[0];
+            DianChangCount += areaData[1];
+            HuaGongChangCount += areaData[2];
         }
     }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CheckBox : MonoBehaviour
 {
     public List<Collider> others = new List<Collider>();
-    bool flag = true;
+    bool canBuild = true;
 
     void Start()
     {
@@ -35,11 +35,11 @@ public class CheckBox : MonoBehaviour
             {
                 if (others[i].CompareTag("Building") || others[i].CompareTag("Army"))
                 {
-                    flag = false;
+                    canBuild = false;
                 }
             }
         }
-        if (flag)
+        if (canBuild)
         {
             UICreateBuilding.Instance.CreateBuilding();
         }

@@ -157,9 +157,9 @@ public class JiDi : UnitCreateAndLevelUp
         // The timer resets to 0 after each drop, so time beyond the interval is lost.
         if (curTime > gaincoinInterval)
         {
-            GameObject A = Instantiate(JinBi, transform.position, JinBi.transform.rotation);
+            GameObject coin = Instantiate(JinBi, transform.position, JinBi.transform.rotation);
             // Coin value comes from the resource manager, not from this base's level.
-            A.GetComponent<JinBiMove>().Award_Coin = AutoAddResourcesManager.instance.JiDiCount;
+            coin.GetComponent<JinBiMove>().Award_Coin = AutoAddResourcesManager.instance.JiDiCount;
             curTime = 0;
         }
     }

@@ -167,9 +167,9 @@ public class UICreateBuilding : MonoBehaviour
             }
         }
 
-        var cs = currentBuilding.GetComponent<UnitCreateAndLevelUp>();
+        var buildingCreator = currentBuilding.GetComponent<UnitCreateAndLevelUp>();
         // Create returns false when the building cannot be made, and placement stops.
-        if (!cs.Create())
+        if (!buildingCreator.Create())
             return;
 
         GameObject buildingObj = Instantiate(currentBuilding, hit.point, Quaternion.identity);

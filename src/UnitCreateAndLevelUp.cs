@@ -35,10 +35,10 @@ public class UnitCreateAndLevelUp : MonoBehaviour
         if (player == null)
             player = GameManager.Instance.playerWhoCanControl;
 
-        Cost _info = CalculateTotalCostByLevel();
+        Cost cost = CalculateTotalCostByLevel();
 
         // CheckCost deducts resources on success, so Create both validates and pays.
-        if (UIShowRescources.Instance.CheckCost(_info))
+        if (UIShowRescources.Instance.CheckCost(cost))
         {
             return true;
         }
