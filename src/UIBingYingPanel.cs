@@ -29,18 +29,18 @@ public class UIBingYingPanel : UIBasePanel {
         CreateArmydialog.gameObject.SetActive(true);
         if (index == "0")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 小麻雀 数量" : "Number of Sparrow you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.SpaceArmyLevel, DetailedArmyTypeEnum.SpaceArmy));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 小麻雀 数量" : "Number of Sparrow you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.SpaceArmyLevel, DetailedArmyTypeEnum.SpaceArmy));
         }
         else if (index == "1")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 B3-600 数量" : "Number of B3-600 you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.jiJiaJiQiangLevel, DetailedArmyTypeEnum.MachineGunRobot));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 B3-600 数量" : "Number of B3-600 you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.jiJiaJiQiangLevel, DetailedArmyTypeEnum.MachineGunRobot));
         }
         else if (index == "2")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 P3-600 数量" : "Number of P3-600 you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.jiJiaPaoGuanLevel, DetailedArmyTypeEnum.WarRobot));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 P3-600 数量" : "Number of P3-600 you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, BuBing.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.jiJiaPaoGuanLevel, DetailedArmyTypeEnum.WarRobot));
         }
     }
 

@@ -27,18 +27,18 @@ public class UIZhanJiChangPanel : UIBasePanel {
         armyIndex = index;
         if (index== "0")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 战锤 数量" : "Number of Hammer you want to Create";
-            CreateArmydialog.Init(language, CreateArmy,currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.BomberLevel,DetailedArmyTypeEnum.Bomber));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 战锤 数量" : "Number of Hammer you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy,currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.BomberLevel,DetailedArmyTypeEnum.Bomber));
         }
         else if (index == "1")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 毁灭者 数量" : "Number of Destroyer you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.zhanDouJiZiDan, DetailedArmyTypeEnum.SpaceFighter));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 毁灭者 数量" : "Number of Destroyer you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.zhanDouJiZiDan, DetailedArmyTypeEnum.SpaceFighter));
         }
         else if (index == "2")
         {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 撕裂者 数量" : "Number of Ripper you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.zhanDouJiJiGuang, DetailedArmyTypeEnum.LaserFighter));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 撕裂者 数量" : "Number of Ripper you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, KongJun.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.zhanDouJiJiGuang, DetailedArmyTypeEnum.LaserFighter));
         }
     }
     

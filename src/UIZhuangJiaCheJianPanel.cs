@@ -28,20 +28,20 @@ public class UIZhuangJiaCheJianPanel : UIBasePanel {
         // Each branch gives its own localised prompt and the cost at that unit's level to the
         // dialog.
         if (index == "0") {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 先锋坦克 数量" : "Number of Vanguard you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel,DetailedArmyTypeEnum.DoubleBarreledTank));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 先锋坦克 数量" : "Number of Vanguard you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.DoubleBarreledTankLevel,DetailedArmyTypeEnum.DoubleBarreledTank));
         }
         else if (index == "1") {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 电磁坦克 数量" : "Number of Magnetron you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count,ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.MagnetronTankLevel,DetailedArmyTypeEnum.MagnetronTank));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 电磁坦克 数量" : "Number of Magnetron you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count,ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.MagnetronTankLevel,DetailedArmyTypeEnum.MagnetronTank));
         }
         else if (index == "2") {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 巨炮坦克 数量" : "Number of Bigdaddy you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.WarTankLevel, DetailedArmyTypeEnum.WarTank));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 巨炮坦克 数量" : "Number of Bigdaddy you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.WarTankLevel, DetailedArmyTypeEnum.WarTank));
         }
         else if (index == "3") {
-            string language = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 红旗 数量" : "Number of Scorpion you want to Create";
-            CreateArmydialog.Init(language, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.daoDaoCheLevel, DetailedArmyTypeEnum.MissileTank));
+            string prompt = ChangeLanguage.isOnClickBtn_Chinese ? "一次创建的 红旗 数量" : "Number of Scorpion you want to Create";
+            CreateArmydialog.Init(prompt, CreateArmy, currentUnit.count, ZhuangJiaChe.CalculateTotalCost(GameManager.Instance.playerWhoCanControl.daoDaoCheLevel, DetailedArmyTypeEnum.MissileTank));
         }
     }
     
