@@ -41,14 +41,14 @@ public class BingYingCreateArmy : BuildingCreateArmy
             units.Clear();
             // Collects this player's units of the chosen type among the siblings under the parent,
             // rebuilt every iteration so units spawned or merged earlier in this loop are counted.
-            ArmyStatus[] Us = transform.parent.GetComponentsInChildren<ArmyStatus>();
-            foreach (ArmyStatus U in Us)
+            ArmyStatus[] armies = transform.parent.GetComponentsInChildren<ArmyStatus>();
+            foreach (ArmyStatus army in armies)
             {
-                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == U.detailedArmyType && U.playerName == player.playerName)
+                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == army.detailedArmyType && army.playerName == player.playerName)
                 {
-                    if (U.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
+                    if (army.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
                     {
-                        units.Add(U.GetComponent<ArmyStatus>());
+                        units.Add(army.GetComponent<ArmyStatus>());
                     }
                 }
             }

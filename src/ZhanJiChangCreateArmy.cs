@@ -35,14 +35,14 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
 
             units.Clear();
             // Rebuilt every iteration so spawns and merges from earlier in this loop are counted.
-            ArmyStatus[] Us = transform.parent.GetComponentsInChildren<ArmyStatus>();
-            foreach (ArmyStatus U in Us)
+            ArmyStatus[] armies = transform.parent.GetComponentsInChildren<ArmyStatus>();
+            foreach (ArmyStatus army in armies)
             {
-                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == U.detailedArmyType && U.playerName == player.playerName)
+                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == army.detailedArmyType && army.playerName == player.playerName)
                 {
-                    if (U.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
+                    if (army.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
                     {
-                        units.Add(U.GetComponent<ArmyStatus>());
+                        units.Add(army.GetComponent<ArmyStatus>());
                     }
                 }
             }
