@@ -17,7 +17,7 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
     {
         player = status.Player;
         ArmyList = player.kongJunArmyList;
-        iValue = new int[ArmyList.Count];
+        spawnSlot = new int[ArmyList.Count];
     }
 
     protected override void CreateArmy(int num)
@@ -35,14 +35,14 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
 
             units.Clear();
             // Rebuilt every iteration so spawns and merges from earlier in this loop are counted.
-            ArmyStatus[] Us = transform.parent.GetComponentsInChildren<ArmyStatus>();
-            foreach (ArmyStatus U in Us)
+            ArmyStatus[] armies = transform.parent.GetComponentsInChildren<ArmyStatus>();
+            foreach (ArmyStatus army in armies)
             {
-                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == U.detailedArmyType && U.playerName == player.playerName)
+                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == army.detailedArmyType && army.playerName == player.playerName)
                 {
-                    if (U.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
+                    if (army.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
                     {
-                        units.Add(U.GetComponent<ArmyStatus>());
+                        units.Add(army.GetComponent<ArmyStatus>());
                     }
                 }
             }
@@ -65,13 +65,13 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
                 }
 
                 // With maxCount 3, successive spawns sit at x offsets -0.05, 0, +0.05.
-                if (iValue[choose] < maxCount / 2)
+                if (spawnSlot[choose] < maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - iValue[choose]), 0, 0);
+                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - spawnSlot[choose]), 0, 0);
                 }
-                if (iValue[choose] > maxCount / 2)
+                if (spawnSlot[choose] > maxCount / 2)
                 {
-                    unit.transform.position += new Vector3(0.05f * (iValue[choose] - maxCount / 2), 0, 0);
+                    unit.transform.position += new Vector3(0.05f * (spawnSlot[choose] - maxCount / 2), 0, 0);
                 }
 
                 player.kongJunIndex[choose]++;
@@ -97,10 +97,10 @@ public class ZhanJiChangCreateArmy : BuildingCreateArmy
                     player.kongJunIndex[choose] -= 1;
                 }
 
-                iValue[choose]++;
-                if (iValue[choose] == maxCount)
+                spawnSlot[choose]++;
+                if (spawnSlot[choose] == maxCount)
                 {
-                    iValue[choose] = 0;
+                    spawnSlot[choose] = 0;
                 }
             }
             else

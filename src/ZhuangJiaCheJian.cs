@@ -40,11 +40,11 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
         //判断个数，数量大于1要乘进去
         int count = 0;
         // Total count across the player's ZhuangJiaCheJian multiplies the cost.
-        ZhuangJiaCheJian[] jidis = GameObject.FindObjectsOfType<ZhuangJiaCheJian>();
-        for (int i = 0; i < jidis.Length; i++)
+        ZhuangJiaCheJian[] zhuangJiaCheJians = GameObject.FindObjectsOfType<ZhuangJiaCheJian>();
+        for (int i = 0; i < zhuangJiaCheJians.Length; i++)
         {
-            if (jidis[i].player == player)
-                count += jidis[i].GetComponent<UnitStatus>().count;
+            if (zhuangJiaCheJians[i].player == player)
+                count += zhuangJiaCheJians[i].GetComponent<UnitStatus>().count;
         }
         if (count > 1)
         {
@@ -56,8 +56,8 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
             levelUpPool.SetFollowParticle(levelUpPosition.transform);
             player.zhuangJiaCheJianLevel++;
 
-            for (int i = 0; i < jidis.Length; i++)
-                jidis[i].SetLevel();
+            for (int i = 0; i < zhuangJiaCheJians.Length; i++)
+                zhuangJiaCheJians[i].SetLevel();
 
             return true;
         }
@@ -108,7 +108,7 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
     {
         Cost cost = new Cost();
 
-        int x = 5;
+        int plusInterval = 5;
 
         //科研所升级初始值100
         if (level == 0)
@@ -119,7 +119,7 @@ public class ZhuangJiaCheJian : UnitCreateAndLevelUp
         {
             // Levels 1 to 9 cost 20 coin and levels 10 to 19 cost 25; dianLi and yuanLiao are
             // twice that.
-            cost.coin = level / 10 * x + 20;
+            cost.coin = level / 10 * plusInterval + 20;
         }
         cost.dianLi = cost.coin * 2;
         cost.yuanLiao = cost.coin * 2;

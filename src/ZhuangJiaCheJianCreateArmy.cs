@@ -17,7 +17,7 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
     {
         player = status.Player;
         ArmyList = player.zhuangJiaCheArmyList;
-        iValue = new int[ArmyList.Count];
+        spawnSlot = new int[ArmyList.Count];
     }
 
     protected override void CreateArmy(int num)
@@ -36,14 +36,14 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
             units.Clear();
             // Recounted each iteration so spawns and merges made earlier in this loop are
             // included.
-            ArmyStatus[] Us = transform.parent.GetComponentsInChildren<ArmyStatus>();
-            foreach (ArmyStatus U in Us)
+            ArmyStatus[] armies = transform.parent.GetComponentsInChildren<ArmyStatus>();
+            foreach (ArmyStatus army in armies)
             {
-                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == U.detailedArmyType && U.playerName == player.playerName)
+                if (ArmyList[choose].GetComponent<ArmyStatus>().detailedArmyType == army.detailedArmyType && army.playerName == player.playerName)
                 {
-                    if (U.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
+                    if (army.BaseAreaIndex == BaseAreaManager.instance.BaseIndex || player == GameManager.Instance.playerWhoCannotControl)
                     {
-                        units.Add(U.GetComponent<ArmyStatus>());
+                        units.Add(army.GetComponent<ArmyStatus>());
                     }
                 }
             }
@@ -67,13 +67,13 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
                 }
 
                 // With maxCount 3, spawns cycle through x offsets -0.05, 0, +0.05.
-                if (iValue[choose] < maxCount/2)
+                if (spawnSlot[choose] < maxCount/2)
                 {
-                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - iValue[choose]), 0, 0);
+                    unit.transform.position += new Vector3(-0.05f * (maxCount / 2 - spawnSlot[choose]), 0, 0);
                 }
-                if (iValue[choose] > maxCount/2)
+                if (spawnSlot[choose] > maxCount/2)
                 {
-                    unit.transform.position += new Vector3(0.05f * (iValue[choose] - maxCount / 2), 0, 0);
+                    unit.transform.position += new Vector3(0.05f * (spawnSlot[choose] - maxCount / 2), 0, 0);
                 }
 
                 player.zhuangJiaCheIndex[choose]++;
@@ -98,10 +98,10 @@ public class ZhuangJiaCheJianCreateArmy : BuildingCreateArmy
                     player.zhuangJiaCheIndex[choose] -= 1;
                 }
 
-                iValue[choose]++;
-                if (iValue[choose] == maxCount)
+                spawnSlot[choose]++;
+                if (spawnSlot[choose] == maxCount)
                 {
-                    iValue[choose] = 0;
+                    spawnSlot[choose] = 0;
                 }
             }
             else
