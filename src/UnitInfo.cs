@@ -90,7 +90,7 @@ public class UnitInfo : MonoBehaviour
     [HideInInspector]
     public string[] tempResources;
     [HideInInspector]
-    byte[] B;
+    byte[] replyBytes;
     [HideInInspector]
     public string[] TempInfo;
     [HideInInspector]
@@ -199,7 +199,7 @@ public class UnitInfo : MonoBehaviour
         BaseAreaManager.instance.BaseAreaBuildingData[BaseAreaManager.instance.BaseIndex] = Buildingdata;
         BaseAreaManager.instance.BaseAreaArmyData[BaseAreaManager.instance.BaseIndex] = Armydata;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < BaseAreaManager.BaseAreaTotalCount; i++)
         {
             if (i != BaseAreaManager.instance.BaseIndex)
             {
@@ -220,8 +220,8 @@ public class UnitInfo : MonoBehaviour
         form.AddField("password", RegisterPanel.instance.password_input.text);
         WWW postData = new WWW(RegisterUrl, form);
         yield return postData;
-        B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        replyBytes = postData.bytes;
+        CanLogin = Encoding.ASCII.GetString(replyBytes);
         if (CanLogin != "1")
         {
             XiaFangTiShi.SetActive(true);
@@ -260,8 +260,8 @@ public class UnitInfo : MonoBehaviour
         form.AddField("password", LoginPanel.instance.password_filed.text);
         WWW postData = new WWW(LOGINurl, form);
         yield return postData;
-        B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        replyBytes = postData.bytes;
+        CanLogin = Encoding.ASCII.GetString(replyBytes);
         if (CanLogin == "1")
         {
             PlayersSave.instance.UserName = LoginPanel.instance.username_filed.text;
@@ -270,11 +270,11 @@ public class UnitInfo : MonoBehaviour
             {
                 PlayerPrefs.SetString("LastUserName", LoginPanel.instance.username_filed.text);
                 PlayerPrefs.SetString("LastPassword", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(LoginPanel.instance.password_filed.text), null, DataProtectionScope.CurrentUser)));
-                PlayerPrefs.SetString("RememberUserName", true ? "true" : "false");
+                PlayerPrefs.SetString("RememberUserName", "true");
             }
             else
             {
-                PlayerPrefs.SetString("RememberUserName", false ? "true" : "false");
+                PlayerPrefs.SetString("RememberUserName", "false");
             }
 
             isOnline = "1";
@@ -297,15 +297,15 @@ public class UnitInfo : MonoBehaviour
 
     }
 
-    float i = 0;
+    float locationTipTime = 0;
     IEnumerator ShowAR_locationTip()
     {
         yield return new WaitForSeconds(3.2f);
         XiaFangTiShi1.SetActive(true);
         XiaFangTiShi1.transform.GetChild(0).GetComponent<Text>().text = ChangeLanguage.isOnClickBtn_Chinese ? "请在白色方框内点击放置指挥中心" : "Press on white frame to locate your base";
-        while (i < 20f)
+        while (locationTipTime < 20f)
         {
-            i += Time.deltaTime;
+            locationTipTime += Time.deltaTime;
             if (GameObject.Find("HitCubeParent").transform.position.y > -3f)
             {
                 if (GameObject.Find("HitCubeParent").transform.position.y < 3f)
@@ -374,7 +374,7 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(url, form);
         yield return postData;
 
-        B = postData.bytes;
+        replyBytes = postData.bytes;
     }
 
     public IEnumerator SendInfo_Editor(string _sdata, string _PlayerName)
@@ -384,9 +384,8 @@ public class UnitInfo : MonoBehaviour
         form_R.AddField("password", _PlayerName);
         WWW postData_R = new WWW(RegisterUrl, form_R);
         yield return postData_R;
-        byte[] _Br = postData_R.bytes;
-        string _Info_Getr = Encoding.ASCII.GetString(_Br);
-        if (_Info_Getr == "1")
+        string registerReply = Encoding.ASCII.GetString(postData_R.bytes);
+        if (registerReply == "1")
         {
             Debug.Log("创建模式注册成功");
         }
@@ -400,9 +399,8 @@ public class UnitInfo : MonoBehaviour
         form_L.AddField("password", _PlayerName);
         WWW postData_L = new WWW(LOGINurl, form_L);
         yield return postData_L;
-        byte[] _BL = postData_L.bytes;
-        string _Info_GetL = Encoding.ASCII.GetString(_BL);
-        if (_Info_GetL == "1")
+        string loginReply = Encoding.ASCII.GetString(postData_L.bytes);
+        if (loginReply == "1")
         {
             Debug.Log("创建模式登陆成功");
         }
@@ -427,8 +425,8 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(SetInfoUrl, form);
         yield return postData;
 
-        B = postData.bytes;
-        CanLogin = Encoding.ASCII.GetString(B);
+        replyBytes = postData.bytes;
+        CanLogin = Encoding.ASCII.GetString(replyBytes);
         if (_Name == "AA")
         {
             BaseAreaManager.instance.wholeData = CanLogin;
@@ -454,11 +452,11 @@ public class UnitInfo : MonoBehaviour
         {
             GameManager.Instance.playerWhoCanControl.coin = int.Parse(tempResources[1]);
             GameManager.Instance.playerWhoCanControl.shuiJing = (int.Parse(tempResources[2]));
-            var temp = tempResources[3].Split('/');
-            if (temp.Length > 1)
+            var renKouParts = tempResources[3].Split('/');
+            if (renKouParts.Length > 1)
             {
-                GameManager.Instance.playerWhoCanControl.renKouNow = int.Parse(temp[0]);
-                GameManager.Instance.playerWhoCanControl.renKou = int.Parse(temp[1]);
+                GameManager.Instance.playerWhoCanControl.renKouNow = int.Parse(renKouParts[0]);
+                GameManager.Instance.playerWhoCanControl.renKou = int.Parse(renKouParts[1]);
             }
             GameManager.Instance.playerWhoCanControl.dianLi = int.Parse(tempResources[4]);
             GameManager.Instance.playerWhoCanControl.yuanLiao = (int.Parse(tempResources[5]));
@@ -813,8 +811,8 @@ public class UnitInfo : MonoBehaviour
         form.AddField("state", MatchPlayerManage._instance.Num);
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
-        B = postData.bytes;
-        CanLogin = Encoding.UTF8.GetString(B);
+        replyBytes = postData.bytes;
+        CanLogin = Encoding.UTF8.GetString(replyBytes);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length >= 10)
         {
@@ -844,8 +842,8 @@ public class UnitInfo : MonoBehaviour
         form.AddField("state", "3");
         WWW postData = new WWW(MatchPKUrl, form);
         yield return postData;
-        B = postData.bytes;
-        CanLogin = Encoding.UTF8.GetString(B);
+        replyBytes = postData.bytes;
+        CanLogin = Encoding.UTF8.GetString(replyBytes);
         tempStrings = CanLogin.Split(',');
         if (tempStrings.Length > 0)
         {
@@ -861,8 +859,8 @@ public class UnitInfo : MonoBehaviour
                 form.AddField("state", "4");
                 postData = new WWW(MatchPKUrl, form);
                 yield return postData;
-                B = postData.bytes;
-                CanLogin = Encoding.UTF8.GetString(B);
+                replyBytes = postData.bytes;
+                CanLogin = Encoding.UTF8.GetString(replyBytes);
                 tempStrings = CanLogin.Split(',');
                 if (tempStrings.Length > 0)
                 {
@@ -878,8 +876,8 @@ public class UnitInfo : MonoBehaviour
                         form.AddField("state", "2");
                         postData = new WWW(MatchPKUrl, form);
                         yield return postData;
-                        B = postData.bytes;
-                        CanLogin = Encoding.UTF8.GetString(B);
+                        replyBytes = postData.bytes;
+                        CanLogin = Encoding.UTF8.GetString(replyBytes);
                         tempStrings = CanLogin.Split(',');
                         if (tempStrings.Length > 0)
                         {
@@ -895,8 +893,8 @@ public class UnitInfo : MonoBehaviour
                                 form.AddField("state", "5");
                                 postData = new WWW(MatchPKUrl, form);
                                 yield return postData;
-                                B = postData.bytes;
-                                CanLogin = Encoding.UTF8.GetString(B);
+                                replyBytes = postData.bytes;
+                                CanLogin = Encoding.UTF8.GetString(replyBytes);
                                 tempStrings = CanLogin.Split(',');
                                 if (tempStrings.Length > 0)
                                 {
@@ -912,8 +910,8 @@ public class UnitInfo : MonoBehaviour
                                         form.AddField("state", "1");
                                         postData = new WWW(MatchPKUrl, form);
                                         yield return postData;
-                                        B = postData.bytes;
-                                        CanLogin = Encoding.UTF8.GetString(B);
+                                        replyBytes = postData.bytes;
+                                        CanLogin = Encoding.UTF8.GetString(replyBytes);
                                         tempStrings = CanLogin.Split(',');
                                         if (tempStrings.Length > 0)
                                         {
@@ -952,8 +950,8 @@ public class UnitInfo : MonoBehaviour
         WWW postData = new WWW(SetInfoUrl, form);
         yield return postData;
 
-        B = postData.bytes;
-        Databbb = Encoding.ASCII.GetString(B);
+        replyBytes = postData.bytes;
+        Databbb = Encoding.ASCII.GetString(replyBytes);
     }
 
     /// <summary>
@@ -1050,10 +1048,10 @@ public class UnitInfo : MonoBehaviour
     public void OnExitSaveInfo()
     {
         dialog.gameObject.SetActive(true);
-        dialog.Init(ChangeLanguage.isOnClickBtn_Chinese ? "您确定要退出游戏吗?" : "Are you sure you want to quit the game?", exit);
+        dialog.Init(ChangeLanguage.isOnClickBtn_Chinese ? "您确定要退出游戏吗?" : "Are you sure you want to quit the game?", SaveAndQuit);
     }
 
-    private void exit()
+    private void SaveAndQuit()
     {
         IsOnSend = false;
         isOnline = "2";
@@ -1084,5 +1082,4 @@ public class UnitInfo : MonoBehaviour
     string startUnit;
     string isOnline;
 
-    private static Dictionary<string, int> ew;
 }
