@@ -152,7 +152,7 @@ public class AsynClient : MonoBehaviour
             content = AddBagHead(content, bagtype);
             clientSocket.BeginSend(content, 0, content.Length, 0, (asynResult) =>
             {
-                int lenth = clientSocket.EndSend(asynResult);
+                clientSocket.EndSend(asynResult);
             }, null);
         }
         catch

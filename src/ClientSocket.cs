@@ -32,7 +32,7 @@ public class ClientSocket : MonoBehaviour
     private bool canExchangeMessage = true;
 
     //create a new thread to receive message
-    private Thread t;
+    private Thread receiveThread;
 
     /// <summary>
     /// Seconds between reconnect attempts while the socket is not connected.
@@ -41,7 +41,6 @@ public class ClientSocket : MonoBehaviour
     private float timer;
     public int post;
 
-    private static Dictionary<string, int> df;
     // Use this for initialization
     private void Start()
     {
@@ -102,8 +101,8 @@ public class ClientSocket : MonoBehaviour
         }
         clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         clientSocket.Connect(ipAddress, port);
-        t = new Thread(ReceiveMessage);
-        t.Start();
+        receiveThread = new Thread(ReceiveMessage);
+        receiveThread.Start();
     }
 
     private new void SendMessage(string message)
@@ -148,32 +147,31 @@ public class ClientSocket : MonoBehaviour
 
     /// <summary>
     /// Messages take the form "code|payload". Codes 2, 4, 7 and unknown codes are ignored. For
-    /// codes 0, 1, 6 and 10, a message without '|' has no temps[1] and throws
+    /// codes 0, 1, 6 and 10, a message without '|' has no parts[1] and throws
     /// IndexOutOfRangeException.
     /// </summary>
     public void ProcessMessage(string message)
     {
-        string temp = message;
-        string[] temps = temp.Split('|');
-        switch (temps[0])
+        string[] parts = message.Split('|');
+        switch (parts[0])
         {
             case "0":
-                LoginManage._instance.Register(temps[1]);
+                LoginManage._instance.Register(parts[1]);
                 break;
             case "1":
-                LoginManage._instance.Login(temps[1]);
+                LoginManage._instance.Login(parts[1]);
                 break;
             case "2":
                 break;
             case "4":
                 break;
             case "6":
-                MatchPlayerManage._instance.iniMatchPlayerItemInMatchList(temps[1]);
+                MatchPlayerManage._instance.iniMatchPlayerItemInMatchList(parts[1]);
                 break;
             case "7":
                 break;
             case "10"://战斗记录
-                MatchPlayerManage._instance.iniBattlesLogItemInBattlesList(temps[1]);
+                MatchPlayerManage._instance.iniBattlesLogItemInBattlesList(parts[1]);
                 break;
             default:
                 break;
@@ -184,9 +182,9 @@ public class ClientSocket : MonoBehaviour
     /// Convert.ToSingle parses with the current culture and throws FormatException on text it
     /// cannot parse.
     /// </summary>
-    public Vector3 StringToVector3(string a, string b, string c)
+    public Vector3 StringToVector3(string x, string y, string z)
     {
-        return new Vector3(System.Convert.ToSingle(a), System.Convert.ToSingle(b), System.Convert.ToSingle(c));
+        return new Vector3(System.Convert.ToSingle(x), System.Convert.ToSingle(y), System.Convert.ToSingle(z));
     }
 
     public Quaternion StringToQuaternion(string w, string x, string y, string z)
