@@ -14,7 +14,7 @@ public class PlayersSave : MonoBehaviour
     public string PlayerDate;
     public string PlayerQuary;
     public string PlayerSkill;
-    private bool get;
+    private bool loaded;
     void Awake()
     {
         instance = this;
@@ -26,9 +26,9 @@ public class PlayersSave : MonoBehaviour
         if (UserName != string.Empty)
         {
            
-            if (!get)
+            if (!loaded)
             {
-                get = true;
+                loaded = true;
                 PlayerLevel = PlayerPrefs.GetString(UserName+"_level");
                 PlayerDeffence = PlayerPrefs.GetString(UserName+"_deffence");
                 PlayerDate = PlayerPrefs.GetString(UserName + "_date");

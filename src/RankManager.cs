@@ -14,12 +14,12 @@ public class RankManager : MonoBehaviour
     public Image PlayerEXPRankItem;
     public Image PlayerForceRankeItem;
 
-    private RankItem[] RankItem;
+    private RankItem[] rankItems;
     void Awake()
     {
         // UpdateRank uses the first RankTotalNum entries, so at least 50 RankItem children are
         // needed.
-        RankItem = GetComponentsInChildren<RankItem>();
+        rankItems = GetComponentsInChildren<RankItem>();
         EXPRankUrl = "http://" + AsynClient.instance.IP + "/game/index.php/Home/Game/rankingExp";
         ForceRankUrl = "http://" + AsynClient.instance.IP + "/game/index.php/Home/Game/rankingCE";
     }
@@ -34,8 +34,7 @@ public class RankManager : MonoBehaviour
         form.AddField("username", UnitInfo.instance.SaveUserName);
         WWW postData = new WWW(EXPRankUrl, form);//也可以不带数据  
         yield return postData;
-        byte[] B = postData.bytes;
-        EXPRankData = System.Text.Encoding.UTF8.GetString(B);
+        EXPRankData = System.Text.Encoding.UTF8.GetString(postData.bytes);
     }
 
     IEnumerator SetForceRank()
@@ -44,8 +43,7 @@ public class RankManager : MonoBehaviour
         form.AddField("username", UnitInfo.instance.SaveUserName);
         WWW postData = new WWW(ForceRankUrl, form);//也可以不带数据  
         yield return postData;
-        byte[] B = postData.bytes;
-        ForceRankData = System.Text.Encoding.UTF8.GetString(B);
+        ForceRankData = System.Text.Encoding.UTF8.GetString(postData.bytes);
     }
     /// <summary>
     /// Rows are hidden while the request runs and shown again once the reply has arrived; an empty
@@ -55,7 +53,7 @@ public class RankManager : MonoBehaviour
     {
         for (int a = 0; a < RankTotalNum; a++)
         {
-            RankItem[a].gameObject.SetActive(false);
+            rankItems[a].gameObject.SetActive(false);
         }
         if (isEXPRANK)
         {
@@ -69,7 +67,7 @@ public class RankManager : MonoBehaviour
 
             for (int a = 0; a < RankTotalNum; a++)
             {
-                RankItem[a].gameObject.SetActive(true);
+                rankItems[a].gameObject.SetActive(true);
             }
             PlayerEXPRankItem.transform.parent.gameObject.SetActive(true);
 
@@ -79,11 +77,11 @@ public class RankManager : MonoBehaviour
             {
                 string[] singleData = tempData[a].Split(',');
                 //图片
-                RankItem[a].Img.sprite = UIInformationPanel.instance.TitleImg[GetTitle(float.Parse(singleData[1])) / 5];
+                rankItems[a].Img.sprite = UIInformationPanel.instance.TitleImg[GetTitle(float.Parse(singleData[1])) / 5];
                 //名称
-                RankItem[a].transform.GetChild(1).GetComponent<Text>().text = singleData[0];
+                rankItems[a].transform.GetChild(1).GetComponent<Text>().text = singleData[0];
                 //经验
-                RankItem[a].transform.GetChild(3).GetComponent<Text>().text = singleData[1].Split('.')[0];
+                rankItems[a].transform.GetChild(3).GetComponent<Text>().text = singleData[1].Split('.')[0];
             }
 
             //将自己的数据显示出来
@@ -109,7 +107,7 @@ public class RankManager : MonoBehaviour
 
             for (int a = 0; a < RankTotalNum; a++)
             {
-                RankItem[a].gameObject.SetActive(true);
+                rankItems[a].gameObject.SetActive(true);
             }
             PlayerForceRankeItem.gameObject.SetActive(true);
 
@@ -120,11 +118,11 @@ public class RankManager : MonoBehaviour
                 string[] singleData = tempData[a].Split(',');
 
                 //图片
-                RankItem[a].Img.enabled = false;
+                rankItems[a].Img.enabled = false;
                 //名称
-                RankItem[a].transform.GetChild(1).GetComponent<Text>().text = singleData[0];
+                rankItems[a].transform.GetChild(1).GetComponent<Text>().text = singleData[0];
                 //分数
-                RankItem[a].transform.GetChild(3).GetComponent<Text>().text = singleData[1].Split('.')[0];
+                rankItems[a].transform.GetChild(3).GetComponent<Text>().text = singleData[1].Split('.')[0];
             }
             //将自己的数据显示出来
             string[] PlayerData = tempData[RankTotalNum].Split(',');
