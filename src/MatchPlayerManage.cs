@@ -239,8 +239,8 @@ public class MatchPlayerManage : MonoBehaviour
     {
         // Destroy takes effect at the end of the frame, so old items still exist for the rest of
         // this call.
-        MatchPlayerItem[] temps = matchList.GetComponentsInChildren<MatchPlayerItem>();
-        foreach (MatchPlayerItem item in temps)
+        MatchPlayerItem[] oldItems = matchList.GetComponentsInChildren<MatchPlayerItem>();
+        foreach (MatchPlayerItem item in oldItems)
         {
             Destroy(item.gameObject);
         }
@@ -251,8 +251,8 @@ public class MatchPlayerManage : MonoBehaviour
         {
             if (item != string.Empty)
             {
-                MatchPlayerItem temp = Instantiate(matchPlayerItem, matchList.transform).GetComponent<MatchPlayerItem>();
-                temp.playerName = item;
+                MatchPlayerItem newItem = Instantiate(matchPlayerItem, matchList.transform).GetComponent<MatchPlayerItem>();
+                newItem.playerName = item;
             }
         }
 
@@ -264,8 +264,8 @@ public class MatchPlayerManage : MonoBehaviour
     /// </summary>
     public void iniBattlesLogItemInBattlesList(string s)//前端显示战斗记录
     {
-        MatchPlayerItem[] temps = battlesList.GetComponentsInChildren<MatchPlayerItem>();
-        foreach (MatchPlayerItem item in temps)
+        MatchPlayerItem[] oldItems = battlesList.GetComponentsInChildren<MatchPlayerItem>();
+        foreach (MatchPlayerItem item in oldItems)
         {
             Destroy(item.gameObject);
         }
@@ -274,8 +274,8 @@ public class MatchPlayerManage : MonoBehaviour
         {
             if (item != string.Empty)
             {
-                MatchPlayerItem temp = Instantiate(matchPlayerItem, battlesList.transform).GetComponent<MatchPlayerItem>();
-                temp.playerName = item;
+                MatchPlayerItem newItem = Instantiate(matchPlayerItem, battlesList.transform).GetComponent<MatchPlayerItem>();
+                newItem.playerName = item;
             }
         }
 

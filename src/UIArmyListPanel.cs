@@ -16,7 +16,7 @@ public class UIArmyListPanel : MonoBehaviour
 
     public List<ArmyStatus> allArmyList = new List<ArmyStatus>();
 
-    string message = "@";
+    string separator = "@";
 
     void Start()
     {
@@ -32,23 +32,23 @@ public class UIArmyListPanel : MonoBehaviour
     public void OnSendButtonDown()
     {
         // "7" leads the message, followed by "|" and the player name.
-        string str = "7" + "|" + playerName;
+        string header = "7" + "|" + playerName;
         ArmyCount.Clear();
         for (int i = 0; i < inputFieldList.Count; i++)
         {
-            string num = inputFieldList[i].text;
+            string countText = inputFieldList[i].text;
             // An empty field, or other text that is not a number, counts as zero.
-            if (num == string.Empty)
+            if (countText == string.Empty)
             {
-                num = "0";
+                countText = "0";
             }
             int count;
-            int.TryParse(num, out count);
+            int.TryParse(countText, out count);
             // ArmyCount holds this send's counts only.
             ArmyCount.Add(count);
         }
-        // The queued text is the header, message and the counts in field order, e.g. "7|name@3,0".
-        ClientSocket.sendMessageList.Add(str + message + string.Join(",", ArmyCount));
+        // The queued text is the header, separator and the counts in field order, e.g. "7|name@3,0".
+        ClientSocket.sendMessageList.Add(header + separator + string.Join(",", ArmyCount));
     }
 
     public void OnCloseButtonDown()
