@@ -50,48 +50,48 @@ public class RotateToTarget : MonoBehaviour
             target_.y = 0;
             Vector3 curPos = status.transform.position;
             curPos.y = 0;
-            Vector3 curPos_;
+            Vector3 muzzlePos;
             if ((status as MechStatus).LoadedWeaponType == MechWeaponType.MHProtonCannon)
             {
-                curPos_ = curPos - status.transform.right * leftR;
-                curPos_.y = 0;
-                float D1O = Vector3.Distance(curPos, target_);
-                float D1N = Vector3.Distance(curPos_, target_);
+                muzzlePos = curPos - status.transform.right * leftR;
+                muzzlePos.y = 0;
+                float centreDist = Vector3.Distance(curPos, target_);
+                float muzzleDist = Vector3.Distance(muzzlePos, target_);
                 // When the target is closer than the offset, this is above 1 and Acos returns NaN.
-                float toLerp1 = leftR / D1O;
+                float offsetRatio = leftR / centreDist;
                 // Law of cosines: this is the cosine of the angle at the mech between the target
-                // and the offset point. It is used with asin-style leftR/D1O so the offset muzzle,
-                // rather than the centre, points at the target.
-                float cosToLerp1 = (D1O * D1O + leftR * leftR - D1N * D1N) / (2 * D1O * leftR);
+                // and the offset point. It is used with asin-style leftR/centreDist so the offset
+                // muzzle, rather than the centre, points at the target.
+                float cosOffsetAngle = (centreDist * centreDist + leftR * leftR - muzzleDist * muzzleDist) / (2 * centreDist * leftR);
                 float yRotate;
                 // The sign of the correction depends on whether the target is in front of or
                 // behind the mech.
                 if (Vector3.Dot(status.transform.forward, target_ - curPos) >= 0)
                 {
-                    yRotate = 57.29578f * (Mathf.Acos(cosToLerp1) - Mathf.Acos(toLerp1));
+                    yRotate = Mathf.Rad2Deg * (Mathf.Acos(cosOffsetAngle) - Mathf.Acos(offsetRatio));
                 }
                 else
                 {
-                    yRotate = 57.29578f * (-Mathf.Acos(cosToLerp1) - Mathf.Acos(toLerp1));
+                    yRotate = Mathf.Rad2Deg * (-Mathf.Acos(cosOffsetAngle) - Mathf.Acos(offsetRatio));
                 }
                 rotate = status.transform.rotation * Quaternion.AngleAxis(yRotate, Vector3.up);
             }
             else
             {
-                curPos_ = curPos + status.transform.right * rightR;
-                curPos_.y = 0;
-                float D1O = Vector3.Distance(curPos, target_);
-                float D1N = Vector3.Distance(curPos_, target_);
-                float toLerp1 = rightR / D1O;
-                float cosToLerp1 = (D1O * D1O + rightR * rightR - D1N * D1N) / (2 * D1O * rightR);
+                muzzlePos = curPos + status.transform.right * rightR;
+                muzzlePos.y = 0;
+                float centreDist = Vector3.Distance(curPos, target_);
+                float muzzleDist = Vector3.Distance(muzzlePos, target_);
+                float offsetRatio = rightR / centreDist;
+                float cosOffsetAngle = (centreDist * centreDist + rightR * rightR - muzzleDist * muzzleDist) / (2 * centreDist * rightR);
                 float yRotate;
                 if (Vector3.Dot(status.transform.forward, target_ - curPos) >= 0)
                 {
-                    yRotate = 57.29578f * (Mathf.Acos(toLerp1) - Mathf.Acos(cosToLerp1));
+                    yRotate = Mathf.Rad2Deg * (Mathf.Acos(offsetRatio) - Mathf.Acos(cosOffsetAngle));
                 }
                 else
                 {
-                    yRotate = 57.29578f * (Mathf.Acos(cosToLerp1) + Mathf.Acos(toLerp1));
+                    yRotate = Mathf.Rad2Deg * (Mathf.Acos(cosOffsetAngle) + Mathf.Acos(offsetRatio));
                 }
                 rotate = status.transform.rotation * Quaternion.AngleAxis(yRotate, Vector3.up);
             }
