@@ -151,11 +151,7 @@ public class BuBing : UnitCreateAndLevelUp
     {
         int level = GetBuBingLevel();
 
-        Cost costToUpgrade = new Cost();
-
-        costToUpgrade = CalculateTotalCost(level, status.detailedArmyType);
-
-        return costToUpgrade;
+        return CalculateTotalCost(level, status.detailedArmyType);
     }
 
 
@@ -200,32 +196,32 @@ public class BuBing : UnitCreateAndLevelUp
     public void SetLevel()
     {
         float damage = initDamage;
-        float content1 = initDamgeRange;
+        float damageRange = initDamgeRange;
         switch (status.detailedArmyType)
         {
             case DetailedArmyTypeEnum.SpaceArmy:
                 status.level = player.SpaceArmyLevel;
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.MachineGunRobot:
                 status.level = player.jiJiaJiQiangLevel;
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.WarRobot:
                 status.level = player.jiJiaPaoGuanLevel;
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
         }
         status.damage = damage;
-        status.SetDamageRange(content1);
+        status.SetDamageRange(damageRange);
         // Keeps the HP fraction, so a unit at half health stays at half of the new max. maxHp
         // grows 2% of initHp per level and scales with the unit count; a maxHp of 0 makes the
         // ratio NaN.
-        float temp = status.currentHp / status.maxHp;
+        float hpRatio = status.currentHp / status.maxHp;
         status.maxHp = (initHp + initHp * .02f * (status.level - 1)) * status.count;
-        status.currentHp = status.maxHp * temp;
+        status.currentHp = status.maxHp * hpRatio;
     }
 }

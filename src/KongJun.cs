@@ -143,11 +143,7 @@ public class KongJun : UnitCreateAndLevelUp
     {
         int level = GetKongJunLevel();
 
-        Cost costToUpgrade = new Cost();
-
-        costToUpgrade = CalculateTotalCost(level, status.detailedArmyType);
-
-        return costToUpgrade;
+        return CalculateTotalCost(level, status.detailedArmyType);
     }
 
 
@@ -192,7 +188,7 @@ public class KongJun : UnitCreateAndLevelUp
     public void SetLevel()
     {
         float damage = initDamage;
-        float content1 = initDamgeRange;
+        float damageRange = initDamgeRange;
         float attackInterval = initAttackInterval;
         switch (status.detailedArmyType)
         {
@@ -214,7 +210,7 @@ public class KongJun : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.LaserFighter:
                 status.level = player.zhanDouJiJiGuang;
@@ -227,16 +223,16 @@ public class KongJun : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
         }
         status.damage = damage;
-        status.SetDamageRange(content1);
+        status.SetDamageRange(damageRange);
         status.attackInterval = attackInterval;
         // Keeps the current HP fraction across the max HP change, which is scaled by the unit
         // count.
-        float temp = status.currentHp / status.maxHp;
+        float hpRatio = status.currentHp / status.maxHp;
         status.maxHp = (initHp + initHp * .02f * (status.level - 1)) * status.count;
-        status.currentHp = status.maxHp * temp;
+        status.currentHp = status.maxHp * hpRatio;
     }
 }

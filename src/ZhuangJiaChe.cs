@@ -154,11 +154,7 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
     {
         int level = GetZhuangJiaCheLevel();
         
-        Cost costToUpgrade = new Cost();
-
-        costToUpgrade = CalculateTotalCost(level, status.detailedArmyType);
-
-        return costToUpgrade;
+        return CalculateTotalCost(level, status.detailedArmyType);
     }
 
 
@@ -204,7 +200,7 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
     public void SetLevel()
     {
         float damage = initDamage;
-        float content1 = initDamgeRange;
+        float damageRange = initDamgeRange;
         float attackInterval = initAttackInterval;
         switch (status.detailedArmyType)
         {
@@ -221,7 +217,7 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.MagnetronTank:
                 status.level = player.MagnetronTankLevel;
@@ -234,7 +230,7 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.WarTank:
                 status.level = player.WarTankLevel;
@@ -247,7 +243,7 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
             case DetailedArmyTypeEnum.MissileTank:
                 status.level = player.daoDaoCheLevel;
@@ -260,15 +256,15 @@ public class ZhuangJiaChe : UnitCreateAndLevelUp
 
                 }
                 damage = initDamage + (status.level - 1) * 2;
-                content1 = initDamgeRange + (status.level - 1) * 2f / 10000f;
+                damageRange = initDamgeRange + (status.level - 1) * 2f / 10000f;
                 break;
         }
         status.damage = damage;
-        status.SetDamageRange(content1);
+        status.SetDamageRange(damageRange);
         status.attackInterval = attackInterval;
         // HP ratio is kept so levelling neither heals nor damages the group.
-        float temp = status.currentHp / status.maxHp;
+        float hpRatio = status.currentHp / status.maxHp;
         status.maxHp = (initHp + initHp * .02f * (status.level - 1)) * status.count;
-        status.currentHp = status.maxHp * temp;
+        status.currentHp = status.maxHp * hpRatio;
     }
 }
