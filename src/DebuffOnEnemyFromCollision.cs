@@ -14,16 +14,16 @@ public class DebuffOnEnemyFromCollision : MonoBehaviour
         if (Effect == null)
             return;
         // Every collider on the given layers within EffectRadius gets its own copy of Effect.
-        var cols = Physics.OverlapSphere(transform.position, EffectSettings.EffectRadius, (int)EffectSettings.LayerMask);
+        var cols = Physics.OverlapSphere(transform.position, EffectSettings.EffectRadius, EffectSettings.LayerMask);
             foreach (var col in cols)
             {
                 Transform colTransform = col.transform;
                 Renderer renderer = colTransform.GetComponentInChildren<Renderer>();
-                var prefab = Instantiate(Effect);
+                var effectCopy = Instantiate(Effect);
                 // Parented to the hit object's first child renderer so the copy follows that mesh.
-                prefab.transform.parent = renderer.transform;
-                prefab.transform.localPosition = Vector3.zero;
-                prefab.GetComponent<AddMaterialOnHit>().UpdateMaterial(col.transform);
+                effectCopy.transform.parent = renderer.transform;
+                effectCopy.transform.localPosition = Vector3.zero;
+                effectCopy.GetComponent<AddMaterialOnHit>().UpdateMaterial(col.transform);
             }
     }
     void Update()
