@@ -16,9 +16,9 @@ public class DaoDanPool : MonoBehaviour
         Instance = this;
         for (int i = 0; i < initCount; i++)
         {
-            GameObject newExplosion = Instantiate(daoDanPrefab, transform);
-            newExplosion.transform.parent = transform;
-            newExplosion.SetActive(false);
+            GameObject newDaoDan = Instantiate(daoDanPrefab, transform);
+            newDaoDan.transform.parent = transform;
+            newDaoDan.SetActive(false);
         }
     }
     public void SetBullet(Vector3 position,GameObject target)

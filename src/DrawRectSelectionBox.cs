@@ -61,7 +61,7 @@ public class DrawRectSelectionBox : MonoBehaviour
         UIManager.Instance.OnAllArmyCancelButtonDown();
         UIManager.Instance.isRadio = true;
         GameManager.Instance.beSelectedArmys.Clear();
-        var pools = FindObjectsOfType<ArmyStatus>();
+        var allArmys = FindObjectsOfType<ArmyStatus>();
         // The mech is checked on its own before the loop over units of player "AA".
         if (HighTechWeaponManager.instance.Mech != null)
         {
@@ -74,10 +74,10 @@ public class DrawRectSelectionBox : MonoBehaviour
             }
         }
         var armys = new List<ArmyStatus>();
-        for (int j = 0, jmax = pools.Length; j < jmax; j++)
+        for (int j = 0, jmax = allArmys.Length; j < jmax; j++)
         {
-            if (pools[j].playerName == "AA")
-                armys.Add(pools[j]);
+            if (allArmys[j].playerName == "AA")
+                armys.Add(allArmys[j]);
         }
         for (int i = 0, max = armys.Count; i < max; i++)
         {

@@ -82,7 +82,7 @@ public class JiGuangFire : MonoBehaviour
     /// </summary>
     IEnumerator RotateQiang()
     {
-        var mech = transform.parent.parent;
+        var unitRoot = transform.parent.parent;
         while (true)
         {
             if (armyAttack.attackedTarget == null)
@@ -97,12 +97,12 @@ public class JiGuangFire : MonoBehaviour
             // target.
             lineRenderer.SetPosition(1, new Vector3(0, 0, Vector3.Distance(target.position, transform.position)));
             Vector3 targetPosition = target.position;
-            Quaternion rotate = Quaternion.LookRotation(targetPosition - mech.position);
+            Quaternion rotate = Quaternion.LookRotation(targetPosition - unitRoot.position);
             // Mech bodies are not turned here; other units turn toward the target a little each
             // frame.
             if (!(status is MechStatus))
             {
-                mech.rotation = Quaternion.Slerp(mech.rotation, rotate, Time.deltaTime);
+                unitRoot.rotation = Quaternion.Slerp(unitRoot.rotation, rotate, Time.deltaTime);
             }
 
             yield return null;
