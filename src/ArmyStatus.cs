@@ -82,10 +82,10 @@ public class ArmyStatus : UnitStatus
             col.gameObject.SetActive(true);
             col.radius = 0.02f;
 
-            int time = 50;
-            while(time > 0)
+            int steps = 50;
+            while(steps > 0)
             {
-                time--;
+                steps--;
                 col.radius += 0.001f;
                 yield return new WaitForSeconds(0.02f);
             }
@@ -101,10 +101,10 @@ public class ArmyStatus : UnitStatus
             }
             agent.radius = 0.01f;
 
-            int time = 50;
-            while (time > 0)
+            int steps = 50;
+            while (steps > 0)
             {
-                time--;
+                steps--;
                 agent.radius += 0.001f;
                 yield return new WaitForSeconds(0.02f);
             }
