@@ -454,8 +454,8 @@ public class ArmyAttack : UnitAttack
         }
 
         us = RemoveNullObjectFromUnits(us);
-        List<UnitStatus> xUs = OrderUnitsByIsTheUnitCanAttack(us);
-        if(xUs.Count > 0)
+        List<UnitStatus> sortedUs = OrderUnitsByIsTheUnitCanAttack(us);
+        if(sortedUs.Count > 0)
         {
             
             int cloestIndex = 0;
@@ -465,12 +465,12 @@ public class ArmyAttack : UnitAttack
                 // Outside adventure mode, ShiLong candidates beyond the capsule radius
                 // horizontally are skipped; if every candidate is skipped, the index ends at Count
                 // and no target is set.
-                while (cloestIndex < xUs.Count)
+                while (cloestIndex < sortedUs.Count)
                 {
-                    if (xUs[cloestIndex].GetComponent<ShiLong>() != null)
+                    if (sortedUs[cloestIndex].GetComponent<ShiLong>() != null)
                     {
-                        if (Vector3.Distance(new Vector3(transform.position.x, xUs[cloestIndex].transform.position.y, transform.position.z),
-                        xUs[cloestIndex].transform.position) > GetComponent<CapsuleCollider>().radius)
+                        if (Vector3.Distance(new Vector3(transform.position.x, sortedUs[cloestIndex].transform.position.y, transform.position.z),
+                        sortedUs[cloestIndex].transform.position) > GetComponent<CapsuleCollider>().radius)
                         {
                             cloestIndex += 1;
                             continue;
@@ -481,9 +481,9 @@ public class ArmyAttack : UnitAttack
             }
             
             //这里不能用else 因为循环结束可以不break
-            if (cloestIndex < xUs.Count)
+            if (cloestIndex < sortedUs.Count)
             {
-                SetTarget(xUs[cloestIndex]);
+                SetTarget(sortedUs[cloestIndex]);
             }
 
         }
