@@ -197,41 +197,41 @@ public class OnMouseDownOnUnit : MonoBehaviour
     void ShowOrHideBuildingUI()
     {
         // Building types map to menu indexes 0 to 9; any other type passes -1.
-        int _num = -1;
+        int menuIndex = -1;
         switch (GetComponent<BuildingStatus>().type)
         {
             case BuildingTypeEnum.JiDi:
-                _num = 0;
+                menuIndex = 0;
                 break;
             case BuildingTypeEnum.DianChang:
-                _num = 1;
+                menuIndex = 1;
                 break;
             case BuildingTypeEnum.HuaGongChang:
-                _num = 2;
+                menuIndex = 2;
                 break;
             case BuildingTypeEnum.DiBao:
-                _num = 3;
+                menuIndex = 3;
                 break;
             case BuildingTypeEnum.BingYing:
-                _num = 4;
+                menuIndex = 4;
                 break;
             case BuildingTypeEnum.ZhuangJiaCheJian:
-                _num = 5;
+                menuIndex = 5;
                 break;
             case BuildingTypeEnum.FangKongTa:
-                _num = 6;
+                menuIndex = 6;
                 break;
             case BuildingTypeEnum.BingGongChang:
-                _num = 7;
+                menuIndex = 7;
                 break;
             case BuildingTypeEnum.ZhanJiChang:
-                _num = 8;
+                menuIndex = 8;
                 break;
             case BuildingTypeEnum.ParticleLab:
-                _num = 9;
+                menuIndex = 9;
                 break;
         }
-        UISetPosition.Instance.SetPosition(transform, _num, this.GetComponent<UnitStatus>());
+        UISetPosition.Instance.SetPosition(transform, menuIndex, this.GetComponent<UnitStatus>());
     }
     public void DestorySelf(float time)
     {
