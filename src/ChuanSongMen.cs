@@ -197,7 +197,7 @@ public class ChuanSongMen : MonoBehaviour
         PlayChuansongmen();
         PlayerArmyData = BaseAreaManager.instance.BaseAreaArmyData[0];
         // Fires at 5 s, after GetData at 3 s, so the army data is parsed before the level is set.
-        Invoke("InvokeSetLevel", 5f + 0.0f);
+        Invoke("InvokeSetLevel", 5f);
         Invoke("GetData", 3f); 
         //开始获取数据
         Invoke("StartLocationPortal", 3f + 5.5f);
@@ -627,8 +627,8 @@ public class ChuanSongMen : MonoBehaviour
     {
         //敌方播放传送门
         //传送门位置
-        GameObject temp = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation).gameObject;
-        Destroy(temp, 3f);
+        GameObject portal = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation);
+        Destroy(portal, 3f);
         //播放1秒后刷兵
         yield return new WaitForSeconds(1f);
 
@@ -641,7 +641,7 @@ public class ChuanSongMen : MonoBehaviour
             //0,1,2,3,4
             for (int i = 0; i < SpaceArmyCount; i++)
             {             
-                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -663,7 +663,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiJiaJiQiangCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -683,7 +683,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiJiaPaoGuanCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -708,7 +708,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < DoubleBarreledTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -729,7 +729,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MagnetronTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -750,7 +750,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < WarTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -776,7 +776,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MissileTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -802,7 +802,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < BomberCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX-armyInterval, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX-armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -825,7 +825,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < ziDanZhanDouJiCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -846,7 +846,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiGuangZhanDouJiCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(enemy);
                 temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
@@ -876,8 +876,8 @@ public class ChuanSongMen : MonoBehaviour
     public IEnumerator InitMainArmy()
     {
         //传送门位置
-        GameObject temp = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation).gameObject;
-        Destroy(temp, 3f);
+        GameObject portal = Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation);
+        Destroy(portal, 3f);
         //播放1秒后刷兵
         yield return new WaitForSeconds(1.0f);
 
@@ -891,7 +891,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < SpaceArmyCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 //赋值
@@ -913,7 +913,7 @@ public class ChuanSongMen : MonoBehaviour
             {
                 //将第0个刷出
 
-                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MachineGunRobots[i][0]);//当前生命值
@@ -933,7 +933,7 @@ public class ChuanSongMen : MonoBehaviour
             {
                 //将第1个刷出
 
-                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(WarRobots[i][0]);//当前生命值
@@ -955,7 +955,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < DoubleBarreledTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                
@@ -976,7 +976,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MagnetronTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MagnetronTanks[i][0]);//当前生命值
@@ -996,7 +996,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < WarTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(WarTanks[i][0]);//当前生命值
@@ -1020,7 +1020,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MissileTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MissileTanks[i][0]);//当前生命值
@@ -1045,7 +1045,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < BomberCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(Bombers[i][0]);//当前生命值
@@ -1065,7 +1065,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < ziDanZhanDouJiCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(SpaceFighters[i][0]);//当前生命值
@@ -1085,7 +1085,7 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiGuangZhanDouJiCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity) as GameObject;
+                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
                 tempstatus = temp2.GetComponent<ArmyStatus>();
                 temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(LaserFighters[i][0]);//当前生命值
@@ -1108,8 +1108,8 @@ public class ChuanSongMen : MonoBehaviour
     {
         #region 军队战斗
 
-        GameObject temp=Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation).gameObject;
-        Destroy(temp, 3f);
+        GameObject portal=Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation);
+        Destroy(portal, 3f);
         DrawRectSelectionBox.instance.RectModeOn = false;
         UnitCreateAndLevelUp[] temp2 = FindObjectsOfType<UnitCreateAndLevelUp>();
         int lengthzz = temp2.Length;

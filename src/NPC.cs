@@ -606,7 +606,7 @@ public class NPC : MonoBehaviour
     void Reload()
     {
         // Spawned as a child of ReloadPos, so it follows the hand until tossed.
-        WeaponInHand = Instantiate(WeaponPrefab, ReloadPos) as GameObject;
+        WeaponInHand = Instantiate(WeaponPrefab, ReloadPos);
     }
 
     void TossWeapon()
