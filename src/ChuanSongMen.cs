@@ -120,7 +120,7 @@ public class ChuanSongMen : MonoBehaviour
                         // Cleared before the dialog opens, so further clicks cannot open a second
                         // dialog while this one waits for an answer.
                         canLocate = false;
-                        dialog.Init(ChangeLanguage.isOnClickBtn_Chinese ? "是否在此处登陆?" : "Confirm Your Landing Position.", OnLanding, ChooseAg);
+                        dialog.Init(ChangeLanguage.isOnClickBtn_Chinese ? "是否在此处登陆?" : "Confirm Your Landing Position.", OnLanding, ChooseAgain);
                     }
                 }
             }
@@ -129,7 +129,7 @@ public class ChuanSongMen : MonoBehaviour
     /// <summary>
     /// Answering no in the dialog turns picking back on, so the player can click again.
     /// </summary>
-    void ChooseAg()
+    void ChooseAgain()
     {
         canLocate = true;
     }
@@ -444,9 +444,9 @@ public class ChuanSongMen : MonoBehaviour
             DoubleBarreledTankCount_num + MagnetronTankCount_num + WarTankCount_num + MissileTankCount_num;
     }
     /// <summary>
-    /// Builds a random enemy army from the player's ZhanDouLi. temp_button1-3Count cap the number
-    /// of groups per kind for infantry, tanks and air. temp_button4-6Count cap units per group, and
-    /// temp_button7-9Count cap levels, for the same three families.
+    /// Builds a random enemy army from the player's ZhanDouLi. The GroupCap values cap the number of
+    /// groups per kind for infantry, tanks and air; the CountCap values cap units per group, and the
+    /// LevelCap values cap levels, for the same three families.
     /// </summary>
     public void RandomEnemy()
     {
@@ -465,7 +465,7 @@ public class ChuanSongMen : MonoBehaviour
         MechData = null;
 
         
-        int temp_button1Count, temp_button2Count, temp_button3Count, temp_button4Count, temp_button5Count, temp_button6Count, temp_button7Count, temp_button8Count, temp_button9Count;
+        int infantryGroupCap, tankGroupCap, airGroupCap, infantryCountCap, tankCountCap, airCountCap, infantryLevelCap, tankLevelCap, airLevelCap;
 
         // Under 100 there are never any WarRobots, bombers or fighters, because a cap of 0 makes
         // the group roll 0. Infantry and tank groups also cap at 1 each, since Random.Range(0, 2)
@@ -473,120 +473,120 @@ public class ChuanSongMen : MonoBehaviour
         if (UnitInfo.instance.ZhanDouLi < 100f)
         {
             //初级单位
-            temp_button1Count = 2;
-            temp_button2Count = 2;
-            temp_button3Count = 0;
-            temp_button4Count = 3;
-            temp_button5Count = 3;
-            temp_button6Count = 0;
-            temp_button7Count = 2;
-            temp_button8Count = 2;
-            temp_button9Count = 2;
+            infantryGroupCap = 2;
+            tankGroupCap = 2;
+            airGroupCap = 0;
+            infantryCountCap = 3;
+            tankCountCap = 3;
+            airCountCap = 0;
+            infantryLevelCap = 2;
+            tankLevelCap = 2;
+            airLevelCap = 2;
         }
         else if (UnitInfo.instance.ZhanDouLi < 200f)
         {
             //200 添加初级航线单位拦截
-            temp_button1Count = 3;
-            temp_button2Count = 3;
-            temp_button3Count = 2;
-            temp_button4Count = 3;
-            temp_button5Count = 2;
-            temp_button6Count = 0;
-            temp_button7Count = 3;
-            temp_button8Count = 3;
-            temp_button9Count = 3;
+            infantryGroupCap = 3;
+            tankGroupCap = 3;
+            airGroupCap = 2;
+            infantryCountCap = 3;
+            tankCountCap = 2;
+            airCountCap = 0;
+            infantryLevelCap = 3;
+            tankLevelCap = 3;
+            airLevelCap = 3;
         }
         else if (UnitInfo.instance.ZhanDouLi < 300f)
         {
             //300 添加初级航线单位拦截
-            temp_button1Count = 4;
-            temp_button2Count = 3;
-            temp_button3Count = 3;
-            temp_button4Count = 4;
-            temp_button5Count = 2;
-            temp_button6Count = 2;
-            temp_button7Count = 4;
-            temp_button8Count = 4;
-            temp_button9Count = 4;
+            infantryGroupCap = 4;
+            tankGroupCap = 3;
+            airGroupCap = 3;
+            infantryCountCap = 4;
+            tankCountCap = 2;
+            airCountCap = 2;
+            infantryLevelCap = 4;
+            tankLevelCap = 4;
+            airLevelCap = 4;
         }
         else if (UnitInfo.instance.ZhanDouLi < 1500f)
         {
             //1500前
-            temp_button1Count = 4;
-            temp_button2Count = 3;
-            temp_button3Count = 4;
-            temp_button4Count = 4;
-            temp_button5Count = 4;
-            temp_button6Count = 3;
-            temp_button7Count = 5;
-            temp_button8Count = 5;
-            temp_button9Count = 5;
+            infantryGroupCap = 4;
+            tankGroupCap = 3;
+            airGroupCap = 4;
+            infantryCountCap = 4;
+            tankCountCap = 4;
+            airCountCap = 3;
+            infantryLevelCap = 5;
+            tankLevelCap = 5;
+            airLevelCap = 5;
         }
         else
         {
             //1500后
-            temp_button1Count = 4;
-            temp_button2Count = 3;
-            temp_button3Count = 4;
-            temp_button4Count = 4;
-            temp_button5Count = 4;
-            temp_button6Count = 3;
-            temp_button7Count = 5;
-            temp_button8Count = 5;
-            temp_button9Count = 5;
+            infantryGroupCap = 4;
+            tankGroupCap = 3;
+            airGroupCap = 4;
+            infantryCountCap = 4;
+            tankCountCap = 4;
+            airCountCap = 3;
+            infantryLevelCap = 5;
+            tankLevelCap = 5;
+            airLevelCap = 5;
         }
         // The integer Random.Range excludes its upper bound, so a cap of n yields 0 to n-1 groups.
         // For example, a cap of 4 gives at most 3 groups of that kind.
-        SpaceArmyCount = Random.Range(0, temp_button1Count);
+        SpaceArmyCount = Random.Range(0, infantryGroupCap);
         for (int i = 0; i < SpaceArmyCount; i++)
         {
-            SpaceArmys.Add(GetRandomArmyData(temp_button7Count, temp_button4Count, SpaceArmyPrefab));
+            SpaceArmys.Add(GetRandomArmyData(infantryLevelCap, infantryCountCap, SpaceArmyPrefab));
         }
-        jiJiaJiQiangCount = Random.Range(0, temp_button1Count);
+        jiJiaJiQiangCount = Random.Range(0, infantryGroupCap);
         for (int i = 0; i < jiJiaJiQiangCount; i++)
         {
-            MachineGunRobots.Add(GetRandomArmyData(temp_button7Count, temp_button4Count, jiJiaJiQiangPrefab));
+            MachineGunRobots.Add(GetRandomArmyData(infantryLevelCap, infantryCountCap, jiJiaJiQiangPrefab));
         }
-        jiJiaPaoGuanCount = Random.Range(0, temp_button1Count);
+        jiJiaPaoGuanCount = Random.Range(0, infantryGroupCap);
         for (int i = 0; i < jiJiaPaoGuanCount; i++)
         {
-            WarRobots.Add(GetRandomArmyData(temp_button7Count, temp_button4Count, jiJiaPaoGuanPrefab));
+            WarRobots.Add(GetRandomArmyData(infantryLevelCap, infantryCountCap, jiJiaPaoGuanPrefab));
         }
-        DoubleBarreledTankCount = Random.Range(0, temp_button2Count);
+        DoubleBarreledTankCount = Random.Range(0, tankGroupCap);
         for (int i = 0; i < DoubleBarreledTankCount; i++)
         {
-            DoubleBarreledTanks.Add(GetRandomArmyData(temp_button8Count, temp_button5Count, DoubleBarreledTankPrefab));
+            DoubleBarreledTanks.Add(GetRandomArmyData(tankLevelCap, tankCountCap, DoubleBarreledTankPrefab));
         }
-        MagnetronTankCount = Random.Range(0, temp_button2Count);
+        MagnetronTankCount = Random.Range(0, tankGroupCap);
         for (int i = 0; i < MagnetronTankCount; i++)
         {
-            MagnetronTanks.Add(GetRandomArmyData(temp_button8Count, temp_button5Count, MagnetronTankPrefab));
+            MagnetronTanks.Add(GetRandomArmyData(tankLevelCap, tankCountCap, MagnetronTankPrefab));
         }
-        WarTankCount = Random.Range(0, temp_button2Count);
+        WarTankCount = Random.Range(0, tankGroupCap);
         for (int i = 0; i < WarTankCount; i++)
         {
-            WarTanks.Add(GetRandomArmyData(temp_button8Count, temp_button5Count, WarTankPrefab));
+            WarTanks.Add(GetRandomArmyData(tankLevelCap, tankCountCap, WarTankPrefab));
         }
-        MissileTankCount = Random.Range(0, temp_button2Count);
+        MissileTankCount = Random.Range(0, tankGroupCap);
         for (int i = 0; i < MissileTankCount; i++)
         {
-            MissileTanks.Add(GetRandomArmyData(temp_button8Count, temp_button5Count, MissileTankPrefab));
+            MissileTanks.Add(GetRandomArmyData(tankLevelCap, tankCountCap, MissileTankPrefab));
         }
-        BomberCount = Random.Range(0, temp_button3Count);
+        BomberCount = Random.Range(0, airGroupCap);
         for (int i = 0; i < BomberCount; i++)
         {
-            Bombers.Add(GetRandomArmyData(temp_button9Count, temp_button6Count, BomberPrefab));
+            Bombers.Add(GetRandomArmyData(airLevelCap, airCountCap, BomberPrefab));
         }
-        ziDanZhanDouJiCount = Random.Range(0, temp_button3Count);
+        ziDanZhanDouJiCount = Random.Range(0, airGroupCap);
         for (int i = 0; i < ziDanZhanDouJiCount; i++)
         {
 
-            SpaceFighters.Add(GetRandomArmyData(temp_button9Count, temp_button6Count, ziDanZhanDouJiPrefab));
+            SpaceFighters.Add(GetRandomArmyData(airLevelCap, airCountCap, ziDanZhanDouJiPrefab));
         }
-        jiGuangZhanDouJiCount = Random.Range(0, temp_button3Count);
+        jiGuangZhanDouJiCount = Random.Range(0, airGroupCap);
         for (int i = 0; i < jiGuangZhanDouJiCount; i++)
         {
-            LaserFighters.Add(GetRandomArmyData(temp_button9Count, temp_button6Count, jiGuangZhanDouJiPrefab));
+            LaserFighters.Add(GetRandomArmyData(airLevelCap, airCountCap, jiGuangZhanDouJiPrefab));
         }
         // Puts the enemy portal 0.6 units from ParentOfAll in a random flat direction. If both
         // rolls are exactly 0, the normalized vector is zero and the portal sits on ParentOfAll
@@ -597,15 +597,15 @@ public class ChuanSongMen : MonoBehaviour
 
     }
     /// <summary>
-    /// Returns one group record in the same five-field layout GetData builds. l and c are exclusive
-    /// caps, so level and count fall between 1 and the cap minus 1. For example, l = 5 gives levels
-    /// 1 to 4.
+    /// Returns one group record in the same five-field layout GetData builds. levelCap and
+    /// countCap are exclusive, so level and count fall between 1 and the cap minus 1. For example,
+    /// levelCap = 5 gives levels 1 to 4.
     /// </summary>
-    string[] GetRandomArmyData(int l ,int c,GameObject prefab)
+    string[] GetRandomArmyData(int levelCap ,int countCap,GameObject prefab)
     {
         string[] temp = new string[5];
-        int RandomLevel = Random.Range(1, l);
-        int RandomCounts = Random.Range(1, c);
+        int RandomLevel = Random.Range(1, levelCap);
+        int RandomCounts = Random.Range(1, countCap);
         float temphp;
         // One HP value fills both the current and the max field, so random groups always start at
         // full health.
@@ -1111,14 +1111,14 @@ public class ChuanSongMen : MonoBehaviour
         GameObject portal=Instantiate(Chuansongmen, InitPoint.position + (new Vector3(0, 0.2f, 0)), Chuansongmen.transform.rotation);
         Destroy(portal, 3f);
         DrawRectSelectionBox.instance.RectModeOn = false;
-        UnitCreateAndLevelUp[] temp2 = FindObjectsOfType<UnitCreateAndLevelUp>();
-        int lengthzz = temp2.Length;
-        for (int i = 0; i < lengthzz; i++)
+        UnitCreateAndLevelUp[] levelUpUnits = FindObjectsOfType<UnitCreateAndLevelUp>();
+        int count = levelUpUnits.Length;
+        for (int i = 0; i < count; i++)
         {
             // Only "AA" units that are not BuildingRepir get their level-up particle attached.
-            if (temp2[i].GetComponent<UnitStatus>().playerName == "AA"&&!(temp2[i] is BuildingRepir))
+            if (levelUpUnits[i].GetComponent<UnitStatus>().playerName == "AA"&&!(levelUpUnits[i] is BuildingRepir))
             {
-                temp2[i].levelUpPool.SetFollowParticle(temp2[i].levelUpPosition.transform);
+                levelUpUnits[i].levelUpPool.SetFollowParticle(levelUpUnits[i].levelUpPosition.transform);
             }
         }
 
