@@ -56,9 +56,9 @@ public class AdventureModeManager : MonoBehaviour
     /// </summary>
     string GetTime(float time)
     {
-        int h = (int)(time / 60);
-        int m = (int)(time - 60 * h);
-        return h.ToString("D2") + " : " + m.ToString("D2");
+        int minutes = (int)(time / 60);
+        int seconds = (int)(time - 60 * minutes);
+        return minutes.ToString("D2") + " : " + seconds.ToString("D2");
     }
 
     /// <summary>
@@ -69,10 +69,10 @@ public class AdventureModeManager : MonoBehaviour
     {
         if (curAdventureType == AdventureType.WildEnemy)
         {
-            CaveCreateNPC e = FindObjectOfType<CaveCreateNPC>();
-            if (e != null)
+            CaveCreateNPC cave = FindObjectOfType<CaveCreateNPC>();
+            if (cave != null)
             {
-                e.IsCreating = false;
+                cave.IsCreating = false;
             }
         }
         curTime = 0;

@@ -302,7 +302,7 @@ public class WinOrLose : MonoBehaviour
         if (AdventureModeManager.instance.inAdventureMode && BaseAreaManager.instance.BaseIndex != 0)
         {
             UnitInfo.instance.serverdata = UnitInfo.instance.resources + UnitInfo.instance.Buildingdata;
-            for (int i = 1; i < 5; i++)
+            for (int i = 1; i < BaseAreaManager.BaseAreaTotalCount; i++)
             {
                 if (i != BaseAreaManager.instance.BaseIndex)
                 {
@@ -313,7 +313,7 @@ public class WinOrLose : MonoBehaviour
         else
         {
             UnitInfo.instance.serverdata = UnitInfo.instance.resources + UnitInfo.instance.Buildingdata;
-            for (int i = 1; i < 5; i++)
+            for (int i = 1; i < BaseAreaManager.BaseAreaTotalCount; i++)
             {
                 UnitInfo.instance.serverdata += BaseAreaManager.instance.BaseAreaArmyData[i];
             }
@@ -348,7 +348,7 @@ public class WinOrLose : MonoBehaviour
                 UnitInfo.instance.SaveInfo(true);//保存基地信息
             }
 UnitInfo.instance.serverdata = TempResource + TempBuilding;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < BaseAreaManager.BaseAreaTotalCount; i++)
             {
                 UnitInfo.instance.serverdata += BaseAreaManager.instance.BaseAreaArmyData[i];
             }
@@ -430,7 +430,7 @@ UnitInfo.instance.serverdata = TempResource + TempBuilding;
                 UnitInfo.instance.SaveInfo(true);
             }
             UnitInfo.instance.serverdata = TempResource + TempBuilding;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < BaseAreaManager.BaseAreaTotalCount; i++)
             {
                 UnitInfo.instance.serverdata += BaseAreaManager.instance.BaseAreaArmyData[i];
             }
