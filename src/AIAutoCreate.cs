@@ -95,10 +95,10 @@ public class AIAutoCreate : MonoBehaviour
                         {
                             if (Barracks[ii] != null)
                             {
-                                int you = Random.Range(0, 3);
-                                CreatedUnitNum[you]++;
+                                int unitIndex = Random.Range(0, 3);
+                                CreatedUnitNum[unitIndex]++;
                                 // Queue entries use the format "unitIndex,amount".
-                                Barracks[ii].createNumList.Add(you + ",1");
+                                Barracks[ii].createNumList.Add(unitIndex + ",1");
                             }
                         }
                         break;
@@ -117,9 +117,9 @@ public class AIAutoCreate : MonoBehaviour
                         {
                             if (Factories[ii] != null)
                             {
-                                int you = Random.Range(0, 4);
-                                CreatedUnitNum[you + 3]++;
-                                Factories[ii].createNumList.Add(you + ",1");
+                                int unitIndex = Random.Range(0, 4);
+                                CreatedUnitNum[unitIndex + 3]++;
+                                Factories[ii].createNumList.Add(unitIndex + ",1");
                             }
                         }
                         break;
@@ -136,10 +136,10 @@ public class AIAutoCreate : MonoBehaviour
             {
                             if (Starports[ii] != null)
                             {
-                                int you = Random.Range(0, 3);
-                                CreatedUnitNum[you + 7]++;
+                                int unitIndex = Random.Range(0, 3);
+                                CreatedUnitNum[unitIndex + 7]++;
                                
-                                Starports[ii].createNumList.Add(you + ",1");
+                                Starports[ii].createNumList.Add(unitIndex + ",1");
                             }
                         }
                        }
@@ -159,8 +159,8 @@ public class AIAutoCreate : MonoBehaviour
     void RandomCreateMissleTurret()
     {
         // Integer range, so this makes either 0 or 1 turret.
-        int wildCount = Random.Range(0, 2);
-        for (int ii = 0; ii < wildCount; ii++)
+        int turretCount = Random.Range(0, 2);
+        for (int ii = 0; ii < turretCount; ii++)
         {
             do
             {
@@ -169,26 +169,26 @@ public class AIAutoCreate : MonoBehaviour
                 float dis = Random.Range(0.12f, 0.7f);
                 pos = ChuanSongMen.Instance.ParentOfAll.position + (new Vector3(x, 0, z)).normalized * dis;
             } while (!CheckCollision(pos));
-            int ran = 0;
+            int prefabIndex = 0;
             // With no ground enemies prefab 0 is used, with no air enemies prefab 1, otherwise one
             // is picked at random.
             if (WinOrLose.instance.enemy.GetComponentInChildren<BuBing>() == null && WinOrLose.instance.enemy.GetComponentInChildren<ZhuangJiaChe>() == null)
             {
-                ran = 0;
+                prefabIndex = 0;
             }
             else
 if (WinOrLose.instance.enemy.GetComponentInChildren<KongJun>() == null)
             {
-                ran = 1;
+                prefabIndex = 1;
             }
             else
             {
-                ran = Random.Range(0,2);
+                prefabIndex = Random.Range(0,2);
             }
-            GameObject temp = Instantiate(Prefabs[ran], pos, Quaternion.identity);
-            CreatedUnitNum[ran + 10]++;
-            temp.transform.SetParent(WinOrLose.instance.PlayerUnit);
-            UnitStatus t_status = temp.GetComponent<UnitStatus>();
+            GameObject turret = Instantiate(Prefabs[prefabIndex], pos, Quaternion.identity);
+            CreatedUnitNum[prefabIndex + 10]++;
+            turret.transform.SetParent(WinOrLose.instance.PlayerUnit);
+            UnitStatus t_status = turret.GetComponent<UnitStatus>();
             t_status.playerName = "BBB";
 
 

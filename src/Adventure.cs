@@ -156,10 +156,10 @@ public class Adventure : MonoBehaviour
             } while (!CheckCollision(pos));
 
             r = UnityEngine.Random.Range(0, ObstaclePrefabs.Length);
-            GameObject temp_oj = Instantiate(ObstaclePrefabs[r], pos, ObstaclePrefabs[r].transform.rotation);
-            Obstacles.Add(temp_oj.GetComponent<NavMeshObstacle>());
-            temp_oj.transform.SetParent(ObstacleManager.instance.transform);
-            temp_oj.transform.eulerAngles = new Vector3(temp_oj.transform.eulerAngles.x, UnityEngine.Random.Range(-90f,90f), temp_oj.transform.eulerAngles.z);
+            GameObject obstacle = Instantiate(ObstaclePrefabs[r], pos, ObstaclePrefabs[r].transform.rotation);
+            Obstacles.Add(obstacle.GetComponent<NavMeshObstacle>());
+            obstacle.transform.SetParent(ObstacleManager.instance.transform);
+            obstacle.transform.eulerAngles = new Vector3(obstacle.transform.eulerAngles.x, UnityEngine.Random.Range(-90f,90f), obstacle.transform.eulerAngles.z);
         }
     }
 
@@ -296,8 +296,8 @@ public class Adventure : MonoBehaviour
     {
         GroundManager.instance.ChangeGround(3);
 
-        int wildCount = UnityEngine.Random.Range(ad_info.minCount_Building, ad_info.maxCount_Building + 1);
-        for (int ii = 0; ii < wildCount; ii++)
+        int plantCount = UnityEngine.Random.Range(ad_info.minCount_Building, ad_info.maxCount_Building + 1);
+        for (int ii = 0; ii < plantCount; ii++)
         {
             do
             {
@@ -328,8 +328,8 @@ public class Adventure : MonoBehaviour
     {
         GroundManager.instance.ChangeGround(2);
 
-        int wildCount = UnityEngine.Random.Range(ad_info.minCount_Building, ad_info.maxCount_Building + 1);
-        for (int ii = 0; ii < wildCount; ii++)
+        int refineryCount = UnityEngine.Random.Range(ad_info.minCount_Building, ad_info.maxCount_Building + 1);
+        for (int ii = 0; ii < refineryCount; ii++)
         {
             do
             {
@@ -355,8 +355,8 @@ public class Adventure : MonoBehaviour
     void RandomCreateMissleTurret()
     {
         // Integer division halves the building range, e.g. min 3 and max 7 give 1 to 3 turrets.
-        int wildCount = UnityEngine.Random.Range(ad_info.minCount_Building / 2, ad_info.maxCount_Building / 2 + 1);
-        for (int ii = 0; ii < wildCount; ii++)
+        int turretCount = UnityEngine.Random.Range(ad_info.minCount_Building / 2, ad_info.maxCount_Building / 2 + 1);
+        for (int ii = 0; ii < turretCount; ii++)
         {
             do
             {
@@ -390,8 +390,8 @@ public class Adventure : MonoBehaviour
     }
     void RandomCreateArmy()
     {
-        int wildCount = UnityEngine.Random.Range(ad_info.minCount_Enemy, ad_info.maxCount_Enemy + 1);
-        for (int ii = 0; ii < wildCount; ii++)
+        int armyCount = UnityEngine.Random.Range(ad_info.minCount_Enemy, ad_info.maxCount_Enemy + 1);
+        for (int ii = 0; ii < armyCount; ii++)
         {
             x = UnityEngine.Random.Range(-0.8f, 0.8f);
             z = UnityEngine.Random.Range(-0.8f, 0.8f);
