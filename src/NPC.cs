@@ -15,7 +15,7 @@ public class NPC : MonoBehaviour
     public float G_Speed = 0.01f;
     public float MAXhp;
     public float curHP;
-    private Rigidbody G_ShiLongRigi;
+    private Rigidbody G_Rigi;
     private float G_JiShi;
     public GameObject G_MuBiao;
     public float dis;
@@ -43,8 +43,8 @@ public class NPC : MonoBehaviour
     Quaternion lookmubiao, lookright, right;
     bool turnright;
 
-    float timer0 = 3f;
-    float timer1 = 3f;
+    float scanInterval = 3f;
+    float scanTimer = 3f;
     bool CanAddCoin = true;
 
     public int count;
@@ -206,23 +206,23 @@ public class NPC : MonoBehaviour
             else
             {
 
-                Ray CheckShiLong_1 = new Ray(transform.position, transform.forward);
+                Ray forwardRay = new Ray(transform.position, transform.forward);
                 // Second probe is skewed slightly to the left of forward; the unit keeps turning
                 // until this one is also clear.
-                Ray CheckShiLong_2 = new Ray(transform.position, (transform.forward * dis - transform.right * 0.1f).normalized);
+                Ray leftRay = new Ray(transform.position, (transform.forward * dis - transform.right * 0.1f).normalized);
 
                 // Adventure mode probes layer 11 at any distance, while normal mode probes layer 9
                 // only within 0.3 units of the target. Probe length is the capsule radius.
                 if (inAdventureMode)
                 {
-                    if (Physics.Raycast(CheckShiLong_1, GetComponent<CapsuleCollider>().radius, 1 << 11))
+                    if (Physics.Raycast(forwardRay, GetComponent<CapsuleCollider>().radius, 1 << 11))
                     {
                         turnright = true;
                         G_JiShi = 0;
                     }
                     else
                     {
-                        if (!Physics.Raycast(CheckShiLong_2, GetComponent<CapsuleCollider>().radius, 1 << 11))
+                        if (!Physics.Raycast(leftRay, GetComponent<CapsuleCollider>().radius, 1 << 11))
                         {
                             turnright = false;
                         }
@@ -230,14 +230,14 @@ public class NPC : MonoBehaviour
                 }
                 else if (dis <= 0.3f)
                 {
-                    if (Physics.Raycast(CheckShiLong_1, GetComponent<CapsuleCollider>().radius, 1 << 9))
+                    if (Physics.Raycast(forwardRay, GetComponent<CapsuleCollider>().radius, 1 << 9))
                     {
                         turnright = true;
                         G_JiShi = 0;
                     }
                     else
                     {
-                        if (!Physics.Raycast(CheckShiLong_2, GetComponent<CapsuleCollider>().radius, 1 << 9))
+                        if (!Physics.Raycast(leftRay, GetComponent<CapsuleCollider>().radius, 1 << 9))
                         {
                             turnright = false;
                         }
@@ -753,9 +753,9 @@ public class NPC : MonoBehaviour
 
     void FindDaoHangMuBiao()
     {
-        // Rescans every timer0 (3) seconds. Subtracting instead of zeroing keeps leftover time;
-        // timer1 starts at 3, so the first frame scans.
-        if (timer1 >= timer0)
+        // Rescans every scanInterval (3) seconds. Subtracting instead of zeroing keeps leftover
+        // time; scanTimer starts at 3, so the first frame scans.
+        if (scanTimer >= scanInterval)
         {
             // The shared waypoint list is cleared and refilled by every NPC that scans.
             UICreateBuilding.Instance.DaoHangMuBiaos.Clear();
@@ -786,11 +786,11 @@ public class NPC : MonoBehaviour
                 // if neither exists.
                 xunhang = FindObjectOfType<MechStatus>().gameObject;
             }
-            timer1 -= timer0;
+            scanTimer -= scanInterval;
         }
         else
         {
-            timer1 += Time.deltaTime;
+            scanTimer += Time.deltaTime;
         }
     }
 
@@ -798,7 +798,7 @@ public class NPC : MonoBehaviour
 
     void FindArmyMuBiao()
     {
-        if (timer1 >= timer0)
+        if (scanTimer >= scanInterval)
         {
             Targets = ChuanSongMen.Instance.enemy.GetComponentsInChildren<UnitStatus>();
             int count = Targets.Length;
@@ -827,9 +827,9 @@ public class NPC : MonoBehaviour
                     // target has been found yet.
                     if (xunhang == null)
                     {
-                        // A negative timer delays the next scan; -10 gives 13 seconds at a timer0
-                        // of 3.
-                        timer1 = -10f;//刷新有敌人出现的时间
+                        // A negative timer delays the next scan; -10 gives 13 seconds at a
+                        // scanInterval of 3.
+                        scanTimer = -10f;//刷新有敌人出现的时间
                         return;
                     }
                     for (int a = 0; a < count; ++a)
@@ -856,7 +856,7 @@ public class NPC : MonoBehaviour
                     if (xunhang == null)
                     {
                         // Here the wait is 103 seconds before the next scan.
-                        timer1 = -100f;//刷新有敌人出现的时间
+                        scanTimer = -100f;//刷新有敌人出现的时间
                         return;
                     }
                     for (int a = 0; a < count; ++a)
@@ -869,17 +869,17 @@ public class NPC : MonoBehaviour
                     }
                 }
             }
-            timer1 -= timer0;
+            scanTimer -= scanInterval;
         }
         else
         {
-            timer1 += Time.deltaTime;
+            scanTimer += Time.deltaTime;
         }
     }
 
     void FindArmyMuBiaoInNormalMode()
     {
-        if (timer1 >= timer0)
+        if (scanTimer >= scanInterval)
         {
             // Normal-mode anti-air targets are only the player's army units; buildings and mechs
             // under that root are not included.
@@ -905,7 +905,7 @@ public class NPC : MonoBehaviour
                     }
                     if (xunhang == null)
                     {
-                        timer1 = -100f;//刷新有敌人出现的时间
+                        scanTimer = -100f;//刷新有敌人出现的时间
                         return;
                     }
                     for (int a = 0; a < count; ++a)
@@ -931,7 +931,7 @@ public class NPC : MonoBehaviour
                     }
                     if (xunhang == null)
                     {
-                        timer1 = -100f;//刷新有敌人出现的时间
+                        scanTimer = -100f;//刷新有敌人出现的时间
                         return;
                     }
                     for (int a = 0; a < count; ++a)
@@ -956,11 +956,11 @@ public class NPC : MonoBehaviour
                 }
             }
 
-            timer1 -= timer0;
+            scanTimer -= scanInterval;
         }
         else
         {
-            timer1 += Time.deltaTime;
+            scanTimer += Time.deltaTime;
         }
     }
 
@@ -970,7 +970,7 @@ public class NPC : MonoBehaviour
     {
         letAttack = false;
         npcAnimController = gameObject.GetComponent<AnimController>();
-        G_ShiLongRigi = gameObject.GetComponent<Rigidbody>();
+        G_Rigi = gameObject.GetComponent<Rigidbody>();
         _Agent = GetComponent<NavMeshAgent>();
         audiocontroller = GetComponent<AudioController>();
         transform.SetParent(GameObject.Find("NPC_Parent").transform);
@@ -1022,11 +1022,11 @@ public class NPC : MonoBehaviour
         // checks.
         if (GetComponentsInChildren<CapsuleCollider>().Length > 0)
         {
-            CapsuleCollider[] a = GetComponentsInChildren<CapsuleCollider>();
-            for (int c = 0; c < a.Length; c++)
+            CapsuleCollider[] colliders = GetComponentsInChildren<CapsuleCollider>();
+            for (int c = 0; c < colliders.Length; c++)
             {
-                a[c].enabled = false;
-                G_ShiLongRigi.useGravity = false;
+                colliders[c].enabled = false;
+                G_Rigi.useGravity = false;
             }
         }
         // CanAddCoin makes the spawner count and challenge progress update only once, though Dead
