@@ -150,28 +150,28 @@ public class BaseAreaManager : MonoBehaviour
     public void SaveMainArmy()
     {
         BaseAreaArmyData[0] = string.Empty;
-        System.Collections.Generic.List<GameObject> TT = new System.Collections.Generic.List<GameObject>();
-        GameObject[] tmp = GameObject.FindGameObjectsWithTag("Army");
-        for (int i = 0; i < tmp.Length; i++)
+        System.Collections.Generic.List<GameObject> mainArmy = new System.Collections.Generic.List<GameObject>();
+        GameObject[] taggedArmies = GameObject.FindGameObjectsWithTag("Army");
+        for (int i = 0; i < taggedArmies.Length; i++)
         {
-            if ((tmp[i].GetComponent<ArmyStatus>().playerName == "AA") && (tmp[i].GetComponent<ArmyStatus>().BaseAreaIndex == 0))
+            if ((taggedArmies[i].GetComponent<ArmyStatus>().playerName == "AA") && (taggedArmies[i].GetComponent<ArmyStatus>().BaseAreaIndex == 0))
             {
-                TT.Add(tmp[i]);
+                mainArmy.Add(taggedArmies[i]);
             }
         }
 
-        int Count = TT.Count;
+        int Count = mainArmy.Count;
         string[] SaveData = new string[Count];
         for (int i = 0; i < Count; i++)
         {
-            Vector3 ArmyPosition = TT[i].transform.localPosition;
-            string ArmyName = TT[i].name;
+            Vector3 ArmyPosition = mainArmy[i].transform.localPosition;
+            string ArmyName = mainArmy[i].name;
             // Instance names carry "(Clone)", which is stripped so the saved name matches the
             // resource name.
             ArmyName = ArmyName.Replace("(Clone)", string.Empty);
-            if (TT[i].tag == "Army")
+            if (mainArmy[i].tag == "Army")
             {
-                ArmyStatus temp = TT[i].GetComponent<ArmyStatus>();
+                ArmyStatus temp = mainArmy[i].GetComponent<ArmyStatus>();
                 SaveData[i] = ArmyName + ',' + ArmyPosition.x.ToString("F3") + ',' + ArmyPosition.y.ToString("F3") + ',' + ArmyPosition.z.ToString("F3") + ',' + temp.currentHp.ToString() + ',' + temp.maxHp.ToString() + ',' + temp.level.ToString() + ',' + temp.count.ToString() + ',' + temp.defence.ToString() + ',' + temp.BaseAreaIndex.ToString();
                 BaseAreaArmyData[0] += "#" + SaveData[i];
             }

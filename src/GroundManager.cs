@@ -25,7 +25,6 @@ public class GroundManager : MonoBehaviour
 
     public List<GameObject> groundList;
 
-    private int j;
     private void Awake()
     {
         instance = this;

@@ -24,20 +24,20 @@ public class UIUnitItem : MonoBehaviour {
 
     void ShowUnits()
     {
-        int[] _isInBase;
+        int[] areaCounts;
 
-        _isInBase = BaseAreaManager.instance.GetAreaData(BaseIndex);
+        areaCounts = BaseAreaManager.instance.GetAreaData(BaseIndex);
 
         // Assumes the area data has at least as many entries as Text children; a zero count hides
         // that entry's parent row.
         for (int i = 0; i < Unitinfos.Length;i++ )
         {
-            if (_isInBase[i] == 0)
+            if (areaCounts[i] == 0)
                 Unitinfos[i].transform.parent.gameObject.SetActive(false);
             else
             {
                 Unitinfos[i].transform.parent.gameObject.SetActive(true);
-                Unitinfos[i].text = "X "+_isInBase[i].ToString();
+                Unitinfos[i].text = "X "+areaCounts[i].ToString();
             }
 
         }
