@@ -32,6 +32,7 @@ static class TestScene
         Transform areas = new GameObject("SwitchArea").transform; // the area buttons UnlockNewArea sets
         new GameObject("Areas").transform.SetParent(areas);
         ui.AddComponent<BaseAreaManager>().SwitchAreaBtn = areas;
+        ui.AddComponent<EnemyInvation>(); // UnlockNewArea reads whether the player is at home
         ui.AddComponent<UnitManager>();
         ui.AddComponent<HighTechWeaponManager>();
         foreach (string name in new[] { "AA", "BBB" })
