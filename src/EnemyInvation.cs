@@ -16,12 +16,12 @@ public class EnemyInvation : MonoBehaviour
     public bool atHome;
     private bool isEnemyArrived;
 
-    private AudioSource m_as;
+    private AudioSource audioSource;
 
     void Awake()
     {
         instance = this;
-        m_as = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
 
     void Start()
@@ -54,7 +54,7 @@ public class EnemyInvation : MonoBehaviour
                     // attack follows 4 seconds after the spawn.
                     Invoke("StartInvation", 10.0f);
                     Invoke("AutoAttack", 14.0f);
-                    m_as.Play();
+                    audioSource.Play();
                 }
             }
             else

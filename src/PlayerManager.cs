@@ -83,7 +83,7 @@ public class PlayerManager : MonoBehaviour
         public bool isInitEXP;
 
 
-        private AudioSource m_as;
+        private AudioSource audioSource;
         public AudioClip loopAudioClip;
         public AudioClip endAudioClip;
 
@@ -101,7 +101,7 @@ public class PlayerManager : MonoBehaviour
         buBingIndex = new int[buBingArmyList.Count];
         zhuangJiaCheIndex = new int[zhuangJiaCheArmyList.Count];
         kongJunIndex = new int[kongJunArmyList.Count];
-        m_as = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         JinBi = Resources.Load("JinBi_particle") as GameObject;
         }
         void Update()
@@ -139,16 +139,16 @@ public class PlayerManager : MonoBehaviour
                     WinOrLose.instance.Win_CoinCount.text = (coin - curCoin).ToString();
                     // The loop clip is only started when nothing is playing, so it is not
                     // restarted on every step.
-                    if (!m_as.isPlaying)
+                    if (!audioSource.isPlaying)
                     {
-                        m_as.clip = loopAudioClip;
-                        m_as.Play();
+                        audioSource.clip = loopAudioClip;
+                        audioSource.Play();
                     }
-                    m_as.loop = true;
+                    audioSource.loop = true;
                 }
                 else
                 {
-                    m_as.loop = false;
+                    audioSource.loop = false;
                     // Setting -1 makes the next frames wait for the loop clip to stop before the
                     // end clip plays.
                     curCoin = -1;
@@ -157,10 +157,10 @@ public class PlayerManager : MonoBehaviour
                 }
             }
         }
-        else if (curCoin == -1&&!m_as.isPlaying)
+        else if (curCoin == -1&&!audioSource.isPlaying)
         {
-            m_as.clip = endAudioClip;
-            m_as.Play();
+            audioSource.clip = endAudioClip;
+            audioSource.Play();
             curCoin = 0;
         }
 
@@ -299,7 +299,7 @@ public class PlayerManager : MonoBehaviour
             if (isInitEXP)
             {
                 UnitInfo.instance.InvokeHideXiaFangTiShi(10, "恭喜您军衔晋升了！", "Congratulations,military rank promoted!");
-                GameManager.Instance.playerWhoCannotControl.m_as.Play();
+                GameManager.Instance.playerWhoCannotControl.audioSource.Play();
             }
             BaseAreaManager.instance.UnlockNewArea();
             HighTechWeaponManager.instance.UnlockSkill();

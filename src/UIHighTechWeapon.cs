@@ -83,7 +83,7 @@ public class HighTechWeaponManager : MonoBehaviour
 
     public float SharedCD = 2.0f;
 
-    private AudioSource m_as;
+    private AudioSource audioSource;
 
     /// <summary>
     /// 机甲经验值
@@ -131,7 +131,7 @@ public class HighTechWeaponManager : MonoBehaviour
             {
                 UnitInfo.instance.InvokeHideXiaFangTiShi(5, "机甲升级了！", "Mech Warrior level up!");       
                   Mech.GetComponent<MechCreateAndLevelUp>().levelUpPool.SetParticle(Mech.GetComponent<MechCreateAndLevelUp>().levelUpPosition.transform);
-                m_as.Play();
+                audioSource.Play();
             }
             
             OnLevelUpSetHTWData();
@@ -218,7 +218,7 @@ public class HighTechWeaponManager : MonoBehaviour
     private void Awake()
     {
         instance = this;
-        m_as = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
 
     private void Start()
