@@ -641,17 +641,17 @@ public class ChuanSongMen : MonoBehaviour
             //0,1,2,3,4
             for (int i = 0; i < SpaceArmyCount; i++)
             {             
-                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 //赋值
                 tempstatus.currentHp = float.Parse(SpaceArmys[i][0]);
                 tempstatus.maxHp = float.Parse(SpaceArmys[i][1]);
                 tempstatus.level = int.Parse(SpaceArmys[i][2]);
                 tempstatus.count = int.Parse(SpaceArmys[i][3]);
                 tempstatus.BaseAreaIndex = int.Parse(SpaceArmys[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
 
                 min++;
 
@@ -663,16 +663,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiJiaJiQiangCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(MachineGunRobots[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MachineGunRobots[i][1]);//总生命
                 tempstatus.level = int.Parse(MachineGunRobots[i][2]);//等级
                 tempstatus.count = int.Parse(MachineGunRobots[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MachineGunRobots[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
             }
@@ -683,16 +683,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiJiaPaoGuanCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(WarRobots[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(WarRobots[i][1]);//总生命
                 tempstatus.level = int.Parse(WarRobots[i][2]);//等级
                 tempstatus.count = int.Parse(WarRobots[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(WarRobots[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -708,16 +708,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < DoubleBarreledTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(DoubleBarreledTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(DoubleBarreledTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(DoubleBarreledTanks[i][2]);//等级
                 tempstatus.count = int.Parse(DoubleBarreledTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(DoubleBarreledTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -729,16 +729,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MagnetronTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(MagnetronTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MagnetronTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(MagnetronTanks[i][2]);//等级
                 tempstatus.count = int.Parse(MagnetronTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MagnetronTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -750,16 +750,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < WarTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(WarTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(WarTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(WarTanks[i][2]);//等级
                 tempstatus.count = int.Parse(WarTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(WarTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -776,16 +776,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MissileTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(MissileTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MissileTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(MissileTanks[i][2]);//等级
                 tempstatus.count = int.Parse(MissileTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MissileTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -802,10 +802,10 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < BomberCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX-armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX-armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(Bombers[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(Bombers[i][1]);//总生命
                 tempstatus.level = int.Parse(Bombers[i][2]);//等级
@@ -813,7 +813,7 @@ public class ChuanSongMen : MonoBehaviour
                 tempstatus.BaseAreaIndex = int.Parse(Bombers[i][4]);
                 // Aims at ParentOfAll at the unit's own height, so air units face it without
                 // tilting down.
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x,temp2.transform.position.y,ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x,army.transform.position.y,ParentOfAll.position.z));
                 min++;
 
 
@@ -825,16 +825,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < ziDanZhanDouJiCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(SpaceFighters[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(SpaceFighters[i][1]);//总生命
                 tempstatus.level = int.Parse(SpaceFighters[i][2]);//等级
                 tempstatus.count = int.Parse(SpaceFighters[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(SpaceFighters[i][4]);
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x, temp2.transform.position.y, ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x, army.transform.position.y, ParentOfAll.position.z));
                 min++;
 
 
@@ -846,16 +846,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiGuangZhanDouJiCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(enemy);
-                temp2.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
+                GameObject army = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(enemy);
+                army.GetComponent<UnitStatus>().SetPlayerName(PlayerName);
                 tempstatus.currentHp = float.Parse(LaserFighters[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(LaserFighters[i][1]);//总生命
                 tempstatus.level = int.Parse(LaserFighters[i][2]);//等级
                 tempstatus.count = int.Parse(LaserFighters[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(LaserFighters[i][4]);
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x, temp2.transform.position.y, ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x, army.transform.position.y, ParentOfAll.position.z));
                 min++;
             }
         }
@@ -891,16 +891,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < SpaceArmyCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(SpaceArmyPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 //赋值
                 tempstatus.currentHp = float.Parse(SpaceArmys[i][0]);
                 tempstatus.maxHp = float.Parse(SpaceArmys[i][1]);
                 tempstatus.level = int.Parse(SpaceArmys[i][2]);
                 tempstatus.count = int.Parse(SpaceArmys[i][3]);
                 tempstatus.BaseAreaIndex = int.Parse(SpaceArmys[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
 
                 min++;
 
@@ -913,15 +913,15 @@ public class ChuanSongMen : MonoBehaviour
             {
                 //将第0个刷出
 
-                GameObject temp2 = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(jiJiaJiQiangPrefab, InitPoint.position + new Vector3(min * unitX, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MachineGunRobots[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MachineGunRobots[i][1]);//总生命
                 tempstatus.level = int.Parse(MachineGunRobots[i][2]);//等级
                 tempstatus.count = int.Parse(MachineGunRobots[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MachineGunRobots[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
             }
@@ -933,15 +933,15 @@ public class ChuanSongMen : MonoBehaviour
             {
                 //将第1个刷出
 
-                GameObject temp2 = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(jiJiaPaoGuanPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0f, -1f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(WarRobots[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(WarRobots[i][1]);//总生命
                 tempstatus.level = int.Parse(WarRobots[i][2]);//等级
                 tempstatus.count = int.Parse(WarRobots[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(WarRobots[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -955,16 +955,16 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < DoubleBarreledTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(DoubleBarreledTankPrefab, InitPoint.position + new Vector3(min * unitX - 1.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                
                 tempstatus.currentHp = float.Parse(DoubleBarreledTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(DoubleBarreledTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(DoubleBarreledTanks[i][2]);//等级
                 tempstatus.count = int.Parse(DoubleBarreledTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(DoubleBarreledTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -976,15 +976,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MagnetronTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(MagnetronTankPrefab, InitPoint.position + new Vector3(min * unitX - 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MagnetronTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MagnetronTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(MagnetronTanks[i][2]);//等级
                 tempstatus.count = int.Parse(MagnetronTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MagnetronTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -996,15 +996,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < WarTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(WarTankPrefab, InitPoint.position + new Vector3(min * unitX + 0.5f * armyInterval, 0f, 0f), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(WarTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(WarTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(WarTanks[i][2]);//等级
                 tempstatus.count = int.Parse(WarTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(WarTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -1020,15 +1020,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < MissileTankCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(MissileTankPrefab, InitPoint.position + new Vector3(min * unitX, 0f, 2f * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(MissileTanks[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(MissileTanks[i][1]);//总生命
                 tempstatus.level = int.Parse(MissileTanks[i][2]);//等级
                 tempstatus.count = int.Parse(MissileTanks[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(MissileTanks[i][4]);
-                temp2.transform.LookAt(ParentOfAll);
+                army.transform.LookAt(ParentOfAll);
                 min++;
 
 
@@ -1045,15 +1045,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < BomberCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(BomberPrefab, InitPoint.position + new Vector3(min * unitX - armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(Bombers[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(Bombers[i][1]);//总生命
                 tempstatus.level = int.Parse(Bombers[i][2]);//等级
                 tempstatus.count = int.Parse(Bombers[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(Bombers[i][4]);
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x, temp2.transform.position.y, ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x, army.transform.position.y, ParentOfAll.position.z));
                 min++;
 
 
@@ -1065,15 +1065,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < ziDanZhanDouJiCount; i++)
             {
                 //将第0个刷出
-                GameObject temp2 = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(ziDanZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(SpaceFighters[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(SpaceFighters[i][1]);//总生命
                 tempstatus.level = int.Parse(SpaceFighters[i][2]);//等级
                 tempstatus.count = int.Parse(SpaceFighters[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(SpaceFighters[i][4]);
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x, temp2.transform.position.y, ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x, army.transform.position.y, ParentOfAll.position.z));
                 min++;
 
 
@@ -1085,15 +1085,15 @@ public class ChuanSongMen : MonoBehaviour
             for (int i = 0; i < jiGuangZhanDouJiCount; i++)
             {
                 //将第1个刷出
-                GameObject temp2 = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
-                tempstatus = temp2.GetComponent<ArmyStatus>();
-                temp2.transform.SetParent(WinOrLose.instance.PlayerUnit);
+                GameObject army = Instantiate(jiGuangZhanDouJiPrefab, InitPoint.position + new Vector3(min * unitX + armyInterval, 0.18f, 1 * unitY), Quaternion.identity);
+                tempstatus = army.GetComponent<ArmyStatus>();
+                army.transform.SetParent(WinOrLose.instance.PlayerUnit);
                 tempstatus.currentHp = float.Parse(LaserFighters[i][0]);//当前生命值
                 tempstatus.maxHp = float.Parse(LaserFighters[i][1]);//总生命
                 tempstatus.level = int.Parse(LaserFighters[i][2]);//等级
                 tempstatus.count = int.Parse(LaserFighters[i][3]);//数量
                 tempstatus.BaseAreaIndex = int.Parse(LaserFighters[i][4]);
-                temp2.transform.LookAt(new Vector3(ParentOfAll.position.x, temp2.transform.position.y, ParentOfAll.position.z));
+                army.transform.LookAt(new Vector3(ParentOfAll.position.x, army.transform.position.y, ParentOfAll.position.z));
                 min++;
             }
         }
