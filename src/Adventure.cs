@@ -279,13 +279,13 @@ public class Adventure : MonoBehaviour
             x = UnityEngine.Random.Range(0, 2) == 1 ? UnityEngine.Random.Range(0.9f, 1.2f) : UnityEngine.Random.Range(-0.9f, -1.2f);
             z = UnityEngine.Random.Range(0, 2) == 1 ? UnityEngine.Random.Range(0.9f, 1.2f) : UnityEngine.Random.Range(-0.9f, -1.2f);
 
-            GameObject temp = Instantiate(NPCPrefabs[UnityEngine.Random.Range(0, NPCPrefabs.Length)], ParentOfAll.position + new Vector3(x, 0.3f, z), Quaternion.identity);
-            temp.GetComponent<ShiLong>().inAdventureMode = true;
+            GameObject npc = Instantiate(NPCPrefabs[UnityEngine.Random.Range(0, NPCPrefabs.Length)], ParentOfAll.position + new Vector3(x, 0.3f, z), Quaternion.identity);
+            npc.GetComponent<ShiLong>().inAdventureMode = true;
             if (BaseAreaManager.instance.BaseIndex != 0)
             {
-                temp.GetComponent<ArmyStatus>().maxHp *= 2;
+                npc.GetComponent<ArmyStatus>().maxHp *= 2;
                 // HP is reset after raising maxHp so dragons start at full health.
-                temp.GetComponent<ArmyStatus>().currentHp = temp.GetComponent<ArmyStatus>().maxHp;
+                npc.GetComponent<ArmyStatus>().currentHp = npc.GetComponent<ArmyStatus>().maxHp;
             }
 
             yield return new WaitForSeconds(0.2f);
@@ -307,10 +307,10 @@ public class Adventure : MonoBehaviour
                 pos = ParentOfAll.position + (new Vector3(x, 0, z)).normalized * dis;
             } while (!CheckCollision(pos));
 
-            GameObject temp = Instantiate(NPCPrefabs[0], pos, Quaternion.identity);
-            temp.transform.SetParent(NPC_List.instance.transform);
+            GameObject npc = Instantiate(NPCPrefabs[0], pos, Quaternion.identity);
+            npc.transform.SetParent(NPC_List.instance.transform);
 
-            UnitStatus t_status = temp.GetComponent<UnitStatus>();
+            UnitStatus t_status = npc.GetComponent<UnitStatus>();
             t_status.playerName = "BBB";
             // Integer range, so count is 1 to 4; maxHp scales linearly with it, e.g. count 3
             // triples HP.
@@ -339,10 +339,10 @@ public class Adventure : MonoBehaviour
                 pos = ParentOfAll.position + (new Vector3(x, 0, z)).normalized * dis;
             } while (!CheckCollision(pos));
 
-            GameObject temp = Instantiate(NPCPrefabs[0], pos, Quaternion.identity);
-            temp.transform.SetParent(NPC_List.instance.transform);
+            GameObject npc = Instantiate(NPCPrefabs[0], pos, Quaternion.identity);
+            npc.transform.SetParent(NPC_List.instance.transform);
 
-            UnitStatus t_status = temp.GetComponent<UnitStatus>();
+            UnitStatus t_status = npc.GetComponent<UnitStatus>();
             t_status.playerName = "BBB";
             t_status.count = UnityEngine.Random.Range(1, 5);
             CreatedUnits.Add(t_status);
@@ -368,10 +368,10 @@ public class Adventure : MonoBehaviour
 
             // Index 7 is used directly, so NPCPrefabs needs at least 8 entries for stages that
             // create turrets.
-            GameObject temp = Instantiate(NPCPrefabs[7], pos, Quaternion.identity);
-            temp.transform.SetParent(NPC_List.instance.transform);
+            GameObject npc = Instantiate(NPCPrefabs[7], pos, Quaternion.identity);
+            npc.transform.SetParent(NPC_List.instance.transform);
 
-            UnitStatus t_status = temp.GetComponent<UnitStatus>();
+            UnitStatus t_status = npc.GetComponent<UnitStatus>();
             t_status.playerName = "BBB";
 
             if (BaseAreaManager.instance.BaseIndex == 0)
@@ -397,10 +397,10 @@ public class Adventure : MonoBehaviour
             z = UnityEngine.Random.Range(-0.8f, 0.8f);
             // Index 0 is skipped, leaving it for the buildings made in RandomCreatePowerPlant and
             // RandomCreateRefiney.
-            GameObject temp = Instantiate(NPCPrefabs[UnityEngine.Random.Range(1, NPCPrefabs.Length)], ParentOfAll.position + new Vector3(x, 0, z), Quaternion.identity);
-            temp.transform.SetParent(NPC_List.instance.transform);
+            GameObject npc = Instantiate(NPCPrefabs[UnityEngine.Random.Range(1, NPCPrefabs.Length)], ParentOfAll.position + new Vector3(x, 0, z), Quaternion.identity);
+            npc.transform.SetParent(NPC_List.instance.transform);
 
-            UnitStatus t_status = temp.GetComponent<UnitStatus>();
+            UnitStatus t_status = npc.GetComponent<UnitStatus>();
             t_status.playerName = "BBB";
 
 

@@ -171,8 +171,8 @@ public class BaseAreaManager : MonoBehaviour
             ArmyName = ArmyName.Replace("(Clone)", string.Empty);
             if (mainArmy[i].tag == "Army")
             {
-                ArmyStatus temp = mainArmy[i].GetComponent<ArmyStatus>();
-                SaveData[i] = ArmyName + ',' + ArmyPosition.x.ToString("F3") + ',' + ArmyPosition.y.ToString("F3") + ',' + ArmyPosition.z.ToString("F3") + ',' + temp.currentHp.ToString() + ',' + temp.maxHp.ToString() + ',' + temp.level.ToString() + ',' + temp.count.ToString() + ',' + temp.defence.ToString() + ',' + temp.BaseAreaIndex.ToString();
+                ArmyStatus status = mainArmy[i].GetComponent<ArmyStatus>();
+                SaveData[i] = ArmyName + ',' + ArmyPosition.x.ToString("F3") + ',' + ArmyPosition.y.ToString("F3") + ',' + ArmyPosition.z.ToString("F3") + ',' + status.currentHp.ToString() + ',' + status.maxHp.ToString() + ',' + status.level.ToString() + ',' + status.count.ToString() + ',' + status.defence.ToString() + ',' + status.BaseAreaIndex.ToString();
                 BaseAreaArmyData[0] += "#" + SaveData[i];
             }
         }
@@ -202,96 +202,96 @@ public class BaseAreaManager : MonoBehaviour
         string[] AllBuildingData = (BaseAreaBuildingData[index] + BaseAreaArmyData[index]).Split('#');
         int BuildingCount = AllBuildingData.Length;
 
-        int[] tmp = new int[20];
+        int[] areaCounts = new int[20];
         //返回所有数值
         for (int i = 0; i < BuildingCount; i++)
         {
             string[] SingleBuildingData = AllBuildingData[i].Split(',');
             if (SingleBuildingData[0] == "JiDi")
             {
-                tmp[0] = 1;
+                areaCounts[0] = 1;
             }
             else if (SingleBuildingData[0] == "DianChang")
             {
-                tmp[1] += int.Parse(SingleBuildingData[7]);
+                areaCounts[1] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "HuaGongChang")
             {
-                tmp[2] += int.Parse(SingleBuildingData[7]);
+                areaCounts[2] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "BingYing")
             {
-                tmp[3] += int.Parse(SingleBuildingData[7]);
+                areaCounts[3] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "ZhuangJiaCheJian")
             {
-                tmp[4] += int.Parse(SingleBuildingData[7]);
+                areaCounts[4] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "ZhanJiChang")
             {
-                tmp[5] += int.Parse(SingleBuildingData[7]);
+                areaCounts[5] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "DiBao")
             {
-                tmp[6] += int.Parse(SingleBuildingData[7]);
+                areaCounts[6] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "FangKongTa")
             {
-                tmp[7] += int.Parse(SingleBuildingData[7]);
+                areaCounts[7] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "BingGongChang")
             {
-                tmp[8] += int.Parse(SingleBuildingData[7]);
+                areaCounts[8] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "ParticleLab")
             {
-                tmp[9] += int.Parse(SingleBuildingData[7]);
+                areaCounts[9] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "SpaceArmy")
             {
-                tmp[10] += int.Parse(SingleBuildingData[7]);
+                areaCounts[10] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "MachineGunRobot")
             {
-                tmp[11] += int.Parse(SingleBuildingData[7]);
+                areaCounts[11] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "WarRobot")
             {
-                tmp[12] += int.Parse(SingleBuildingData[7]);
+                areaCounts[12] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "DoubleBarreledTank")
             {
-                tmp[13] += int.Parse(SingleBuildingData[7]);
+                areaCounts[13] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "MagnetronTank")
             {
-                tmp[14] += int.Parse(SingleBuildingData[7]);
+                areaCounts[14] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "WarTank")
             {
-                tmp[15] += int.Parse(SingleBuildingData[7]);
+                areaCounts[15] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "MissileTank")
             {
-                tmp[16] += int.Parse(SingleBuildingData[7]);
+                areaCounts[16] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "Bomber")
             {
-                tmp[17] += int.Parse(SingleBuildingData[7]);
+                areaCounts[17] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "SpaceFighter")
             {
-                tmp[18] += int.Parse(SingleBuildingData[7]);
+                areaCounts[18] += int.Parse(SingleBuildingData[7]);
             }
             else if (SingleBuildingData[0] == "LaserFighter")
             {
-                tmp[19] += int.Parse(SingleBuildingData[7]);
+                areaCounts[19] += int.Parse(SingleBuildingData[7]);
             }
             
         }
         
 
-        return tmp;
+        return areaCounts;
 
     }
 
