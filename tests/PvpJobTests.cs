@@ -7,7 +7,7 @@ using Xunit;
 using Device = Game.Device;
 
 /// <summary>
-/// PvP through the portal (issue 18) and the enemy raid on the home base (issue 19), through the
+/// PvP through the portal and the enemy raid on the home base, through the
 /// scene and the input device, against the servers' stand-in. The opponent is a second account
 /// whose starter base was saved when it registered.
 /// </summary>
