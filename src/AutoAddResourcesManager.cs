@@ -71,10 +71,10 @@ public class AutoAddResourcesManager : MonoBehaviour
         HuaGongChangCount = 0;
         for (int i = 0; i < BaseAreaManager.instance.UnlockAreaCount; i++)
         {
-            int[] areaData = BaseAreaManager.instance.GetAreaData(i);
-            JiDiCount += areaData[0];
-            DianChangCount += areaData[1];
-            HuaGongChangCount += areaData[2];
+            int[] areaCounts = BaseAreaManager.instance.GetAreaData(i);
+            JiDiCount += areaCounts[0];
+            DianChangCount += areaCounts[1];
+            HuaGongChangCount += areaCounts[2];
         }
     }
 
